@@ -1,0 +1,14 @@
+namespace Melrono.Oryzer.TextRepresentation
+{
+    public class VectorComparison
+    {
+        public VectorComparison(WordVector wordVector, float similarity)
+        {
+            this.WordVector = wordVector;
+            Similarity = similarity;
+        }
+
+        public WordVector WordVector { get; }
+        public float Similarity { get; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Melrono.Bot.Common.Analyzation
+{
+    public enum AnalysisSeverity
+    {
+        Low,
+        Normal,
+        High,
+        Optimization
+    }
+}

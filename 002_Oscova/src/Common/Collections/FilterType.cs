@@ -1,0 +1,9 @@
+namespace Melrono.Bot.Common.Collections
+{
+    public enum FilterType
+    {
+        Word,
+        Text,
+        Regex
+    }
+}

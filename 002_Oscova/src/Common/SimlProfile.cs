@@ -1,0 +1,9 @@
+namespace Melrono.Bot.Common
+{
+    public enum SimlProfile
+    {
+        Classic,
+        Modern,
+        Unknown
+    }
+}

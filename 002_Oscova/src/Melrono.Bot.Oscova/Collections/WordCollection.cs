@@ -1,0 +1,111 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Melrono.Bot.Oscova.Collections
+{
+    public class WordCollection : ICollection<WordInfo>
+    {
+        private readonly Dictionary<string, WordInfo> _wordInfoColleciton;
+        private readonly Language _language;
+
+        internal WordCollection(Language language)
+        {
+            _language = language;
+            _wordInfoColleciton = new Dictionary<string, WordInfo>(StringComparer.OrdinalIgnoreCase);
+        }
+
+        Language Language => _language;
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public IEnumerator<WordInfo> GetEnumerator() => _wordInfoColleciton.Values.GetEnumerator();
+
+        public WordInfo this[string word] => _wordInfoColleciton[word];
+
+        public void Add(WordInfo item)
+        {
+            _wordInfoColleciton[item.Value] = item;
+        }
+
+        public void Add(string word)
+        {
+            _wordInfoColleciton[word] = new WordInfo(word);
+        }
+
+        public void Clear()
+        {
+            _wordInfoColleciton.Clear();
+        }
+
+        public bool Contains(WordInfo item)
+        {
+            return Contains(item.Value);
+        }
+
+        public bool Contains(string word)
+        {
+            return _wordInfoColleciton.ContainsKey(word);
+        }
+
+        public void CopyTo(WordInfo[] array, int arrayIndex)
+        {
+            _wordInfoColleciton.Values.CopyTo(array, arrayIndex);
+        }
+
+
+        public bool Remove(WordInfo item)
+        {
+            return _wordInfoColleciton.Remove(item.Value);
+        }
+
+        internal bool Find(string s, out WordInfo wordInfo)
+        {
+            return _wordInfoColleciton.TryGetValue(s, out wordInfo);
+        }
+
+        public int Count => _wordInfoColleciton.Count;
+
+        public bool IsReadOnly => false;
+    }
+
+    public class WordInfo
+    {
+        private bool _canServeAsAdjective;
+        private bool _canServeAsAdverb;
+        private int _count;
+        private readonly string _value;
+        private readonly HashSet<string> _synonyms;
+
+        public WordInfo(string value)
+        {
+            _value = value;
+            _synonyms = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+            Count = 1;
+            CanServeAsAdverb = false;
+            CanServeAsAdjective = false;
+        }
+
+        internal bool CanServeAsAdverb
+        {
+            get { return _canServeAsAdverb; }
+            set { _canServeAsAdverb = value; }
+        }
+
+        internal bool CanServeAsAdjective
+        {
+            get { return _canServeAsAdjective; }
+            set { _canServeAsAdjective = value; }
+        }
+
+        internal int Count
+        {
+            get { return _count; }
+            set { _count = value; }
+        }
+
+        public string Value => _value;
+        public HashSet<string> Synonyms => _synonyms;
+    }
+}

@@ -1,0 +1,119 @@
+using Melrono.Bot.Oscova.Collections;
+using Melrono.Bot.Oscova.Contracts;
+using Melrono.Bot.Oscova.Internal;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Melrono.Bot.Oscova
+{
+    /// <summary>
+    /// A successful or unsuccessful result of <see cref="OscovaBot.Evaluate" /> method which contains list of intents and all necessary elements.
+    /// </summary>
+    public sealed class EvaluationResult
+    {
+        private readonly Request _request;
+        private readonly Context _context;
+        private readonly EvaluationStats _stats;
+        private IntentCollection _intents;
+        private readonly EntityCollection _entities;
+
+        internal Request Request => _request;
+
+        internal Context Context => _context;
+
+        internal bool HasIntents => Intents.Count > 0;
+
+        internal EvaluationResult(Request request, EntityCollection entities)
+        {
+            _request = request;
+            _context = request.User.Context;
+            Intents = new IntentCollection(request.Bot);
+            _entities = entities;
+            _stats = new EvaluationStats(this);
+        } 
+
+        internal IntentResult SearchForIntents()
+        {
+            List<ExpressionInfo> intentMatches = new List<ExpressionInfo>();
+
+            foreach (var expr in Request.Bot.Dialogs.Intents)
+            {
+                switch (expr.Type)
+                {
+                    case IntentType.Expression:
+                        var expression = expr.Expressions[0];
+                        intentMatches.Add(expression);
+
+                        if (Context.SuggestedIntent != null && Context.SuggestedIntent.Dialog == expr.Dialog)
+                        {
+                            return new IntentResult(expression);
+                        }
+                        break;
+                }
+            }
+
+            if (intentMatches.Count > 0)
+            {
+                return new IntentResult(intentMatches[0]);
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Gets statiscits or diagnostics of the process of tokenization, normalization, calculation times.
+        /// </summary>
+        public EvaluationStats Stats => _stats;
+
+        /// <summary>
+        /// Gets list of extracted intents.
+        /// </summary>
+        public IntentCollection Intents { get => _intents; internal set => _intents = value; }
+
+        /// <summary>
+        /// Gets the collection of entities extracted from text.
+        /// </summary>
+        public EntityCollection Entities => _entities;
+
+        /// <summary>
+        /// Gets intent with highest score.
+        /// </summary>
+        public IntentResult SuggestedIntent => Intents[0];
+
+        /// <summary>
+        /// Invokes instance of argument if it has corresponded method; or <see cref="SuggestedIntent"/> and returns an instance of result.
+        /// </summary>
+        /// <param name="intentResult">The intent method to be inkoved.</param>
+        public void Invoke(IntentResult intentResult)
+        {
+            Result result = new Result(this)
+            {
+                CurrentIntent = intentResult
+            };
+
+            intentResult.ProcessTask(Context, result);
+        }
+
+        /// <summary>
+        /// Invokes the highest scored intent's corresponding method
+        /// </summary>
+        public void Invoke()
+        {
+            if (Intents.Any())
+            {
+                OscovaBot.Logger.Info<EvaluationResult>(string.Format("Invoking", SuggestedIntent.Name));
+                Invoke(SuggestedIntent);
+            } 
+        }
+
+        /// <summary>
+        /// Serializes <see cref="EvaluationResult"/> as JSON. Please note that some properties may be lost and cannot be deserialized.
+        /// </summary>
+        public string Serialize()
+        {
+            return JsonConvert.SerializeObject(new ResultContract(this), Formatting.Indented);
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+
+namespace Melrono.Bot.Oscova
+{
+	public class BotStats
+	{
+		private readonly OscovaBot bot;
+		private TimeSpan processingTime;
+		private TimeSpan normalizationTime;
+		private TimeSpan tokenizationTime;
+		private TimeSpan entityTime;
+		private int n0 = 1;
+		private int n1 = 1;
+		private int n2 = 1;
+		private int n3 = 1;
+
+		internal BotStats(OscovaBot bot)
+		{
+			this.bot = bot;
+		}
+
+		internal void SetProcessingTime(TimeSpan span)
+		{
+			this.ProcessingTime = TimeSpan.FromMilliseconds(this.ProcessingTime.TotalMilliseconds + (span.TotalMilliseconds - this.ProcessingTime.TotalMilliseconds) / n0);
+			n0++;
+		}
+
+		internal void SetNormalizationTime(TimeSpan span)
+		{
+			this.NormalizationTime = TimeSpan.FromMilliseconds(this.NormalizationTime.TotalMilliseconds + (span.TotalMilliseconds - this.NormalizationTime.TotalMilliseconds) / n1);
+			n1++;
+		}
+
+		internal void SetTokenizationTime(TimeSpan span)
+		{
+			this.TokenizationTime = TimeSpan.FromMilliseconds(this.TokenizationTime.TotalMilliseconds + (span.TotalMilliseconds - this.TokenizationTime.TotalMilliseconds) / n2);
+			n2++;
+		}
+
+		internal void SetEntityExtractionTime(TimeSpan span)
+		{
+			this.EntityExtractionTime = TimeSpan.FromMilliseconds(this.EntityExtractionTime.TotalMilliseconds + (span.TotalMilliseconds - this.EntityExtractionTime.TotalMilliseconds) / n3);
+			n3++;
+		}
+
+		public int DialogCount { get { return this.bot.Dialogs.Count; } }
+		public int IntentCount { get { return this.bot.Dialogs.Intents.Count; } }
+		public int ExpressionCount { get { return this.bot.Dialogs.Expressions.Count; } }
+		public int RecognizerCount { get { return this.bot.Recognizers.Count; } }
+		public int FilterCount { get { return this.bot.Language.Filters.Count; } }
+		public int ActionCount { get { return this.bot.Actions.Count; } }
+		public TimeSpan ProcessingTime { get { return processingTime; } private set { processingTime = value; } }
+		public TimeSpan NormalizationTime { get { return normalizationTime; } private set { normalizationTime = value; } }
+		public TimeSpan TokenizationTime { get { return tokenizationTime; } private set { tokenizationTime = value; } }
+		public TimeSpan EntityExtractionTime { get { return entityTime; } private set { entityTime = value; } }
+	}
+}

@@ -1,0 +1,4 @@
+namespace Melrono.Bot.Oscova.Delegates
+{
+    public delegate string IntentNameProvider(string name);
+}

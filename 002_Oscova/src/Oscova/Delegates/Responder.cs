@@ -1,0 +1,4 @@
+namespace Melrono.Bot.Oscova.Delegates
+{
+    public delegate void Responder(Context oscovaContext, Result intentResult);
+}

@@ -1,0 +1,8 @@
+namespace Melrono.Bot.Oscova
+{
+    public enum FileFormat
+    {
+        Binary,
+        Text
+    }
+}

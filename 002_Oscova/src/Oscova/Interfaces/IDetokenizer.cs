@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Melrono.Bot.Oscova.Interfaces
+{
+    public interface IDetokenizer
+    {
+        string Detokenize(IEnumerable<string> words);
+    }
+}

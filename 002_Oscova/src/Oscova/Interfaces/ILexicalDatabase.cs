@@ -1,0 +1,7 @@
+namespace Melrono.Bot.Oscova.Interfaces
+{
+    public interface ILexicalDatabase
+    {
+        double GetWordSimilarity(string sourceWord, string targetWord);
+    }
+}

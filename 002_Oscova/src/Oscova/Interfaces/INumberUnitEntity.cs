@@ -1,0 +1,8 @@
+namespace Melrono.Bot.Oscova.Interfaces
+{
+    public interface INumberUnitEntity : IEntity
+    {
+        double Amount { get; }
+        string Unit { get; }
+    }
+}

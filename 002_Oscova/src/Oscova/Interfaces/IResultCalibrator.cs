@@ -1,0 +1,9 @@
+using Melrono.Bot.Oscova.Collections;
+
+namespace Melrono.Bot.Oscova.Interfaces
+{
+    public interface IResultCalibrator
+    {
+        IntentCollection Calibrate(IntentCollection intents);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Melrono.Bot.Oscova.Interfaces
+{
+    public interface IStemmer
+    {
+        string Stem(string word);
+    }
+}

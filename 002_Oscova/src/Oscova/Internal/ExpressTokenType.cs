@@ -1,0 +1,8 @@
+namespace Melrono.Bot.Oscova.Internal
+{
+    internal enum ExpressTokenType : byte
+    {
+        Word,
+        Entity
+    }
+}

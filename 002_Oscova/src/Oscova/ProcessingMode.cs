@@ -1,0 +1,8 @@
+namespace Melrono.Bot.Oscova
+{
+    public enum ProcessingMode
+    {
+        Standard,
+        Deep
+    }
+}

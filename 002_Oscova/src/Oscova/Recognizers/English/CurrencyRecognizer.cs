@@ -1,0 +1,42 @@
+using Melrono.Bot.Oscova.Attributes;
+using Melrono.Bot.Oscova.Utilities;
+using System.Text.RegularExpressions;
+using Melrono.Bot.Oscova.Collections;
+using Melrono.Bot.Oscova.Entities;
+using Melrono.Bot.Oscova.Interfaces;
+using Melrono.Bot.Common;
+
+namespace Melrono.Bot.Oscova.Recognizers.English
+{
+	[EntityExample("currency", "dollars", "money")]
+	public class CurrencyRecognizer : BaseRegexRecognizer
+	{
+		private readonly Regex currencyRegex;
+
+		public CurrencyRecognizer(OscovaBot bot)
+			: base(iy.cbq(2257))
+		{
+			EntryCollection entryCollection = EntryData.GetCurrencyUnits();
+			string text = di.axo(iy.cbq(121), entryCollection);
+			string s = string.Format(iy.cbq(8618), dh.cjf, text);
+			currencyRegex = RegexProvider.GetCompiledRegex(s, RegexOptions.IgnoreCase);
+			bot.Recognizers.SetOverridable(iy.cbq(2257), iy.cbq(2971));
+		}
+
+		public override Regex Regex
+		{
+			get
+			{
+				return currencyRegex;
+			}
+		}
+
+		public override IEntity CreateEntity(Match match)
+		{
+			EntryCollection entryCollection = EntryData.GetCurrencyUnits();
+			CurrencyEntity currencyEntity = new CurrencyEntity();
+			df.awe(entryCollection, currencyEntity, match);
+			return currencyEntity;
+		}
+	}
+}

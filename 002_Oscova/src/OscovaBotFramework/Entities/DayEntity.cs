@@ -1,0 +1,65 @@
+namespace Melrono.Bot.Oscova.Entities
+{
+    using System;
+    using Attributes;
+    using Interfaces;
+    using Utilities;
+
+    /// <summary>
+    /// This class represents a day information found in user's message.
+    /// </summary>
+    /// <seealso cref="IEntity" />
+    public class DayEntity : IEntity
+    {
+        private readonly string _date;
+        private readonly DateTime _dateTime;
+        private string _type;
+        private readonly string _originalValue;
+        private readonly int _index;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="DayEntity"/> class.
+        /// </summary>
+        public DayEntity(string value, int index, DateTime dateTime)
+        {
+            Type = "builtin.datetimeV2.DATE";
+            _originalValue = value;
+            _index = index;
+
+            _dateTime = dateTime;
+            _date = DateTimeUtility.GetDateString(dateTime);
+        }
+
+        /// <summary>
+        /// Gets the Value of the entity.
+        /// </summary>
+        [Resolution("date")]
+        public string Date => _date;
+
+        /// <summary>
+        /// Gets the date time.
+        /// </summary>
+        public DateTime DateTime => _dateTime;
+
+        /// <summary>
+        /// Gets the type of the entity as labeled by the model.
+        /// </summary>
+        public string Type {
+            get => _type;
+            set => _type = value;
+        }
+
+        /// <summary>
+        /// Gets the value of the entity from the original text.
+        /// </summary>
+        public string Value => _originalValue;
+
+        /// <summary>
+        /// Gets the index of the entity in the original text.
+        /// </summary>
+        public int Index => _index;
+
+        /// <inheritdoc />
+        public override string ToString() => Date;
+    }
+}

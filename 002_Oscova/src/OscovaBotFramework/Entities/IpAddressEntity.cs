@@ -1,0 +1,46 @@
+namespace Melrono.Bot.Oscova.Entities
+{
+    using Interfaces;
+
+    /// <summary>
+    /// This class represents a ip address information found in user's message.
+    /// </summary>
+    /// <seealso cref="IEntity" />
+    public sealed class IpAddressEntity : IEntity
+    {
+        private string _type;
+        private readonly string _originalValue;
+        private readonly int _index;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="IpAddressEntity"/> class.
+        /// </summary>
+        public IpAddressEntity(string value, int index)
+        {
+            Type = "builtin.ipv4";
+            _originalValue = value;
+            _index = index;
+        }
+
+        /// <summary>
+        /// Gets the type of the entity as labeled by the model.
+        /// </summary>
+        public string Type {
+            get => _type;
+            set => _type = value;
+        }
+
+        /// <summary>
+        /// Gets the value of the entity from the original text.
+        /// </summary>
+        public string Value => _originalValue;
+
+        /// <summary>
+        /// Gets the index of the entity in the original text.
+        /// </summary>
+        public int Index => _index;
+
+        /// <inheritdoc />
+        public override string ToString() => Value;
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+using Melrono.Bot.Oscova.Attributes;
+using Melrono.Bot.Oscova.Entities;
+using Melrono.Bot.Oscova.Interfaces;
+using Melrono.Bot.Oscova.Utilities;
+
+namespace Melrono.Bot.Oscova.Recognizers.English
+{
+    public sealed class IndianStateRecognizer : EntryRecognizer
+    {
+        public IndianStateRecognizer()
+            : base("IndianState", StringComparer.OrdinalIgnoreCase)
+        {
+            Entries = EntryData.GetIndianStates();
+        }
+
+        protected override IEntity CreateEntity(MatchItem match)
+        {
+            return new StateNameEntity("IndianState", match.Value, match.Index, match.Reference);
+        }
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using Melrono.Bot.Oscova.Entities;
+using Melrono.Bot.Oscova.Interfaces;
+
+namespace Melrono.Bot.Oscova.Recognizers.English
+{
+    public sealed class MusicGenreRecognizer : EntryRecognizer
+    {
+        public MusicGenreRecognizer()
+            : base("MusicGenre", StringComparer.OrdinalIgnoreCase)
+        {
+            Entries.Add("Blues");
+            Entries.Add("Blues Rock");
+            Entries.Add("Country");
+            Entries.Add("Easy Listening");
+            Entries.Add("Folk/Rock");
+            Entries.Add("Rockabilly");
+            Entries.Add("Swamp Pop");
+            Entries.Add("Tejano");
+            Entries.Add("Traditional Country");
+            Entries.Add("Conjunto");
+            Entries.Add("Western");
+            Entries.Add("Western Swing");
+            Entries.Add("Hillbilly");
+            Entries.Add("Bluegrass");
+            Entries.Add("Contemporary");
+            Entries.Add("Cajun");
+            Entries.Add("Neotraditional");
+            Entries.Add("New Traditional");
+            Entries.Add("Honky Tonk");
+            Entries.Add("Native American");
+            Entries.Add("Texas");
+            Entries.Add("Red Dirt");
+            Entries.Add("Texas Country");
+            Entries.Add("Urban");
+            Entries.Add("Soul");
+            Entries.Add("Traditional Urban");
+            Entries.Add("Spiritual");
+            Entries.Add("Contemporary Urban");
+            Entries.Add("Urban Pop");
+            Entries.Add("Soul Pop");
+            Entries.Add("Contemporary Inspirational");
+            Entries.Add("Gospel Choir");
+            Entries.Add("Southern Gospel");
+            Entries.Add("Funk");
+            Entries.Add("Rhythm And Blues");
+            Entries.Add("Medieval");
+            Entries.Add("Renaissance");
+            Entries.Add("Baroque");
+            Entries.Add("Classical");
+            Entries.Add("Early Music");
+            Entries.Add("Romantic");
+            Entries.Add("Impressionist");
+            Entries.Add("Modern");
+            Entries.Add("Post-Modern");
+            Entries.Add("Avant-Garde");
+            Entries.Add("Twentieth Century Classical");
+            Entries.Add("Symphony");
+            Entries.Add("Symphony Orchestra");
+            Entries.Add("Concert Orchestra");
+            Entries.Add("Wind Ensemble");
+            Entries.Add("Concert Band");
+            Entries.Add("Brass Band");
+            Entries.Add("Chorus");
+            Entries.Add("Madrigals");
+            Entries.Add("Jazz");
+            Entries.Add("Fusion");
+            Entries.Add("Improvisational");
+            Entries.Add("Big Band");
+            Entries.Add("Swing");
+            Entries.Add("Vocal");
+            Entries.Add("Dixieland");
+            Entries.Add("Ragtime");
+            Entries.Add("Swing Era Vocal Group");
+            Entries.Add("Standard");
+            Entries.Add("Bop");
+            Entries.Add("Cool");
+            Entries.Add("Progressive");
+            Entries.Add("Free Jazz");
+            Entries.Add("Bossa Nova");
+            Entries.Add("Jazz Funk");
+            Entries.Add("Latin Jazz");
+            Entries.Add("Mainstream");
+            Entries.Add("Smooth Jazz");
+            Entries.Add("Soul Jazz");
+            Entries.Add("Straight-Ahead");
+            Entries.Add("Vocal Jazz");
+            Entries.Add("Funk/Go-Go");
+            Entries.Add("Standup/Anti-folk");
+            Entries.Add("Protest Singer/Songwriter");
+            Entries.Add("Alaska Music");
+            Entries.Add("Cowboy Singer");
+            Entries.Add("Quebec Music");
+            Entries.Add("Celtic");
+            Entries.Add("Music of Canada");
+            Entries.Add("French Music");
+            Entries.Add("Fado");
+            Entries.Add("Modern Dubstep");
+            Entries.Add("Trap");
+            Entries.Add("House");
+            Entries.Add("Chillstep");
+            Entries.Add("Filthstep");
+            Entries.Add("Dubstep");
+            Entries.Add("Brostep");
+            Entries.Add("Slow Motion");
+            Entries.Add("Electro House");
+            Entries.Add("Hipster House");
+            Entries.Add("Breakbeat Hardcore");
+            Entries.Add("Jungle");
+            Entries.Add("Drum and Bass");
+            Entries.Add("Regstep");
+            Entries.Add("Hardstep");
+            Entries.Add("Techno");
+            Entries.Add("Techstep");
+            Entries.Add("Trance");
+            Entries.Add("Trancecore");
+            Entries.Add("Hardcore Techno");
+            Entries.Add("Chicago Hardcore");
+            Entries.Add("Drill and Bass");
+            Entries.Add("Freeform Hardcore");
+            Entries.Add("Happy Hardcore");
+            Entries.Add("Hardcore Jungle");
+            Entries.Add("J-Core");
+            Entries.Add("Mash-Core");
+            Entries.Add("Speedcore");
+            Entries.Add("Bouncy Techno");
+            Entries.Add("Color Hardcore");
+            Entries.Add("State Side Hardcore");
+            Entries.Add("Acid");
+            Entries.Add("Psytrance");
+            Entries.Add("Psydub");
+            Entries.Add("Industrial Trance");
+            Entries.Add("Full On");
+            Entries.Add("Zenonesque");
+            Entries.Add("Suomisaundi");
+            Entries.Add("Bleep");
+            Entries.Add("Breakcore");
+            Entries.Add("Grindcore");
+            Entries.Add("Nerdcore");
+            Entries.Add("Schranz");
+            Entries.Add("Noisecore");
+            Entries.Add("Trip-hop");
+            Entries.Add("Electroacoustic");
+            Entries.Add("Illbient");
+            Entries.Add("Background");
+            Entries.Add("Dub-techno");
+            Entries.Add("Eurobeat / Italodance");
+            Entries.Add("Niconico Douga");
+            Entries.Add("The Boom");
+            Entries.Add("Boucan d'enfer");
+            Entries.Add("Catgroove");
+            Entries.Add("Disco Music");
+            Entries.Add("Dub");
+            Entries.Add("Moombahton");
+            Entries.Add("Moog Music");
+            Entries.Add("Hip hop");
+            Entries.Add("Conscious");
+            Entries.Add("Political");
+            Entries.Add("Alternative");
+        }
+
+        protected override IEntity CreateEntity(MatchItem match)
+        {
+            return new MusicGenreEntity(match.Value, match.Index, match.Reference);
+        }
+    }
+}

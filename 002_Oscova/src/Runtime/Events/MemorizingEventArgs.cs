@@ -1,0 +1,50 @@
+using System;
+using System.Xml.Linq;
+using Melrono.Bot.Siml.Helper;
+
+namespace Melrono.Bot.Siml.Events
+{
+	public class MemorizingEventArgs:EventArgs
+	{
+		#region Fields
+		readonly BotUser _user;
+		readonly XDocument _document;
+		#endregion
+		#region Constructors
+		public MemorizingEventArgs(BotUser user, XDocument document)
+		{
+			_user=user;
+			_document=document;
+			OnLearn(Document);
+		}
+		#endregion
+		#region Properties
+		public BotUser User
+		{
+			get{return _user;}
+		}
+		public XDocument Document
+		{
+			get{return _document;}
+		}
+		#endregion
+		#region Methods
+		public XDocument MergeWith(XDocument userDocument)
+		{
+			var document = Document.MergeConcepts(userDocument);
+			OnLearn(document);
+			return document;
+		}
+		void OnLearn(XDocument document)
+		{
+			var learnElement = document.Root;
+			if(null==learnElement) return;
+			var categoryElements = learnElement.Elements("category");
+			foreach(var element in categoryElements)
+            {
+                if(element.Attribute("username")==null) element.Add(new XAttribute("username",User.ID));
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,39 @@
+namespace Melrono.Bot.Common
+{
+    public class JsScriptEngine : IScriptEngine
+    {
+        public JsScriptEngine(Interfaces.IBot bot)
+        {
+            {
+                var simlBot = bot as Melrono.Bot.Siml.SimlBot;
+                if (simlBot != null)
+                    JavaScriptEngine =
+                        new Jint.Engine(
+                                s => s.AllowClr().Culture(simlBot.Culture))
+                            .SetValue("bot", simlBot)
+                            .SetValue("user", simlBot.MainUser);
+                var oscovaBot = bot as Melrono.Bot.Oscova.OscovaBot;
+                if (oscovaBot != null)
+                    JavaScriptEngine =
+                        new Jint.Engine(
+                                s =>
+                                    s.AllowClr()
+                                        .Culture(oscovaBot.Language.Culture))
+                            .SetValue("bot", oscovaBot)
+                            .SetValue("user", oscovaBot.MainUser);
+            }
+            TypeSynonyms = new[] {"jressian"};
+        }
+
+        public string Type => Tag.Const.ScriptTypes.JavaScript;
+
+        public string[] TypeSynonyms { get; }
+
+        public Jint.Engine JavaScriptEngine { get; set; }
+
+        public object Execute(string script)
+        {
+            return JavaScriptEngine?.Execute(script).GetCompletionValue();
+        }
+    }
+}

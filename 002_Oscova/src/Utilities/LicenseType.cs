@@ -1,0 +1,10 @@
+namespace Melrono.Bot.Utilities
+{
+    internal enum LicenseType : byte
+    {
+        Community,
+        IndividualDeveloper,
+        Enterprise,
+        Trial
+    }
+}

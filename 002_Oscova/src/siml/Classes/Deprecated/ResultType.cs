@@ -1,0 +1,9 @@
+namespace Melrono.Bot.Siml.Classes.Deprecated
+{
+    public enum ResultType
+    {
+        Normal,
+        Timedout,
+        Empty
+    }
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+using Melrono.Bot.Common;
+using Melrono.Bot.Common.Delegates;
+using Melrono.Bot.Common.Enums;
+using Melrono.Bot.Common.Interfaces;
+using Melrono.Bot.Siml.Graph;
+using Melrono.Bot.Siml.Interfaces;
+using Melrono.Utilities;
+
+namespace Melrono.Bot.Siml
+{
+    public sealed class SimlClassicInterpreter : BaseInterpreter<IAdapter, Context>
+    {
+        internal SimlClassicInterpreter(AdapterEvaluator<IAdapter, Context> evaluator, TimeoutProvider<Context> timeoutProvider, IBinder<Context> t = null) :
+            base(evaluator, timeoutProvider, t)
+        {
+        }
+
+        internal static SimlClassicInterpreter Create()
+        {
+            AdapterEvaluator<IAdapter, Context> ed = (x1, x2) => x1.Evaluate(x2);
+            TimeoutProvider<Context> t = (s) => s.Request.Timeout.IsTimedOut();
+            Binder b = new Binder();
+
+            return new SimlClassicInterpreter(ed, t, b);
+        }
+
+        /// <summary>
+        /// Saves a model node to the graph.
+        /// </summary>
+        /// <param name="elementNode">The XML node to be saved.</param>
+        /// <param name="parameter">The context.</param>
+        /// <param name="graphNode">The node to append the model to.</param>
+        /// <returns></returns>
+        public XDocument SaveToGraph(XElement elementNode, Context parameter, GraphNode graphNode)
+        {
+            List<XElement> plainResponseCategory = new List<XElement>();
+
+            XElement templateElement = elementNode;
+            string target = "Concepts";
+            Context context = parameter;
+
+            ProcessAndReplaceAll(templateElement, target, context);
+
+            XElement concept = new XElement("category");
+            concept.Add(new XAttribute("name", parameter.Response.Concept));
+            concept.Add(new XAttribute("concept-type", parameter.Response.ConceptType));
+            concept.Add(new XAttribute("repeat-concept", parameter.Response.ConceptRepeat));
+
+            bool matchCategory = false;
+            foreach (XElement element in elementNode.Elements("concept"))
+            {
+                concept.Add(element);
+                matchCategory = true;
+            }
+            if (matchCategory)
+                plainResponseCategory.Add(concept);
+            plainResponseCategory.AddRange(elementNode.Elements("category"));
+
+            XDocument doc = new XDocument();
+            XElement root = new XElement("roots");
+            foreach (XElement element in plainResponseCategory)
+            {
+                root.Add(element);
+            }
+            doc.Add(root);
+            parameter.Bot.SaveModel(doc, graphNode);
+
+            return doc;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melrono.Bot.Siml.Collections
+{
+    public enum TokenizerType
+    {
+        Text,
+        Word,
+        Regex
+    }
+}

@@ -1,0 +1,8 @@
+namespace Melrono.Bot.Siml
+{
+    public enum ConceptType
+    {
+        Public,
+        Private
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melrono.Bot.Siml
+{
+    public enum DelayStatus
+    {
+        Created,
+        Running,
+        Completed
+    }
+}

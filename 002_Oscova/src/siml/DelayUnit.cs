@@ -1,0 +1,9 @@
+namespace Melrono.Bot.Siml
+{
+    public enum DelayUnit
+    {
+        Second,
+        Minute,
+        Hour
+    }
+}

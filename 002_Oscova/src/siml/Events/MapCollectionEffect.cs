@@ -1,0 +1,10 @@
+namespace Melrono.Bot.Siml.Events
+{
+    public enum MapCollectionEffect
+    {
+        MapAdded,
+        MapRemoved,
+        CollectionCleared,
+        MapUpdated
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melrono.Bot.Siml
+{
+    public enum FilterTarget
+    {
+        Input,
+        Output,
+        Both
+    }
+}

@@ -1,0 +1,11 @@
+namespace Melrono.Bot.Siml.Graph
+{
+    public enum MatchState
+    {
+        UserInput,
+        Previous,
+        Concept,
+        None,
+        Bot
+    }
+}

@@ -1,0 +1,9 @@
+namespace Melrono.Bot.Siml.Graph
+{
+    public enum WildcardType
+    {
+        None,
+        Ranged,
+        Strict
+    }
+}

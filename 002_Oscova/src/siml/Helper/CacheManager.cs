@@ -1,0 +1,121 @@
+using System.Collections.Generic;
+using Melrono.Bot.Siml.Interfaces;
+
+namespace Melrono.Bot.Siml.Helper
+{
+    public sealed class CacheManager : ICacheManager
+    {
+        private readonly Dictionary<int, object> _mIntToObjectMap = new Dictionary<int, object>();
+        private readonly Dictionary<object, int> _mObjectToIntMap = new Dictionary<object, int>();
+
+        public CacheManager()
+        {
+            Add(string.Empty);
+            Add("Star");
+        }
+
+        public int Add(object value)
+        {
+            if (value == null) 
+                return 0;
+            
+            if (_mObjectToIntMap.TryGetValue(value, out var result))
+                return result;
+            
+            lock (_mIntToObjectMap)
+            {
+                result = _mIntToObjectMap.Count + 1;
+                _mIntToObjectMap[result] = value;
+                _mObjectToIntMap[value] = result;
+            }
+            return result;
+        }
+
+        public void Clear()
+        {
+            lock (_mIntToObjectMap)
+            {
+                _mIntToObjectMap.Clear();
+                _mObjectToIntMap.Clear();
+            }
+        }
+
+        public T GetValue<T>(int key)
+        {
+            lock (_mIntToObjectMap)
+            {
+                if (_mIntToObjectMap.TryGetValue(key, out var obj)) return (T)obj;
+            }
+            return default(T);
+        }
+
+        public bool Remove(int key)
+        {
+            lock (_mIntToObjectMap)
+            {
+                if (!_mIntToObjectMap.TryGetValue(key, out var obj)) return false;
+                return _mObjectToIntMap.Remove(obj) ? _mIntToObjectMap.Remove(key) : false;
+            }
+        }
+
+        public bool IsEmpty => _mIntToObjectMap.Count == 0;
+
+        public int Size => _mIntToObjectMap.Count;
+    }
+
+    public class CacheManagerEx : ICacheManager
+    {
+        private int _mIndex;
+        private readonly Dictionary<int, object> _mInner = new Dictionary<int, object>();
+        private readonly int _mIndex1;
+        private readonly int _mIndex2;
+        
+        public CacheManagerEx()
+        {
+            _mInner.Add(1, string.Empty);
+            _mIndex1 = 1;
+            _mInner.Add(2, "Star");
+            _mIndex2 = 2;
+            _mIndex = 2;
+        }
+
+        public int Add(object value)
+        {
+            if (value == null) return 0;
+            switch (value)
+            {
+                case string stringValue:
+                {
+                    if (stringValue == string.Empty)
+                        return _mIndex1;
+                    if (stringValue == "Star")
+                        return _mIndex2;
+                    break;
+                }
+            }
+            _mIndex++;
+            _mInner.Add(_mIndex, value);
+            return _mIndex;
+        }
+
+        public bool Remove(int key)
+        {
+            return _mInner.Remove(key);
+        }
+
+        public T GetValue<T>(int key)
+        {
+            if (_mInner.TryGetValue(key, out var obj)) return (T) obj;
+            return default(T);
+        }
+
+        public void Clear()
+        {
+            _mInner.Clear();
+        }
+
+        public bool IsEmpty => Size == 0;
+
+        public int Size => _mInner.Count;
+    }
+}

@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Xml.Linq;
+using Melrono.Bot.Siml.Helper;
+
+namespace Melrono.Bot.Siml.Information
+{
+    public class SimlInfo
+    {
+        private readonly XDocument _mDocument;
+        private readonly string _mFileName;
+        private readonly List<ConceptInfo> _mConcepts;
+
+        public SimlInfo(XDocument simlDocument, string fileName = "")
+        {
+            _mDocument = new XDocument(simlDocument);
+            var rootElement = Document.Root;
+            if (fileName != string.Empty)
+            {
+                _mFileName = fileName;
+            }
+            _mConcepts = new List<ConceptInfo>();
+            if (rootElement != null)
+                foreach (var node in rootElement.Elements("concept"))
+                {
+                    var parentConcept = new ConceptInfo(this, node);
+                    Concepts.Add(parentConcept);
+                }
+        }
+
+        public XDocument Document => _mDocument;
+
+        public string FileName => _mFileName;
+
+        public List<ConceptInfo> Concepts => _mConcepts;
+    }
+}

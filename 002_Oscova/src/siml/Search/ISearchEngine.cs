@@ -1,0 +1,7 @@
+namespace Melrono.Bot.Siml.Search
+{
+    public interface ISearchEngine
+    {
+        SearchResult GetSearchResult(SearchQuery searchQuery, SearchItem searchItem);
+    }
+}

@@ -1,0 +1,12 @@
+namespace Melrono.Bot.Siml.Search
+{
+    public enum SearchTokenType
+    {
+        Word,
+        PriorityWord,
+        ChunkFrontWord,
+        ChunkBackWord,
+        Regex,
+        Set
+    }
+}

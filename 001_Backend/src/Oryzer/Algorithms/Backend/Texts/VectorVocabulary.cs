@@ -160,6 +160,10 @@ namespace Melrono.Oryzer.TextRepresentation
                     Dimension = dimension;
                     progressReportPeriod = Math.Max(1, wordsCount / ProgressReportInterval);
                 }
+                else
+                {
+                    throw new InvalidDataException("Binary vector file does not contain vocabulary and dimension information.");
+                }
                 while (true)
                 {
                     try
@@ -231,7 +235,7 @@ namespace Melrono.Oryzer.TextRepresentation
                     return;
                 }
 
-                var parts = firstLine.Split(' ');
+                var parts = firstLine.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
 
                 var progressReportPeriod = 0;
                 var dimensionProvided = false;
@@ -302,14 +306,14 @@ namespace Melrono.Oryzer.TextRepresentation
             var data = new float[Dimension];
             for (int i = 1; i < wordParts.Length; i++)
             {
-                var value = float.Parse(wordParts[i]);
+                var value = float.Parse(wordParts[i], System.Globalization.CultureInfo.InvariantCulture);
                 data[i - 1] = value;
 
                 if (value > _upperBound)
                 {
                     _upperBound = value;
                 }
-                else if (value < _lowerBound)
+                if (value < _lowerBound)
                 {
                     _lowerBound = value;
                 }
@@ -369,7 +373,7 @@ namespace Melrono.Oryzer.TextRepresentation
                     float denominator = wordVector.Norm();
                     if (denominator != 0)
                     {
-                        wordVector.Multiply(1f / denominator);      //Divides each vector by its norm
+                        wordVector = new WordVector(wordVector.Data.Select(v => v / denominator).ToArray());      //Divides a copy of each vector by its norm
                         sentenceVector = sentenceVector.Add(wordVector);
                         count++;
                     }

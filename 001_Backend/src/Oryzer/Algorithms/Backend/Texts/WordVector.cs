@@ -91,8 +91,7 @@ namespace Melrono.Oryzer.TextRepresentation
 
         internal IEnumerable<VectorComparison> GetCosineNearest(IEnumerable<WordVector> wordVectors, int maxCount)
         {
-            maxCount++;
-            var list = wordVectors.AsParallel().Select(GetCosineSimilarity).OrderByDescending(s => s.Similarity).Take(maxCount).Skip(1);
+            var list = wordVectors.Where(w => !ReferenceEquals(w, this)).AsParallel().Select(GetCosineSimilarity).OrderByDescending(s => s.Similarity).Take(maxCount);
             return list;
         }
 
@@ -142,7 +141,7 @@ namespace Melrono.Oryzer.TextRepresentation
         
         public override string ToString()
         {
-            var vectorInfo = string.Join(" ", Data);
+            var vectorInfo = string.Join(" ", Data.Select(v => v.ToString(System.Globalization.CultureInfo.InvariantCulture)));
             return $"{Word} {vectorInfo}";
         }
     }

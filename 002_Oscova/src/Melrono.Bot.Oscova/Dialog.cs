@@ -16,6 +16,7 @@ namespace Melrono.Bot.Oscova
         private readonly QuickReplyCollection _quickReplies;
         private readonly List<ComponentInfo> _componentMethods;
         private readonly List<IntentInfo> _intents;
+        private readonly List<IntentHandler> _conversations;
 
         /// <summary>
         /// The quick reply choices.
@@ -54,11 +55,22 @@ namespace Melrono.Bot.Oscova
         internal List<IntentInfo> Intents => _intents;
 
         /// <summary>
+        /// Gets the intents defined in SIML for this dialog.
+        /// </summary>
+        internal List<IntentHandler> Conversations => _conversations;
+
+        /// <summary>
+        /// Gets whether a quick reply added now becomes an intent: only until the dialog has been trained.
+        /// </summary>
+        internal bool CanShowQuickReply() => _intents.Count == 0;
+
+        /// <summary>
         /// Initializes an instance of <see cref="Dialog"/>
         /// </summary>         
         protected Dialog()
         {
             _intents = new List<IntentInfo>();
+            _conversations = new List<IntentHandler>();
             _componentMethods = new List<ComponentInfo>();
             _quickReplies = new QuickReplyCollection(this);
             _dialogName = GetType().Name;

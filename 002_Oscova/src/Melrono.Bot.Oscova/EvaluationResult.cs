@@ -18,6 +18,7 @@ namespace Melrono.Bot.Oscova
         private readonly EvaluationStats _stats;
         private IntentCollection _intents;
         private readonly EntityCollection _entities;
+        private readonly EvaluationSession _session;
 
         internal Request Request => _request;
 
@@ -32,7 +33,22 @@ namespace Melrono.Bot.Oscova
             Intents = new IntentCollection(request.Bot);
             _entities = entities;
             _stats = new EvaluationStats(this);
+            _session = new EvaluationSession(_context.RequestID);
         } 
+
+        internal EvaluationSession Session => _session;
+
+        /// <summary>
+        /// Gets the result used when no intent matched: a viable contextual fallback, else a default fallback,
+        /// else an empty result.
+        /// </summary>
+        internal IntentResult CreateNoIntentResult()
+        {
+            var intents = Request.Bot.Dialogs.Intents;
+            var fallback = intents.FirstOrDefault(i => i.Type == IntentType.ContextualFallback && i.IsViable(Request, Context))
+                ?? intents.FirstOrDefault(i => i.Type == IntentType.DefaultFallback && i.IsViable(Request, Context));
+            return fallback != null ? new IntentResult(fallback.Expressions[0]) : new IntentResult();
+        }
 
         internal IntentResult SearchForIntents()
         {
@@ -42,11 +58,11 @@ namespace Melrono.Bot.Oscova
             {
                 switch (expr.Type)
                 {
-                    case IntentType.Expression:
+                    case IntentType.UserDeclared:
                         var expression = expr.Expressions[0];
                         intentMatches.Add(expression);
 
-                        if (Context.SuggestedIntent != null && Context.SuggestedIntent.Dialog == expr.Dialog)
+                        if (Context.Intent != null && Context.Intent.Dialog == expr.Dialog)
                         {
                             return new IntentResult(expression);
                         }

@@ -20,16 +20,16 @@ namespace Melrono.Bot.Oscova
         /// <summary>
         /// Gets elapsed processing time of normalization. 
         /// </summary>
-        public TimeSpan NormalizationTime => _evaluationResult.Request.NormalizationTime;
+        public TimeSpan NormalizationTime => _evaluationResult.Request.NormalizationProcessTime;
 
         /// <summary>
         /// Gets elapsed processing time of tokenization. 
         /// </summary>
-        public TimeSpan TokenizationTime => _evaluationResult.Request.TokenizationTime;
+        public TimeSpan TokenizationTime => _evaluationResult.Request.TokenizationProcessTime;
 
         /// <summary>
         /// Gets elapsed processing time of entity extraction. 
         /// </summary>
-        public TimeSpan EntityExtractionTime => _evaluationResult.Request.EntityExtractionTime; 
+        public TimeSpan EntityExtractionTime => _evaluationResult.Request.CategorizationProcessTime; 
     }
 }

@@ -107,9 +107,9 @@ namespace Melrono.Bot.Oscova
             if (Intent == null)
                 return;
 
-            context.SuggestedIntent = Intent;
+            context.Intent = Intent;
 
-            Intent.ProcessRequest(context, result);
+            Intent.ProcessResult(context, result);
         }
 
         internal IntentInfo Intent => _intent;
@@ -119,5 +119,14 @@ namespace Melrono.Bot.Oscova
         internal double RateModifier { get => _rateModifier; set => _rateModifier = value; }
 
         internal double FinalScore => ContextualRank + RateModifier;
+
+        internal double MaxPossibleScore { get; set; }
+
+        internal int ExpressionValueLength { get; set; }
+
+        /// <summary>
+        /// Gets the number of request tokens the expression matched.
+        /// </summary>
+        internal double TextComplexity { get; set; }
     }
 }

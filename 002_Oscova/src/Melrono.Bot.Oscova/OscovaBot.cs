@@ -24,7 +24,6 @@ using Melrono.Log;
 using Melrono.Oryzer.Convolution;
 using Melrono.Utilities;
 using Melrono.VA.Timing;
-using Melrono.Bot.Common.Utilities;
 
 namespace Melrono.Bot.Oscova
 {
@@ -183,7 +182,7 @@ namespace Melrono.Bot.Oscova
                 OscovaBot.Logger.Info<Trainer>(e.ToString());
             };
 
-            SimlInterpreter = SimlModernInterpreter.GetInstance();
+            SimlInterpreter = SimlModernInterpreter.Create();
             SimlInterpreter.Logger.LogReceived += (s, e) =>
             {
                 e.Log.Source = "SimlInterpreter";
@@ -256,6 +255,7 @@ namespace Melrono.Bot.Oscova
         internal static LicenseManager License => license;
 
         internal ScoreEngine ScoreEngine { get; }
+        internal CustomThresholds CustomThresholds { get; } = new CustomThresholds();
         internal AutoClassifier Classifier
         {
             get => classifier;
@@ -432,7 +432,7 @@ namespace Melrono.Bot.Oscova
         /// <param name="simlDocuments">The siml documents.</param>
         public void Import(IEnumerable<XDocument> simlDocuments)
         {
-            var document = simlDocuments.GetSequencedDocument();
+            var document = HelperUtility.GetSequencedDocument(simlDocuments);
             Import(document);
         }
         #endregion
@@ -482,7 +482,7 @@ namespace Melrono.Bot.Oscova
         /// <param name="wordDistance">The word distance.</param>
         public void CreateCompositeType(string compositeTypeName, IEnumerable<string> childrenTypes, int wordDistance = 2)
         {
-            Recognizers.AddCompositeType(compositeTypeName, childrenTypes, wordDistance);
+            Recognizers.RegisterComposite(compositeTypeName, childrenTypes, wordDistance);
         }
 
         /// <summary>
@@ -655,21 +655,21 @@ namespace Melrono.Bot.Oscova
 
             if (Configuration.StoreUserHistory)
             {
-                request.User.History.AddLimited(request, Configuration.UserHistoryLimit);
+                request.User.requestHistory.AddLimited(request, Configuration.UserHistoryLimit);
             }
 
-            if (!Trainer.Trained)
+            if (!Trainer.HasTrained)
             {
                 throw new InvalidOperationException("You need to train the bot before using the 'Evaluate' method. Please invoke either 'Enroll' method or 'Load' method depending on what your requirements are. " +
                                                     "You can use 'TrainAutomatically' method for faster loading.");
             }
 
-            Logger.Info<OscovaBot>($"Intents available are - {Dialogs.IntentInfos.Count}");
+            Logger.Info<OscovaBot>($"Intents available are - {Dialogs.Intents.Count}");
             Logger.Info<OscovaBot>($"Entered input - '{request.Text}'");
 
             Stopwatch stopWatch = Stopwatch.StartNew();
-            ContextCollection contextCollection = request.User.Context;
-            contextCollection.UpdateAndCheckFirstMessage();
+            Context contextCollection = request.User.Context;
+            contextCollection.RemoveDisactiveContext();
             #endregion
 
             EntityCollection entities = Recognizers.ExtractEntities(request);
@@ -686,7 +686,7 @@ namespace Melrono.Bot.Oscova
                     }
                 }
 
-                var intentResult = this.ScoreEngine.ComputeResult(request, expressionEntities, expressionInfo);
+                var intentResult = this.ScoreEngine.Score(request, expressionEntities, expressionInfo);
                 if (intentResult != IntentResult.Empty && intentResult.Score >= Configuration.Scoring.MinimumScore)
                 {
                     result.Intents.Add(intentResult);
@@ -711,11 +711,11 @@ namespace Melrono.Bot.Oscova
 
             foreach (ContextItem contextItem in contextCollection)
             {
-                ++contextItem.Age;
+                ++contextItem.CallCount;
             }
 
             result.Stats.ProcessingTime = stopWatch.Elapsed;
-            Stats.AddTimeSpanToProcessingTime(result.Stats.ProcessingTime);
+            Stats.SetProcessingTime(result.Stats.ProcessingTime);
             Stats.IncrementSimlNodeCount(request.ParsedSimlNodes);
             Stats.IncrementWordCount(request.Grammar);
             Stats.IncrementEvaluationCount(request.EvaluationCount);

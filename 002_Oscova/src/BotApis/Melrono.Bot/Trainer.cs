@@ -77,7 +77,7 @@ namespace Melrono.Bot.Oscova
         /// <returns>The training data to save to an external storage.</returns>
         public XDocument GetTrainingData()
         {
-            if (Oscova.Configuration.ProcessingMode == ProcessingMode.Default)
+            if (Oscova.Configuration.ProcessingMode == ProcessingMode.Standard)
             {
                 OscovaBot.Logger.Warn($"The selected processing mode ({ Oscova.Configuration.ProcessingMode }) is not compatible with machine learning. This mode was designed to produce repeatable results. Enabling machine learning will have no effect.");
             }
@@ -122,7 +122,7 @@ namespace Melrono.Bot.Oscova
             Oscova.Classifier.MaxDelta = Oscova.Configuration.MachineLearning.MaxLoss;
 
             OscovaBot.Logger.Info($"Invoking OnCompute method on each context and attribute...");
-            Oscova.Invoke(TrainingEvent.OnCompute, EventArgs.Empty);
+            Oscova.OnTrainingChanged(TrainingStatus.Started, EventArgs.Empty);
 
             OscovaBot.Logger.Info($"Tokenizing... ");
             BuildDialogs();
@@ -136,7 +136,7 @@ namespace Melrono.Bot.Oscova
             {
                 Classifier = Oscova.Classifier,
             });
-            Oscova.Invoke(TrainingEvent.OnFinished, arguments);
+            Oscova.OnTrainingChanged(TrainingStatus.Finished, arguments);
             HasTrained = true;
         }
 
@@ -178,13 +178,13 @@ namespace Melrono.Bot.Oscova
             var vocabulary = Oscova.Language.Vocabulary;
             foreach (var expression in Oscova.Dialogs.Expressions)
             {
-                foreach (var token in expression.Tokens.Where(t => t.Type == TokenType.Word))
+                foreach (var token in expression.Tokens.Where(t => t.Type == ExpressTokenType.Word))
                 {
                     WordInfo wordInfo;
                     if (vocabulary.Contains(token.Value))
                     {
                         wordInfo = vocabulary[token.Value];
-                        wordInfo.Usages++;
+                        wordInfo.Count++;
                     }
                     else
                     {
@@ -408,7 +408,7 @@ namespace Melrono.Bot.Oscova
             else
             {
                 OscovaBot.Logger.Info($"Loading all recognizers...");
-                Oscova.Recognizers.LoadRecognizers();
+                Oscova.Recognizers.LoadAllTypes();
                 foreach (var r in requiredEntities)
                 {
                     if (r.ToLower().StartsWith("contextual:"))

@@ -107,5 +107,7 @@ namespace Melrono.Bot.Oscova.Collections
 
         public string Value => _value;
         public HashSet<string> Synonyms => _synonyms;
+        internal bool IsPartOfExpression { get; set; }
+        internal bool IsEntityDataSet { get; set; }
     }
 }

@@ -58,7 +58,7 @@ namespace Melrono.Bot.Oscova
 			get { return processingMode; }
 			set
 			{
-				if (OscovaBot.Core.IsTrial && value == ProcessingMode.Deep) throw new LicenseTypeException();
+				if (OscovaBot.License.IsTrial && value == ProcessingMode.Deep) throw new LicenseTypeException();
 				processingMode = value;
 				base.OnPropertyChanged(nameof(this.ProcessingMode));
 			}

@@ -25,6 +25,10 @@ namespace Melrono.Bot.Oscova
 			n0++;
 		}
 
+		internal void IncrementSimlNodeCount(int count) { this.SimlNodeCount += count; }
+		internal void IncrementWordCount(int count) { this.WordCount += count; }
+		internal void IncrementEvaluationCount(int count) { this.EvaluationCount += count; }
+
 		internal void SetNormalizationTime(TimeSpan span)
 		{
 			this.NormalizationTime = TimeSpan.FromMilliseconds(this.NormalizationTime.TotalMilliseconds + (span.TotalMilliseconds - this.NormalizationTime.TotalMilliseconds) / n1);
@@ -53,5 +57,8 @@ namespace Melrono.Bot.Oscova
 		public TimeSpan NormalizationTime { get { return normalizationTime; } private set { normalizationTime = value; } }
 		public TimeSpan TokenizationTime { get { return tokenizationTime; } private set { tokenizationTime = value; } }
 		public TimeSpan EntityExtractionTime { get { return entityTime; } private set { entityTime = value; } }
+		public int SimlNodeCount { get; private set; }
+		public int WordCount { get; private set; }
+		public int EvaluationCount { get; private set; }
 	}
 }

@@ -47,6 +47,8 @@ namespace Melrono.Bot.Oscova
 
 			this.bot.Timer.Tick += OnTimerTick;
 
+			this.Settings.Load(bot.DefaultUserSettings);
+
 			this.Settings.Add(Constants.CONSTAN380, () => this.ID);
 			this.Settings.Add(Constants.CONSTAN381, () => this.IsMain.ToString());
 			this.Settings.Add(Constants.CONSTAN382, () =>

@@ -69,7 +69,7 @@ namespace Melrono.Bot.Oscova
 
 			OscovaBot.Logger.Info<Context>(string.Format(Constants.CONSTAN33, item.Name));
 
-			item.InvokeIfNecessary();
+			item.StartTimer();
 		}
 
 		public void Add(string contextName, int lifeSpan)

@@ -44,7 +44,7 @@ namespace Melrono.Bot.Oscova.Collections
                 throw new InvalidOperationException(
                     string.Format(Localization.Get("#Oscova.Exception.QuickReplyUnsupported"), Localization.Get("#Oscova.Exception.QuickReplyUnsupported.Argu1")));
             if (dialog.CanShowQuickReply() == false)
-                OscovaBot.ShowRuntimeWarning(Localization.Get("#Oscova.Warn.UnableToDisplayQuickReply"));
+                OscovaBot.Logger.Warn(Localization.Get("#Oscova.Warn.UnableToDisplayQuickReply"));
             quickRepliesList.Add(item);
         }
 

@@ -74,5 +74,20 @@ namespace Melrono.Bot.Oscova
         internal TimeSpan TokenizationProcessTime { get; private set; }
         internal TimeSpan NormalizationProcessTime { get; private set; }
         internal TimeSpan CategorizationProcessTime { get; set; }
+
+        /// <summary>
+        /// Gets the number of SIML nodes processed for the responses to this request.
+        /// </summary>
+        internal int ParsedSimlNodes { get; set; }
+
+        /// <summary>
+        /// Gets the number of words in the request.
+        /// </summary>
+        internal int Grammar => Tokens.Count;
+
+        /// <summary>
+        /// Gets the number of evaluations an evaluation of this request counts for.
+        /// </summary>
+        internal int EvaluationCount => 1;
     }
 }

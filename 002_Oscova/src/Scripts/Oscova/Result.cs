@@ -109,7 +109,7 @@ namespace Melrono.Bot.Oscova
         public void SendResponse(Response response)
         {
             ReplaceResponseStringVariable(response);
-            this.Request.User.SendResponse(response);
+            this.Request.User.FullfillResult(response);
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace Melrono.Bot.Oscova
         public void SendResponse(Response response, TimeSpan timeSpan)
         {
             ReplaceResponseStringVariable(response);
-            this.Request.User.SendResponse(response, timeSpan);
+            this.Request.User.AddDelayedResult(response, timeSpan);
         }
 
         private void ReplaceResponseStringVariable(Response s)

@@ -32,7 +32,7 @@ namespace Melrono.Bot.Oscova
                 if (result.TextComplexity > maxTextLevel)
                 {
                     maxTextLevel = result.TextComplexity;
-                    maxLevelTokenCount = result.Clause.Tokens.Count;
+                    maxLevelTokenCount = result.ExpressionInfo.Tokens.Count;
                 }
             }
 
@@ -47,7 +47,7 @@ namespace Melrono.Bot.Oscova
                     result.Score -= score;
                 }
 
-                OscovaBot.Logger.Trace<ResultCalibrator>($"[RCLB: {result.Name} - {result.Clause.Value} - {result.Score}]");
+                OscovaBot.Logger.Trace<ResultCalibrator>($"[RCLB: {result.Name} - {result.ExpressionInfo.Value} - {result.Score}]");
             }
 
             //----------------------------------------------------------
@@ -55,7 +55,7 @@ namespace Melrono.Bot.Oscova
 
             var relevance = intents.OrderByDescending(x => x.Score)
                 .ThenByDescending(x => x.Intent.Contexts.Count)
-                .ThenByDescending(x => x.Clause.RequiredEntityTypes.Count)
+                .ThenByDescending(x => x.ExpressionInfo.RequiredEntityTypes.Count)
                 .ThenByDescending(OverallTextEntityLevel);
 
             var results = relevance.ToList();
@@ -89,7 +89,7 @@ namespace Melrono.Bot.Oscova
         {
             double level = 0;
 
-            foreach (var entity in result.IntentMatch.AllOfType<TextEntity>())
+            foreach (var entity in result.Entities.AllOfType<TextEntity>())
             {
                 level += entity.Confidence + entity.MatchedTokenCount;
             }

@@ -123,9 +123,9 @@ namespace Melrono.Bot.Oscova.Internal
                 {
                     string entityName = safeAlphaNum.Trim('{', '}');
                     if (string.IsNullOrEmpty(entityName))
-                        Logger.ExpressionHasNoEntityAtPosition(Value);
+                        InternalLog.ExpressionHasNoEntityAtPosition(Value);
                     if (DeclaredEntities.Count <= c)
-                        Logger.ExpressionHasNoDeclaredEntityAtPosition(Value);
+                        InternalLog.ExpressionHasNoDeclaredEntityAtPosition(Value);
                     EntityAttribute data = DeclaredEntities[c];
 
                     if (bot.Recognizers.Contains(data.Type))

@@ -74,6 +74,39 @@ namespace Melrono.Bot.Oscova.Internal
         }
 
         /// <summary>
+        /// Initializes a new instance of <see cref="IntentInfo"/> from what the handler collected.
+        /// </summary>
+        /// <param name="bot">The bot that owns this intent.</param>
+        /// <param name="handler">The method, prompt, quick reply or SIML intent the intent is built from.</param>
+        internal IntentInfo(OscovaBot bot, IntentHandler handler) : this(bot, handler.Dialog)
+        {
+            var configuration = bot.Configuration;
+            var dialogName = string.IsNullOrEmpty(handler.Dialog.IntentAlias) ? handler.Dialog.DialogName : handler.Dialog.IntentAlias;
+            _name = handler.Parent != null ? handler.Name
+                : configuration.IntentNameProvider(configuration.UseFullIntentName ? dialogName + "." + handler.Name : handler.Name);
+            _parent = handler.Parent ?? this;
+            _intentAction = handler.Action;
+            Type = handler.Type;
+            _contexts.AddRange(handler.Contexts);
+
+            foreach (var prompt in handler.Prompts)
+            {
+                // A prompt opens a context in which only its prompt intent is viable.
+                prompt.Context = prompt.Context ?? _name + "." + prompt.EntityType;
+                _prompts.Add(prompt);
+            }
+            foreach (var expression in handler.Expressions)
+            {
+                var declaredEntities = expression.TemplateEntities.Select(t => new EntityAttribute(t)).Concat(handler.Entities).ToList();
+                _expressions.Add(new ExpressionInfo(expression, declaredEntities, _prompts, this));
+            }
+            if (handler.MinScore > 0)
+            {
+                bot.CustomThresholds.CustomThreshHolds[_name] = handler.MinScore;
+            }
+        }
+
+        /// <summary>
         /// Gets the bot that owns this intent.
         /// </summary>
         internal OscovaBot Bot => _bot;
@@ -90,7 +123,7 @@ namespace Melrono.Bot.Oscova.Internal
         private static void AdjustReferences(Result result)
         {
             var existingCollection = new EntityCollection(result.CurrentIntent.Entities);
-            foreach (var token in result.CurrentIntent.Expression.Tokens)
+            foreach (var token in result.CurrentIntent.ExpressionInfo.Tokens)
             {
                 if (token.Type == ExpressTokenType.Word)
                     continue;
@@ -196,7 +229,7 @@ namespace Melrono.Bot.Oscova.Internal
                     expectedPrompts.Remove(name);
             }
 
-            foreach (var entity in requestContext.Entities)
+            foreach (var entity in requestContext.ShortTermEntities)
             {
                 var name = entity.Type.ToLower();
                 if (expectedPrompts.Contains(name))
@@ -213,7 +246,7 @@ namespace Melrono.Bot.Oscova.Internal
                     result.SendResponse(prompt.Message);
                     requestContext.Remove(prompt.Context);
                     requestContext.Add(prompt.Context, 1);
-                    requestContext.Entities.AddRange(result.Entities);
+                    requestContext.ShortTermEntities.AddRange(result.Entities);
                     return false;
                 }
             }
@@ -225,11 +258,11 @@ namespace Melrono.Bot.Oscova.Internal
         {
             switch (Type)
             {
-                case IntentType.NoMatch:
+                case IntentType.Prompt:
                     if (AreAllEntitiesSupplied(requestContext, result))
                     {
-                        result.Entities.AddRange(requestContext.Entities);
-                        requestContext.Entities.Clear();
+                        result.Entities.AddRange(requestContext.ShortTermEntities);
+                        requestContext.ShortTermEntities.Clear();
                         Parent.ProcessResult(requestContext, result);
                     }
                     return;
@@ -266,7 +299,7 @@ namespace Melrono.Bot.Oscova.Internal
 
         private void Invoke(Context requestContext, Result result)
         {
-            result.CurrentIntent.CallCount = result.User.GetIntentCallCount(Name);
+            result.CurrentIntent.CallCount = result.User.IncrementIntentFrequency(Name);
             IntentAction.Invoke(requestContext, result);
         }
     }

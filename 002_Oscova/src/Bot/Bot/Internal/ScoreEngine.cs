@@ -74,7 +74,7 @@ namespace Melrono.Bot.Oscova.Internal
 
 
             var remainingEntities = resultEntities.Clone();
-            var remainingTextTokens = request.NormalizedTokens.Clone();
+            var remainingTextTokens = request.Tokens.Clone();
             double highestConfidence = 0;
             result.ExpressionValueLength = intentInfo.Contexts.Count;
             double totalScore = 0;
@@ -155,6 +155,7 @@ namespace Melrono.Bot.Oscova.Internal
 
 
             result.MaxPossibleScore = highestConfidence;
+            result.TextComplexity = formattedTokensFromExpression.Count;
             var jaccardIndex = Utility.Text.GetSimilarity(formattedTokensFromExpression.GetStringRepresentation().ToLower(),
                 remainingTextTokens.GetStringRepresentation().ToLower(),
                 ComparisonAlgorithm.JaccardIndex);
@@ -167,7 +168,7 @@ namespace Melrono.Bot.Oscova.Internal
             {
                 if (intentInfo.CanMachineLearn)
                 {
-                    Sample @class = SampleFactory.GetClassSample(request, expressionInfo,intentInfo, request.NormalizedTokens, result.Entities);
+                    Sample @class = SampleFactory.GetClassSample(request, expressionInfo,intentInfo, request.Tokens, result.Entities);
                     @class.ClassName = intentInfo.Name;
                     var confidence = Bot.Classifier.GetProbability(@class);
 
@@ -187,7 +188,7 @@ namespace Melrono.Bot.Oscova.Internal
                             request,
                             expressionInfo,
                             intentInfo,
-                            request.NormalizedTokens,
+                            request.Tokens,
                             result.Entities);
 
                     var vectorSimilarity =

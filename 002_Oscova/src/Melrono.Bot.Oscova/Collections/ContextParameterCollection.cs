@@ -1,0 +1,10 @@
+namespace Melrono.Bot.Oscova.Collections
+{
+    /// <summary>
+    /// The parameters stored in a context item.
+    /// </summary>
+    public class ContextParameterCollection : GenericCollection<ContextParameter>
+    {
+        public void Add(string name, string value) => Add(new ContextParameter(name, value));
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Xml.Linq;
+using Melrono.Bot.Common.Interfaces;
+
+namespace Melrono.Bot.Oscova
+{
+    /// <summary>
+    /// Minimum scores of intents, by intent name, taken from <see cref="Attributes.IntentAttribute.MinScore"/>.
+    /// </summary>
+    internal class CustomThresholds
+    {
+        public Dictionary<string, double> CustomThreshHolds { get; } = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
+    }
+
+    /// <summary>
+    /// The session an evaluation belongs to.
+    /// </summary>
+    internal class EvaluationSession
+    {
+        public EvaluationSession(string id)
+        {
+            Id = id;
+        }
+
+        public string Id { get; }
+    }
+
+    /// <summary>
+    /// A response waiting for its delay to pass.
+    /// </summary>
+    internal class UnqueuedResponse
+    {
+        public Response response;
+        public TimeSpan time;
+        public Stopwatch watch;
+
+        public UnqueuedResponse(Response response, TimeSpan time, Stopwatch watch)
+        {
+            this.response = response;
+            this.time = time;
+            this.watch = watch;
+        }
+    }
+
+    /// <summary>
+    /// Created with each <see cref="AdapterNode"/> and handed on by its clones; nothing reads it.
+    /// </summary>
+    internal class FilterContextProvider
+    {
+    }
+
+    /// <summary>
+    /// The binder of the Oscova SIML interpreter. Oscova SIML has no bindings, so nothing is bound.
+    /// </summary>
+    internal class SimlOptionBinder : IBinder<AdapterNode>
+    {
+        public void Bind(AdapterNode simlContext, XNode node)
+        {
+        }
+    }
+}

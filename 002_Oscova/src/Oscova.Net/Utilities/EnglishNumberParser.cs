@@ -24,7 +24,7 @@ namespace Melrono.Bot.Oscova.Utilities
             this.sentence = sentence;
             onesTable = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)
             {
-                { "Zero", 1 },{ "One", 1 },
+                { "Zero", 0 },{ "One", 1 },
                 { "Two", 2 },{ "Twee", 2 },
                 { "Three", 3 },{ "Drie", 3 },
                 { "Vier", 4 },{ "Four", 4 },
@@ -41,7 +41,7 @@ namespace Melrono.Bot.Oscova.Utilities
                 { "Twintig", 20 },{ "Twenty", 20},
                 { "Dertig", 30 },{ "Thirty", 30 },
                 { "Viertig", 40 },{ "Forty", 40 },
-                { "Vyftig", 50 },{ "Fivety", 50 },
+                { "Vyftig", 50 },{ "Fifty", 50 },
                 { "Sestig", 60 },{ "Sixty", 60 },
                 { "Seventig", 70 },{ "Seventy", 70 },
                 { "Tagtig", 80 },{ "Eighty", 80 },

@@ -22,7 +22,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public DateEntity(string value, int index, DateTime dateTime)
         {
-            Type = "builtin.datetimeV2.DATE";
+            Type = Sys.Date;
             _originalValue = value;
             _index = index;
 

@@ -22,7 +22,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public DateTimeEntity(string value, int index, DateTime dateTime)
         {
-            Type = "builtin.datetimeV2.DATETIME";
+            Type = Sys.DateTime;
             _originalValue = value;
             _index = index;
 

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="DurationEntity"/> class.
         /// </summary>
-        public DurationEntity() : base("builtin.duration")
+        public DurationEntity() : base(Sys.Duration)
         {
 
         }

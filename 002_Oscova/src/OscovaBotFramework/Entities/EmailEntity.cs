@@ -17,7 +17,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public EmailEntity(string value, int index)
         {
-            Type = "builtin.email";
+            Type = Sys.Email;
             _originalValue = value;
             _index = index;
         }

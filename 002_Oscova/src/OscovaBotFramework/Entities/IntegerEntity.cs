@@ -19,7 +19,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public IntegerEntity(string value, int index, int integer)
         {
-            Type = "builtin.integer";
+            Type = Sys.Integer;
             _originalValue = value;
             _index = index;
             _value = integer;

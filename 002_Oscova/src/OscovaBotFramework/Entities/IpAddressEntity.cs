@@ -17,7 +17,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public IpAddressEntity(string value, int index)
         {
-            Type = "builtin.ipv4";
+            Type = Sys.IpAddress;
             _originalValue = value;
             _index = index;
         }

@@ -19,7 +19,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public LanguageEntity(string value, int index, string language)
         {
-            Type = "builtin.language";
+            Type = Sys.Language;
             _originalValue = value;
             _index = index;
             Language = language;

@@ -24,12 +24,12 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public MonthEntity(string value, int index, string month)
         {
-            Type = "builtin.datetimeV2.DATE";
+            Type = Sys.Month;
             _originalValue = value;
             _index = index;
 
             _month = month;
-            _dateTime = DateTime.ParseExact(month, "yyyy-MM", CultureInfo.InvariantCulture);
+            _dateTime = DateTime.ParseExact(month, "MMMM", CultureInfo.InvariantCulture);
             _date = DateTimeUtility.GetDateString(DateTime);
         }
 

@@ -19,7 +19,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public MusicGenreEntity(string value, int index, string genre)
         {
-            Type = "builtin.musicGenre";
+            Type = Sys.MusicGenre;
             _originalValue = value;
             _index = index;
             Genre = genre;

@@ -17,7 +17,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public NegativeEntity(string value, int index)
         {
-            Type = "builtin.negative";
+            Type = Sys.Negative;
             _originalValue = value;
             _index = index;
         }

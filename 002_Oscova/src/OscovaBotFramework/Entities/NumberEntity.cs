@@ -21,7 +21,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public NumberEntity(string value, int index, double number, IFormatProvider formatProvider)
         {
-            Type = "builtin.number";
+            Type = Sys.Number;
             _originalValue = value;
             _index = index;
             _formatProvider = formatProvider;

@@ -17,7 +17,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public NumberSequenceEntity(string value, int index)
         {
-            Type = "builtin.number.sequence";
+            Type = Sys.NumberSequence;
             _originalValue = value;
             _index = index;
         }

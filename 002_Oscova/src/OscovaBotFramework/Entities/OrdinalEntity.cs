@@ -19,7 +19,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public OrdinalEntity(string value, int index, int ordinal)
         {
-            Type = "builtin.ordinal";
+            Type = Sys.Ordinal;
             _originalValue = value;
             Index = index;
             _ordinal = ordinal;

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="PercentageEntity"/> class.
         /// </summary>
-        public PercentageEntity() : base("builtin.percentage")
+        public PercentageEntity() : base(Sys.Percentage)
         {
 
         }

@@ -17,7 +17,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public PostiveEntity(string value, int index)
         {
-            Type = "builtin.positive";
+            Type = Sys.Positive;
             _originalValue = value;
             _index = index;
         }

@@ -10,7 +10,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="TemperatureEntity"/> class.
         /// </summary>
-        public TemperatureEntity() : base("builtin.temperature")
+        public TemperatureEntity() : base(Sys.Temperature)
         {
 
         }

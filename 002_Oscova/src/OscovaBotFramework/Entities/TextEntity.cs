@@ -20,7 +20,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public TextEntity()
         {
-            Type = "builtin.text";
+            Type = Sys.Text;
         }
 
         /// <summary>

@@ -22,7 +22,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// </summary>
         public TimeEntity(string value, int index, DateTime dateTime)
         {
-            Type = "builtin.datetimeV2.TIME";
+            Type = Sys.Time;
             _originalValue = value;
             _index = index;
 

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitAreaEntity"/> class.
         /// </summary>
-        public UnitAreaEntity() : base("builtin.area")
+        public UnitAreaEntity() : base(Sys.UnitArea)
         {
 
         }

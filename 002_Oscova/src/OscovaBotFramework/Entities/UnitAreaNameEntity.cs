@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitAreaNameEntity"/> class.
         /// </summary>
-        public UnitAreaNameEntity(string value, int index, string resolution) : base("builtin.areaName", value, index, resolution)
+        public UnitAreaNameEntity(string value, int index, string resolution) : base(Sys.UnitAreaName, value, index, resolution)
         {
         }
     }

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitInformationEntity"/> class.
         /// </summary>
-        public UnitInformationEntity() : base("builtin.information")
+        public UnitInformationEntity() : base(Sys.UnitInformation)
         {
 
         }

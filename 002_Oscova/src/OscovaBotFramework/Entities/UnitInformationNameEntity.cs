@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitInformationNameEntity"/> class.
         /// </summary>
-        public UnitInformationNameEntity(string value, int index, string unit) : base("builtin.informationName", value, index, unit)
+        public UnitInformationNameEntity(string value, int index, string unit) : base(Sys.UnitInformationName, value, index, unit)
         {
         }
     }

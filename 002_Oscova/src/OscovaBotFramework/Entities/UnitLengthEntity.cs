@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitLengthEntity"/> class.
         /// </summary>
-        public UnitLengthEntity() : base("builtin.length")
+        public UnitLengthEntity() : base(Sys.UnitLength)
         {
         }
     }

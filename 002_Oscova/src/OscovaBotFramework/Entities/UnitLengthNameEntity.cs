@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitLengthNameEntity"/> class.
         /// </summary>
-        public UnitLengthNameEntity(string value, int index, string unit) : base("builtin.lengthName", value, index, unit)
+        public UnitLengthNameEntity(string value, int index, string unit) : base(Sys.UnitLengthName, value, index, unit)
         {
         }
     }

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitSpeedEntity"/> class.
         /// </summary>
-        public UnitSpeedEntity() : base("builtin.speed")
+        public UnitSpeedEntity() : base(Sys.UnitSpeed)
         {
         }
     }

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitSpeedNameEntity"/> class.
         /// </summary>
-        public UnitSpeedNameEntity(string value, int index, string resolution) : base("builtin.speedName", value, index, resolution)
+        public UnitSpeedNameEntity(string value, int index, string resolution) : base(Sys.UnitSpeedName, value, index, resolution)
         {
 
         }

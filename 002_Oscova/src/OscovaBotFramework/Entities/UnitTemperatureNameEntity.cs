@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitTemperatureNameEntity"/> class.
         /// </summary>
-        public UnitTemperatureNameEntity(string value, int index, string resolution) : base("builtin.temperatureName", value, index, resolution)
+        public UnitTemperatureNameEntity(string value, int index, string resolution) : base(Sys.UnitTemperatureName, value, index, resolution)
         {
 
         }

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitVolumeEntity"/> class.
         /// </summary>
-        public UnitVolumeEntity() : base("builtin.volume")
+        public UnitVolumeEntity() : base(Sys.UnitVolume)
         {
 
         }

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitVolumeNameEntity"/> class.
         /// </summary>
-        public UnitVolumeNameEntity(string value, int index, string resolution) : base("builtin.volumeName", value, index, resolution)
+        public UnitVolumeNameEntity(string value, int index, string resolution) : base(Sys.UnitVolumeName, value, index, resolution)
         {
 
         }

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitWeightEntity"/> class.
         /// </summary>
-        public UnitWeightEntity() : base("builtin.weight")
+        public UnitWeightEntity() : base(Sys.UnitWeight)
         {
         }
     }

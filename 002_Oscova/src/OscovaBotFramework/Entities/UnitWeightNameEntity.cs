@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Initializes a new instance of the <see cref="UnitWeightNameEntity"/> class.
         /// </summary>
-        public UnitWeightNameEntity(string value, int index, string resolution) : base("builtin.weightName", value, index, resolution)
+        public UnitWeightNameEntity(string value, int index, string resolution) : base(Sys.UnitWeightName, value, index, resolution)
         {
         }
     }

@@ -57,5 +57,26 @@ namespace Melrono.Bot.Oscova
         public const string DateTime = "sys.date.time";
         public const string User = "sys.user";
         public const string Bot = "sys.bot";
+
+        // Patterns and formats of the built-in recognizers; the number-with-unit ones share Patterns.PluralNumber.
+        internal const string DecimalEntityPattern = Melrono.Bot.Common.Patterns.FormattableNumber;
+        internal const string AreaEntityPattern = Melrono.Bot.Common.Patterns.PluralNumber;
+        internal const string LengthEntityPattern = Melrono.Bot.Common.Patterns.PluralNumber;
+        internal const string SpeedEntityPattern = Melrono.Bot.Common.Patterns.PluralNumber;
+        internal const string VolumeEntityPattern = Melrono.Bot.Common.Patterns.PluralNumber;
+        internal const string WeightEntityPattern = Melrono.Bot.Common.Patterns.PluralNumber;
+        internal const string TemperatureEntityPattern = @"(?<![\w.,])(?<amount>{0})\s?(?:°\s?|degrees?\s)?(?<unit>{1})(?![^\W\d_])";
+        internal const string TimeUnitHour = "hour";
+        internal const string TimeUnitMinute = "minute";
+        internal const string TimeEntityPatternHourMeridiem = @"(?<![\w:])(?<hour>1[0-2]|0?[1-9])\s?(?<meridiem>[ap]m)(?!\w)";
+        internal const string TimeEntityPatternHourMinuteMeridiem = @"(?<![\w:])(?<hour>[01]?\d|2[0-3])(?<minute>:[0-5]\d)(?:\s?(?<meridiem>[ap]m))?(?!\w)";
+        internal const string TimeEntityPatternNumberUnit = @"(?<![\w.])(?<amount>\d+)\s?(?<unit>hours?|minutes?)(?!\w)";
+        internal const string TimeHourMeridiemFormat = "htt";
+        internal const string TimeHourMinuteFormat = "H:mm";
+        internal const string TimeHourMinuteMeridiemFormat = "h:mmtt";
+        internal const string UrlEntity = @"(?i)\b(?:https?://|www\.)[\w-]+(?:\.[\w-]+)+(?:[/?#][^\s]*)?";
+        internal const string UsPhoneNumberPattern = @"(?<![\d+])(?:\+?1[\s.-]?)?(?:\([2-9]\d{2}\)|[2-9]\d{2})[\s.-]?\d{3}[\s.-]?\d{4}(?!\d)";
+        internal const string UsZipCode = @"(?<!\d)\d{5}(?:-\d{4})?(?!\d)";
+        internal const string UkPostalCodePattern = @"(?i)\b[A-Z]{1,2}\d[A-Z\d]?\s?\d[A-Z]{2}\b";
     }
 }

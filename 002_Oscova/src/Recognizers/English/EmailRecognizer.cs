@@ -14,7 +14,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         private readonly Regex _emailRegex;
         public EmailRecognizer(OscovaBot bot)
         {
-            _entityType = "email";
+            _entityType = Sys.Email;
             _emailRegex = RegexProvider.GetCompiledRegex(Patterns.EmailPattern);
             bot.Recognizers.SetOverridable("email", "PattyPaterson");
         }

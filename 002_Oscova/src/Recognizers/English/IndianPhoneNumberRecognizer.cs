@@ -10,7 +10,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public sealed class IndianPhoneNumberRecognizer : BaseRegexRecognizer
     {
         private readonly Regex _regex;
-        public IndianPhoneNumberRecognizer() : base("IndianPhoneNumber")
+        public IndianPhoneNumberRecognizer() : base(Sys.IndianPhoneNumber)
         {
             _regex = RegexProvider.GetCompiledRegex(Patterns.PhoneNumberIndian);
         }
@@ -22,7 +22,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public override IEntity CreateEntity(Match match)
         {
-            var entity = new PhoneNumberEntity("IndianPhoneNumber", match.Value, match.Index);
+            var entity = new PhoneNumberEntity(Sys.IndianPhoneNumber, match.Value, match.Index);
             return entity;
         }
     }

@@ -10,7 +10,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public class IndianPostalCodeRecognizer : BaseRegexRecognizer
     {
         private readonly Regex _regex;
-        public IndianPostalCodeRecognizer() : base("PostalCode")
+        public IndianPostalCodeRecognizer() : base(Sys.IndianPostalCode)
         {
             _regex = RegexProvider.GetCompiledRegex(Patterns.PostalCodeIndia);
         }
@@ -22,7 +22,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public override IEntity CreateEntity(Match match)
         {
-            var entity = new PostalCodeEntity("PostalCode", match.Value, match.Index);
+            var entity = new PostalCodeEntity(Sys.IndianPostalCode, match.Value, match.Index);
             return entity;
         }
     }

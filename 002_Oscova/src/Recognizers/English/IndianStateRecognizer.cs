@@ -9,14 +9,14 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public sealed class IndianStateRecognizer : EntryRecognizer
     {
         public IndianStateRecognizer()
-            : base("IndianState", StringComparer.OrdinalIgnoreCase)
+            : base(Sys.StatesIndia, StringComparer.OrdinalIgnoreCase)
         {
             Entries = EntryData.GetIndianStates();
         }
 
         protected override IEntity CreateEntity(MatchItem match)
         {
-            return new StateNameEntity("IndianState", match.Value, match.Index, match.Reference);
+            return new StateNameEntity(Sys.StatesIndia, match.Value, match.Index, match.Reference);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     {
         private readonly Regex _regex;
         public IntegerRecognizer()
-            : base("IntegerRecognizer")
+            : base(Sys.Integer)
         {
             _regex = RegexProvider.GetCompiledRegex(Patterns.NumberPattern);
         }

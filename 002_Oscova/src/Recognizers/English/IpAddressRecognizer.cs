@@ -10,7 +10,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         private readonly Regex _regex;
 
         public IpAddressRecognizer()
-            : base("IpAddress")
+            : base(Sys.IpAddress)
         {
             _regex = RegexProvider.GetCompiledRegex(Patterns.IpAddress);
         }

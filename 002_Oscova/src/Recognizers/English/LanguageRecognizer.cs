@@ -7,7 +7,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public sealed class LanguageRecognizer : EntryRecognizer
     {
         public LanguageRecognizer()
-            : base("Language", StringComparer.OrdinalIgnoreCase)
+            : base(Sys.Language, StringComparer.OrdinalIgnoreCase)
         {
             Entries.Add("Afar");
             Entries.Add("Afrikaans");

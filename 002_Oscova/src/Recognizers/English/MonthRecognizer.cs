@@ -8,7 +8,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public class MonthRecognizer : EntryRecognizer
     {
         public MonthRecognizer()
-            : base("Month", StringComparer.OrdinalIgnoreCase)
+            : base(Sys.Month, StringComparer.OrdinalIgnoreCase)
         {
             Entries = EntryData.GetMonthNames();
         }

@@ -7,7 +7,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public sealed class MusicGenreRecognizer : EntryRecognizer
     {
         public MusicGenreRecognizer()
-            : base("MusicGenre", StringComparer.OrdinalIgnoreCase)
+            : base(Sys.MusicGenre, StringComparer.OrdinalIgnoreCase)
         {
             Entries.Add("Blues");
             Entries.Add("Blues Rock");

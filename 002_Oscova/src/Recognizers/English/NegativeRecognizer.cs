@@ -7,7 +7,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public sealed class NegativeRecognizer : EntryRecognizer
     {
         public NegativeRecognizer() 
-            : base("Negative", StringComparer.OrdinalIgnoreCase)
+            : base(Sys.Negative, StringComparer.OrdinalIgnoreCase)
         {
             Entries.Add("Unable");
             Entries.Add("Unabie");

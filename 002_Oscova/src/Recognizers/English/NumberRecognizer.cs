@@ -25,7 +25,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public string EntityType
         {
-            get { return "Number"; }
+            get { return Sys.Number; }
         }
 
         public Regex Regex

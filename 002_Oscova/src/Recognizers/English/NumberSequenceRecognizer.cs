@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     {
         private readonly Regex _regex;
         public NumberSequenceRecognizer()
-            : base("NumberSequence")
+            : base(Sys.NumberSequence)
         {
             _regex = RegexProvider.GetCompiledRegex(Patterns.NumberSequencePattern);
         }

@@ -1,6 +1,5 @@
 using System.Text.RegularExpressions;
 using Melrono.Bot.Common;
-using Melrono.Bot.Extensions;
 using Melrono.Bot.Oscova.Attributes;
 using Melrono.Bot.Oscova.Collections;
 using Melrono.Bot.Oscova.Entities;
@@ -19,7 +18,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public string EntityType
         {
-            get { return "Ordinal"; }
+            get { return Sys.Ordinal; }
         }
 
         public Regex Regex

@@ -7,7 +7,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public sealed class PositiveRecognizer : EntryRecognizer
     {
         public PositiveRecognizer()
-            : base("Positive", StringComparer.OrdinalIgnoreCase)
+            : base(Sys.Positive, StringComparer.OrdinalIgnoreCase)
         {
             Entries.Add("Proactive");
             Entries.Add("Proactiev");

@@ -7,7 +7,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public sealed class DayRecognizer : EntryRecognizer
     {
         public DayRecognizer()
-            : base("Day", StringComparer.OrdinalIgnoreCase)
+            : base(Sys.Day, StringComparer.OrdinalIgnoreCase)
         {
             Entries = Utilities.EntryData.GetDayOfWeekNames();
             Entries.Add("today");

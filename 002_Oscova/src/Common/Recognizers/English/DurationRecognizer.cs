@@ -11,10 +11,10 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public class DurationRecognizer : BaseRegexRecognizer
     {
         private readonly Regex _regex;
-        public DurationRecognizer() : base("Recognizer-Duration")
+        public DurationRecognizer() : base(Sys.Duration)
         {
             var collection = EntryData.GetTimeUnits();
-            var joinedNumbers = string.Join("|", collection);
+            var joinedNumbers = ConstructRegexPattern(collection);
             var pattern = string.Format(Patterns.PluralNumber, Patterns.FormattableNumber, joinedNumbers);
             _regex = RegexProvider.GetCompiledRegex(pattern, RegexOptions.IgnoreCase);
         }

@@ -11,10 +11,10 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     {
         private readonly Regex _regex;
         public PercentageRecognizer()
-            : base("Recognizer-Percentage")
+            : base(Sys.Percentage)
         {
             var collection = EntryData.GetPercentage();
-            var joinedNumbers = string.Join("|", collection);
+            var joinedNumbers = ConstructRegexPattern(collection);
             var pattern = string.Format(Patterns.PluralNumber, Patterns.FormattableNumber, joinedNumbers);
             _regex = RegexProvider.GetCompiledRegex(pattern, RegexOptions.IgnoreCase);
         }

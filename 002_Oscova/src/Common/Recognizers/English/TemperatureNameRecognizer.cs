@@ -8,7 +8,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     public class TemperatureNameRecognizer : EntryRecognizer
     {
         public TemperatureNameRecognizer()
-            : base("UnitTemperatureName", StringComparer.OrdinalIgnoreCase)
+            : base(Sys.UnitTemperatureName, StringComparer.OrdinalIgnoreCase)
         {
             Entries = EntryData.GetTemperatureUnits();
         }

@@ -65,7 +65,7 @@ namespace Melrono.Bot.Oscova.Collections
             // Load and create the user variable recognizer.
             if (entityType.ToLower().StartsWith(R.Recognizer_User))
             {
-                var name = Melrono.Utilities.Utility.Text.TextAfter(entityType, $":{R.Recognizer_User}");
+                var name = Melrono.Utilities.Utility.Text.TextAfter(entityType, $"{R.Recognizer_User}_");
                 if (!Contains(R.Recognizer_User))
                 {
                     Add(new UserSettingsRecognizer());
@@ -82,7 +82,7 @@ namespace Melrono.Bot.Oscova.Collections
             // Load and create the bot variable recognizer.
             if (entityType.ToLower().StartsWith(R.Recognizer_Bot))
             {
-                var name = Melrono.Utilities.Utility.Text.TextAfter(entityType, $":{R.Recognizer_Bot}");
+                var name = Melrono.Utilities.Utility.Text.TextAfter(entityType, $"{R.Recognizer_Bot}_");
                 if (!Contains(R.Recognizer_Bot))
                 {
                     Add(new BotSettingsRecognizer());
@@ -134,7 +134,7 @@ namespace Melrono.Bot.Oscova.Collections
         /// <summary>
         /// Loads all the recognizer types. This is called automatically.
         /// </summary>
-        internal void LoadAllTypes()
+        internal void LoadRecognizers()
         {
             foreach (var type in _recognizerTypes.Keys)
             {
@@ -148,7 +148,7 @@ namespace Melrono.Bot.Oscova.Collections
         /// <param name="typeName">Composite entity type name.</param>
         /// <param name="types">The entity types which makes up this composite entity.</param>
         /// <param name="wordDistance">The maximum gap between the entities, for this to be considered a composite entity.</param>
-        internal void RegisterComposite(string typeName, IEnumerable<string> types, int wordDistance)
+        internal void AddCompositeType(string typeName, IEnumerable<string> types, int wordDistance)
         {
             if (_compositeEntityInfo.ContainsKey(typeName))
             {
@@ -426,7 +426,7 @@ namespace Melrono.Bot.Oscova.Collections
                             var compositeChildStartIndex = lastEndIndex + 1;
                             var childGap = childEntity.Index - compositeChildStartIndex;
 
-                            if (childGap > compositeChildStartIndex)
+                            if (childGap > 0)
                             {
                                 var text = request.NormalizedText.Substring(compositeChildStartIndex, childGap);
 

@@ -25,7 +25,7 @@ namespace Melrono.Bot.Oscova.Languages.English
             language.Filters.Add(contractionFilter);
             
             // Certain somewhat null words even in REGEX.
-            var nullWordsFilter = new Common.Collections.FilterItem(Melrono.Bot.Common.RegexProvider.GetCompiledRegex(@"(?:(aloud|anymor|bye|lol|lmao|om|ha) ?)+", RegexOptions.IgnoreCase), (s) => s.Groups["otherwords"].Value);
+            var nullWordsFilter = new Common.Collections.FilterItem(Melrono.Bot.Common.RegexProvider.GetCompiledRegex(@"\b(?:(aloud|anymor|bye|lol|lmao|om|ha)\b ?)+", RegexOptions.IgnoreCase), (s) => s.Groups["otherwords"].Value);
             nullWordsFilter.Name = "Dodged As Collateral Damage";
             language.Filters.Add(nullWordsFilter);
         }

@@ -66,8 +66,8 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 		private static void CreateDateEntity(CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
-			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>().Single();
-			NumberEntity day = e.CompositeEntity.Children.OfType<NumberEntity>().Single();
+			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>();
+			NumberEntity day = e.CompositeEntity.Children.OfType<NumberEntity>();
 			Regex r = new Regex(string.Format(iy.cbq(21312), month.Value, day.Value), RegexOptions.IgnoreCase);
 			Match match = r.Match(request.NormalizedText, e.CompositeEntity.Index, e.CompositeEntity.Value.Length);
 			if (!match.Success)
@@ -82,8 +82,8 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 		private static void CreateDateEntity2(CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
-			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>().Single();
-			NumberEntity day = e.CompositeEntity.Children.OfType<NumberEntity>().Single();
+			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>();
+			NumberEntity day = e.CompositeEntity.Children.OfType<NumberEntity>();
 			Regex r = new Regex(string.Format(iy.cbq(21312), day.Value, month.Value), RegexOptions.IgnoreCase);
 			Match match = r.Match(request.NormalizedText, e.CompositeEntity.Index, e.CompositeEntity.Value.Length);
 			if (!match.Success)
@@ -98,8 +98,8 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 		private static void CreateDateEntity3(CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
-			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>().Single();
-			OrdinalEntity day = e.CompositeEntity.Children.OfType<OrdinalEntity>().Single();
+			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>();
+			OrdinalEntity day = e.CompositeEntity.Children.OfType<OrdinalEntity>();
 			Regex r = new Regex(string.Format(iy.cbq(21312), month.Value, day.Value), RegexOptions.IgnoreCase);
 			Match match = r.Match(request.NormalizedText, e.CompositeEntity.Index, e.CompositeEntity.Value.Length);
 			if (!match.Success)
@@ -114,8 +114,8 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 		private static void CreateDateEntity4(CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
-			OrdinalEntity day = e.CompositeEntity.Children.OfType<OrdinalEntity>().Single();
-			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>().Single();
+			OrdinalEntity day = e.CompositeEntity.Children.OfType<OrdinalEntity>();
+			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>();
 			Regex r = new Regex(string.Format(iy.cbq(21345), day.Value, month.Value), RegexOptions.IgnoreCase);
 			Match match = r.Match(request.NormalizedText, e.CompositeEntity.Index, e.CompositeEntity.Value.Length);
 			if (!match.Success)

@@ -31,8 +31,8 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 		private static void CreateDateTimeEntity(Events.CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
-			DateEntity date = e.CompositeEntity.Children.OfType<DateEntity>().Single();
-			TimeEntity time = e.CompositeEntity.Children.OfType<TimeEntity>().Single();
+			DateEntity date = e.CompositeEntity.Children.OfType<DateEntity>();
+			TimeEntity time = e.CompositeEntity.Children.OfType<TimeEntity>();
 			Regex r = RegexProvider.GetCompiledRegex(string.Format(iy.cbq(21345), date.Value, time.Value), RegexOptions.IgnoreCase);
 			Match match = r.Match(request.NormalizedText, e.CompositeEntity.Index, e.CompositeEntity.Value.Length);
 			if (!match.Success)

@@ -14,7 +14,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UsStateRecognizer class.
         /// </summary>
 
-        public UsStateRecognizer() : base(nameof(UsStateRecognizer), StringComparer.OrdinalIgnoreCase)
+        public UsStateRecognizer() : base(Sys.StatesUS, StringComparer.OrdinalIgnoreCase)
         {
             Entries.Add("Alabama");
             Entries.Add("Alaska");
@@ -83,7 +83,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         protected override IEntity CreateEntity(MatchItem match)
         {
-            return new StateNameEntity(nameof(UsStateRecognizer), match.Value, match.Index, match.Reference);
+            return new StateNameEntity(Sys.StatesUS, match.Value, match.Index, match.Reference);
         }
     }
 }

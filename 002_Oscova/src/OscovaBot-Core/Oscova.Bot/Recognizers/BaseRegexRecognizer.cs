@@ -1,5 +1,6 @@
 using System.Text.RegularExpressions;
 using Melrono.Bot.Oscova.Collections;
+using Melrono.Bot.Oscova.Entities;
 using Melrono.Bot.Oscova.Interfaces;
 
 namespace Melrono.Bot.Oscova.Recognizers
@@ -62,5 +63,15 @@ namespace Melrono.Bot.Oscova.Recognizers
             return entities;
         }
 
+        /// <summary>
+        /// Joins the entries into the alternation of units for an amount-with-unit pattern.
+        /// </summary>
+        protected static string ConstructRegexPattern(EntryCollection entries) => di.axo("|", entries);
+
+        /// <summary>
+        /// Sets value, index, amount and canonical unit of the entity from the match.
+        /// </summary>
+        protected static void SetEntityProperties(EntryCollection entries, AmountUnitEntity entity, Match match)
+            => Utilities.Utility.FillMeasuredLifeEntity(entries, entity, match);
     }
 }

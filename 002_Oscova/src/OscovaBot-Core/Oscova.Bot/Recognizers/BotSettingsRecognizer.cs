@@ -15,7 +15,7 @@ namespace Melrono.Bot.Oscova.Recognizers
         /// <summary>
         /// Initializes a new instance of the <see cref="BotSettingsRecognizer"/> class.
         /// </summary>
-        public BotSettingsRecognizer() : base("botsettings") { }
+        public BotSettingsRecognizer() : base(Sys.Bot) { }
 
         /// <summary>
         /// Gets the settings instance from which an value is recognized.

@@ -15,7 +15,7 @@ namespace Melrono.Bot.Oscova.Recognizers
         /// <summary>
         /// Initializes a new instance of the <see cref="UserSettingsRecognizer" /> class.
         /// </summary>
-        public UserSettingsRecognizer() : base("usersettings") { }
+        public UserSettingsRecognizer() : base(Sys.User) { }
 
         /// <summary>
         /// Creates an instance of entity.

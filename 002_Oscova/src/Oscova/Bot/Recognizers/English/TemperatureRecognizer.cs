@@ -19,14 +19,14 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of TemperatureRecognizer class.
         /// </summary>
 
-        public TemperatureRecognizer(OscovaBot bot) : base(nameof(TemperatureEntity))
+        public TemperatureRecognizer(OscovaBot bot) : base(Sys.Temperature)
         {
             EntryCollection temperatureUnits = EntryData.GetTemperatureUnits();
             string pattern = ConstructRegexPattern(temperatureUnits);
             string temperaturePattern = string.Format(Sys.TemperatureEntityPattern, Sys.DecimalEntityPattern, pattern);
             regex = RegexProvider.GetCompiledRegex(temperaturePattern, RegexOptions.IgnoreCase);
 
-            bot.Recognizers.SetOverridable(nameof(TemperatureEntity), nameof(TemperatureUnitEntity));
+            bot.Recognizers.SetOverridable(Sys.Temperature, Sys.UnitTemperatureName);
         }
 
         /// <summary>

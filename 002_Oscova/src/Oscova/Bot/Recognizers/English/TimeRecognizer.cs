@@ -25,7 +25,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public TimeRecognizer()
         {
-            entityType = nameof(TimeEntity);
+            entityType = Sys.Time;
 
             regexHourMeridiem = RegexProvider.GetCompiledRegex(Sys.TimeEntityPatternHourMeridiem, RegexOptions.IgnoreCase);
             regexHourMinuteMeridiem = RegexProvider.GetCompiledRegex(Sys.TimeEntityPatternHourMinuteMeridiem, RegexOptions.IgnoreCase);

@@ -17,9 +17,9 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UkPostalCodeRecognizer class.
         /// </summary>
 
-        public UkPostalCodeRecognizer() : base(nameof(UkPostalCodeRecognizer))
+        public UkPostalCodeRecognizer() : base(Sys.UkPostalCode)
         {
-            regex = RegexProvider.GetCompiledRegex(Sys.UkPostalCode);
+            regex = RegexProvider.GetCompiledRegex(Sys.UkPostalCodePattern);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public override IEntity CreateEntity(Match match)
         {
-            return new PostalCodeEntity(nameof(UkPostalCodeRecognizer), match.Value, match.Index);
+            return new PostalCodeEntity(Sys.UkPostalCode, match.Value, match.Index);
         }
     }
 }

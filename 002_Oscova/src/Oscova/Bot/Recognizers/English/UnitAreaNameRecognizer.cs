@@ -15,7 +15,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitAreaNameRecognizer class.
         /// </summary>
 
-        public UnitAreaNameRecognizer() : base(nameof(UnitAreaNameEntity), StringComparer.OrdinalIgnoreCase)
+        public UnitAreaNameRecognizer() : base(Sys.UnitAreaName, StringComparer.OrdinalIgnoreCase)
         {
             Entries = EntryData.GetAreaUnits();
         }

@@ -19,7 +19,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitAreaRecognizer class.
         /// </summary>
 
-        public UnitAreaRecognizer(OscovaBot bot) : base(nameof(UnitAreaEntity))
+        public UnitAreaRecognizer(OscovaBot bot) : base(Sys.UnitArea)
         {
             EntryCollection unitAreas = EntryData.GetAreaUnits();
 
@@ -27,7 +27,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
             string areaPattern = string.Format(Sys.AreaEntityPattern, Sys.DecimalEntityPattern, pattern);
             regex = RegexProvider.GetCompiledRegex(areaPattern, RegexOptions.IgnoreCase);
 
-            bot.Recognizers.SetOverridable(nameof(UnitAreaEntity), nameof(UnitAreaNameEntity));
+            bot.Recognizers.SetOverridable(Sys.UnitArea, Sys.UnitAreaName);
         }
 
 

@@ -14,7 +14,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitInformationNameRecognizer class.
         /// </summary>
 
-        public UnitInformationNameRecognizer() : base(nameof(UnitInformationNameEntity))
+        public UnitInformationNameRecognizer() : base(Sys.UnitInformationName)
         {
             EntryList.Add(EntryData.GetInformationUnitSymbols());
             EntryList.Add(EntryData.GetInformationUnitNames());

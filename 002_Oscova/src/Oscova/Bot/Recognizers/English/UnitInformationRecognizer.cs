@@ -16,7 +16,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public UnitInformationRecognizer(OscovaBot bot)
         {
-            bot.CreateCompositeType(compositType, new string[] { nameof(NumberEntity), nameof(UnitInformationNameEntity) }, 2);
+            bot.CreateCompositeType(compositType, new string[] { Sys.Number, Sys.UnitInformationName }, 2);
             bot.Recognizers.CompositeEntityCreated += (s, e) =>
             {
                 if (e.CompositeEntity.Type == compositType)
@@ -53,7 +53,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Gets the entity type.
         /// </summary>
 
-        public string EntityType => nameof(UnitInformationEntity);
+        public string EntityType => Sys.UnitInformation;
 
         /// <summary>
         /// Extracts entity from input.

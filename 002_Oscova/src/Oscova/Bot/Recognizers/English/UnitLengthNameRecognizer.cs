@@ -16,7 +16,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitLengthNameRecognizer class.
         /// </summary>
 
-        public UnitLengthNameRecognizer() : base(nameof(UnitLengthNameEntity), StringComparer.OrdinalIgnoreCase)
+        public UnitLengthNameRecognizer() : base(Sys.UnitLengthName, StringComparer.OrdinalIgnoreCase)
         {
             Entries = EntryData.GetLengthUnits();
         }

@@ -19,7 +19,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitLengthRecognizer class.
         /// </summary>
 
-        public UnitLengthRecognizer(OscovaBot bot) : base(nameof(UnitLengthEntity))
+        public UnitLengthRecognizer(OscovaBot bot) : base(Sys.UnitLength)
         {
             EntryCollection lengthUnits = EntryData.GetLengthUnits();
 
@@ -27,7 +27,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
             string lengthPattern = string.Format(Sys.LengthEntityPattern, Sys.DecimalEntityPattern, pattern);
             regex = RegexProvider.GetCompiledRegex(lengthPattern, RegexOptions.IgnoreCase);
 
-            bot.Recognizers.SetOverridable(nameof(UnitLengthEntity), nameof(UnitLengthNameEntity));
+            bot.Recognizers.SetOverridable(Sys.UnitLength, Sys.UnitLengthName);
         }
 
 

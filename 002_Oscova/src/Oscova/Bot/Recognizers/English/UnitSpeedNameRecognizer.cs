@@ -16,7 +16,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitSpeedNameRecognizer class.
         /// </summary>
 
-        public UnitSpeedNameRecognizer() : base(nameof(UnitSpeedNameEntity), StringComparer.OrdinalIgnoreCase)
+        public UnitSpeedNameRecognizer() : base(Sys.UnitSpeedName, StringComparer.OrdinalIgnoreCase)
         {
             Entries = EntryData.GetSpeedUnits();
         }

@@ -19,14 +19,14 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitSpeedRecognizer class.
         /// </summary>
 
-        public UnitSpeedRecognizer(OscovaBot bot) : base(nameof(UnitSpeedEntity))
+        public UnitSpeedRecognizer(OscovaBot bot) : base(Sys.UnitSpeed)
         {
             EntryCollection speedUnits = EntryData.GetSpeedUnits();
             string unitPattern = ConstructRegexPattern(speedUnits);
             string speedPattern = string.Format(Sys.SpeedEntityPattern, Sys.DecimalEntityPattern, unitPattern);
 
             regex = RegexProvider.GetCompiledRegex(speedPattern, RegexOptions.IgnoreCase);
-            bot.Recognizers.SetOverridable(nameof(UnitSpeedEntity), nameof(UnitSpeedNameEntity));
+            bot.Recognizers.SetOverridable(Sys.UnitSpeed, Sys.UnitSpeedName);
         }
 
 

@@ -12,7 +12,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
     public class UnitVolumeNameRecognizer : EntryRecognizer
     {
-        public UnitVolumeNameRecognizer() : base(nameof(UnitVolumeNameEntity), StringComparer.OrdinalIgnoreCase)
+        public UnitVolumeNameRecognizer() : base(Sys.UnitVolumeName, StringComparer.OrdinalIgnoreCase)
         {
             Entries = EntryData.GetVolumeUnits();
         }

@@ -15,7 +15,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
     {
         private readonly Regex regex;
 
-        public UnitVolumeRecognizer(OscovaBot bot) : base(nameof(UnitVolumeEntity))
+        public UnitVolumeRecognizer(OscovaBot bot) : base(Sys.UnitVolume)
         {
             EntryCollection unitVolumes = EntryData.GetVolumeUnits();
 
@@ -23,7 +23,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
             string volumePattern = string.Format(Sys.VolumeEntityPattern, Sys.DecimalEntityPattern, pattern);
             regex = RegexProvider.GetCompiledRegex(volumePattern, RegexOptions.IgnoreCase);
 
-            bot.Recognizers.SetOverridable(nameof(UnitVolumeEntity), nameof(UnitVolumeNameEntity));
+            bot.Recognizers.SetOverridable(Sys.UnitVolume, Sys.UnitVolumeName);
         }
 
 

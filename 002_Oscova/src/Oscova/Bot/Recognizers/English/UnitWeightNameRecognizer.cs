@@ -15,7 +15,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitWeightNameRecognizer class.
         /// </summary>
 
-        public UnitWeightNameRecognizer() : base(nameof(UnitWeightNameEntity), StringComparer.OrdinalIgnoreCase)
+        public UnitWeightNameRecognizer() : base(Sys.UnitWeightName, StringComparer.OrdinalIgnoreCase)
         {
             Entries = EntryData.GetWeightUnits();
         }

@@ -19,7 +19,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UnitWeightRecognizer class.
         /// </summary>
 
-        public UnitWeightRecognizer(OscovaBot bot) : base(nameof(UnitWeightEntity))
+        public UnitWeightRecognizer(OscovaBot bot) : base(Sys.UnitWeight)
         {
             EntryCollection weighUnits = EntryData.GetWeightUnits();
 
@@ -27,7 +27,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
             string weightPattern = string.Format(Sys.WeightEntityPattern, Sys.DecimalEntityPattern, unitPattern);
 
             regex = RegexProvider.GetCompiledRegex(weightPattern, RegexOptions.IgnoreCase);
-            bot.Recognizers.SetOverridable(nameof(UnitWeightEntity), nameof(UnitWeightNameEntity));
+            bot.Recognizers.SetOverridable(Sys.UnitWeight, Sys.UnitWeightName);
         }
 
 

@@ -17,7 +17,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UrlRecognizer class.
         /// </summary>
 
-        public UrlRecognizer() : base(nameof(UrlEntity))
+        public UrlRecognizer() : base(Sys.Url)
         {
             regex = RegexProvider.GetCompiledRegex(Sys.UrlEntity);
         }

@@ -18,7 +18,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Constructs a new instance of UsPostalCodeRecognizer class.
         /// </summary>
 
-        public UsPostalCodeRecognizer() : base(nameof(UsPostalCodeRecognizer))
+        public UsPostalCodeRecognizer() : base(Sys.UsPostalCode)
         {
             regex = RegexProvider.GetCompiledRegex(Sys.UsZipCode);
         }
@@ -43,7 +43,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public override IEntity CreateEntity(Match match)
         {
-            return new PostalCodeEntity(nameof(UsPostalCodeRecognizer), match.Value, match.Index);
+            return new PostalCodeEntity(Sys.UsPostalCode, match.Value, match.Index);
         }
     }
 }

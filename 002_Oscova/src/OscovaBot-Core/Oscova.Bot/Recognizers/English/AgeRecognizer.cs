@@ -24,11 +24,11 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Initializes a new instance of the <see cref="AgeRecognizer"/> class.
         /// </summary>
         public AgeRecognizer()
-            : base(EntityTypes.AGE)
+            : base(Sys.Age)
         {
             var entryCollection = EntryData.GetAgeUnits();
             var itemPattern = entryCollection.GetJoinedWordPattern();
-            var pattern = string.Format(@"{0}(?:\s|-)?{1}", RegexPattern.NUMBER, itemPattern);
+            var pattern = string.Format(@"{0}(?:\s|-)?{1}", Patterns.FormattableNumber, itemPattern);
 
             _regex = RegexProvider.GetCompiledRegex(pattern, RegexOptions.IgnoreCase);
         }

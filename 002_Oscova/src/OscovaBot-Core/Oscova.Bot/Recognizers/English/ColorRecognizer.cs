@@ -16,7 +16,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Initializes a new instance of the <see cref="ColorRecognizer"/> class.
         /// </summary>
         public ColorRecognizer()
-            : base(EntityTypes.COLOR, StringComparer.OrdinalIgnoreCase)
+            : base(Sys.Color, StringComparer.OrdinalIgnoreCase)
         {
             this.Entries.Add("Coffee");
             this.Entries.Add("Chestnut");

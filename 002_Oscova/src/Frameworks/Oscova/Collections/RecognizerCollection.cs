@@ -134,7 +134,7 @@ namespace Melrono.Bot.Oscova.Collections
         /// <summary>
         /// Loads all the recognizer types. This is called automatically.
         /// </summary>
-        internal void LoadRecognizers()
+        internal void LoadAllTypes()
         {
             foreach (var type in _recognizerTypes.Keys)
             {
@@ -148,7 +148,7 @@ namespace Melrono.Bot.Oscova.Collections
         /// <param name="typeName">Composite entity type name.</param>
         /// <param name="types">The entity types which makes up this composite entity.</param>
         /// <param name="wordDistance">The maximum gap between the entities, for this to be considered a composite entity.</param>
-        internal void AddCompositeType(string typeName, IEnumerable<string> types, int wordDistance)
+        internal void RegisterComposite(string typeName, IEnumerable<string> types, int wordDistance)
         {
             if (_compositeEntityInfo.ContainsKey(typeName))
             {
@@ -478,7 +478,7 @@ namespace Melrono.Bot.Oscova.Collections
 
             OnEntitiesExtracted(request, entities);
 
-            request.ExtractionTime = stopWatch.Elapsed;
+            request.CategorizationProcessTime = stopWatch.Elapsed;
             return entities;
         }
 

@@ -1,9 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Xml.Linq;
 using System.Xml.Serialization;
-using Melrono.Bot.Siml.Exceptions;
 using Melrono.Bot.Siml.Helper;
 using Melrono.Bot.Siml.Interfaces;
 using Melrono.Utilities;
@@ -26,6 +26,16 @@ namespace Melrono.Bot.Siml
         };
 
         internal const int InternalLimit = 250;
+
+        /// <summary>
+        /// Pattern symbols and tree markers, which are kept out of the vocabulary.
+        /// </summary>
+        public static IEnumerable<string> DefaultFilterWords => new[]
+        {
+            Graph.Symbols.ZeroOrMore, Graph.Symbols.ZeroOrMoreHash, Graph.Symbols.ZeroOrOne, Graph.Symbols.ZeroOrOneHash,
+            Graph.Symbols.Blank, Keyword.COMPATIBILITY_NORMAL.Key, Keyword.COMPATIBILITY_EVENT.Key,
+            Keyword.DUMMY_THAT_REFERENCE.Key, Keyword.DUMMY_TOPIC_REFERENCE.Key
+        };
 
         private string _botId;
         private ICacheManager _cacheManager;
@@ -577,6 +587,8 @@ namespace Melrono.Bot.Siml
             return new BotResponse(Element, Concept, Bot, ConceptType, ConceptRepeat)
             {
                 ElementId = ElementId,
+                Label = Label,
+                Priority = Priority,
                 SetPrecondition = SetPrecondition,
                 MapPrecondition = MapPrecondition,
                 FilterPrecondition = FilterPrecondition
@@ -686,6 +698,21 @@ namespace Melrono.Bot.Siml
         /// </summary>
         public string OutputMessage { get; set; }
 
+        /// <summary>
+        /// Gets or sets the pattern words and wildcards the last match took.
+        /// </summary>
+        public string PatternSequence { get; set; }
+
+        /// <summary>
+        /// Gets or sets the previous (that) words and wildcards the last match took.
+        /// </summary>
+        public string PreviousSequence { get; set; }
+
+        /// <summary>
+        /// Gets or sets the event words the last match took.
+        /// </summary>
+        public string EventSequence { get; set; }
+
         #endregion
 
         #region Methods
@@ -697,6 +724,14 @@ namespace Melrono.Bot.Siml
         internal bool HasPreconditions()
         {
             return !string.IsNullOrEmpty(SetPrecondition);
+        }
+
+        /// <summary>
+        /// True for a response loaded from SIML (not one made up by the bot, such as a repeat notice).
+        /// </summary>
+        internal bool IsShared()
+        {
+            return Bot != null;
         }
 
         internal static BotResponse CreateFromOutputMessage(SimlBot bot)

@@ -259,7 +259,7 @@ namespace Melrono.Bot.Siml
             {
                 if (Settings.TryGetValue(SettingNames.Timezone, out var timezone) && TimeSpan.TryParse(timezone, out var offset))
                 {
-                    return Utility.Date.GetDateFromUtcOffset(timezone);
+                    return Utility.Date.GetDateFromUtcOffset(offset);
                 }
 
                 return DateTime.Now;
@@ -486,10 +486,10 @@ namespace Melrono.Bot.Siml
                 user.LastInteractionTime = now;
 
                 // Is it designed as an Interaction message?
-                if (!request.IsEvent)
+                if (request.Type != MessageType.Event)
                 {
                     // Set idle time
-                    Stats.LastInteractionTime = DateTime.Now;
+                    Stats.LastChatInput = DateTime.Now;
 
                     // Set input message
                     request.User.Settings[SettingNames.inputText].Value = request.UserMessage;
@@ -501,13 +501,13 @@ namespace Melrono.Bot.Siml
 
                 if (request.Store.IsTrue())
                 {
-                    chatResult.SetSuccessful();
+                    chatResult.Success = true;
                     return chatResult;
                 }
 
                 if (request.UserMessage == null)
                 {
-                    chatResult.SetMessageIgnoredOrUnknown();
+                    chatResult.MakeEmptyResult();
                     return chatResult;
                 }
 
@@ -553,19 +553,19 @@ namespace Melrono.Bot.Siml
                             chatResult.Responses.Add(response);
                             chatResult.Success = true;
 
-                            chatResult.AddToTimeline(response);
+                            chatResult.PushStack(response);
 
                             queryRoot.DebugTraceList.Clear();
 
-                            interactionPrecisionList.Add(queryRoot.CurrentVote.Votes / queryRoot.TotalVotes);
+                            interactionPrecisionList.Add((float)queryRoot.MatchValue.KeywordCount / queryRoot.Precision);
                         }
                     }
 
-                    if (!request.IsEvent)
+                    if (request.Type != MessageType.Event)
                     {
                         Stats.Interactions++;
 
-                        CollectionHelper.ForceEnqueue(request.User.InputHistory, request, Configuration.UserHistoryLimit);
+                        request.User.ChatRequests.AddFirst(request, Configuration.UserHistoryLimit);
 
                         request.User.Vars.Clear();
 
@@ -573,16 +573,16 @@ namespace Melrono.Bot.Siml
                         {
                             RepeatManager.CheckRepetition(chatResult, request);
 
-                            chatResult.Stats = request.ChatState;
+                            chatResult.Stats = request.SpeedStats;
                             chatResult.Stats.ProcessingTime = performanceWatch.TotalMilliseconds;
 
-                            CollectionHelper.ForceEnqueue(request.User.OutputHistory, chatResult, Configuration.UserHistoryLimit);
+                            request.User.ChatResults.AddFirst(chatResult, Configuration.UserHistoryLimit);
 
-                            request.User.AddToLoggedOutputHistory(chatResult);
+                            request.User.UpdateHash(chatResult);
 
                             if (chatResult.Precision.IsZero()) chatResult.Precision = interactionPrecisionList.Sum() / interactionPrecisionList.Count;
                         }
-                        else chatResult.SetMessageIgnoredOrUnknown();
+                        else chatResult.MakeEmptyResult();
                     }
                 }
                 catch (Exception ex)
@@ -715,6 +715,8 @@ namespace Melrono.Bot.Siml
 
         internal HashSet<string> FilterKeywords => _filterKeywords;
 
+        internal HashSet<string> usedMarkers { get; } = new HashSet<string>();
+
         #region protected fields
 
         private readonly HashSet<string> _filterKeywords;
@@ -834,7 +836,10 @@ namespace Melrono.Bot.Siml
                 new MapAdapter(),
                 new ResetAdapter(),
                 new CountAdapter(),
-                new EvalAdapter()
+                new EvalAdapter(),
+                new MatchAdapter("match", tree => tree.InputMatchList),
+                new MatchAdapter("previousmatch", tree => tree.PreviousMatchList),
+                new MatchAdapter("conceptmatch", tree => tree.ConceptMatchList)
             });
 
             Interpreter.Parsers.AddRange(new ISimlParser[]
@@ -851,7 +856,10 @@ namespace Melrono.Bot.Siml
                     new PredicateParser(),
                     new PredicateConditionParser(),
                     new PredicateTypeParser(),
-                    new EventParser()
+                    new EventParser(),
+                    new ElementParser("bot", Settings.Load),
+                    new ElementParser("map", Maps.Add),
+                    new ElementParser("repeat", RepeatManager.AddRepeat)
                 });
 
             // Master ID

@@ -42,9 +42,9 @@ namespace Melrono.Bot.Siml
                 var isRepeat = HasHistory(response, chatRequest.User);
                 if (isRepeat)
                 {
-                    if (!indexes.Contains(response.BehaviorIdentity) && response.BehaviorIdentity != _index)
+                    if (!indexes.Contains(response.ElementId) && response.ElementId != _index)
                     {
-                        indexes.Add(response.BehaviorIdentity);
+                        indexes.Add(response.ElementId);
                         repeats.Add(response);
                     }
                     continue;
@@ -83,7 +83,7 @@ namespace Melrono.Bot.Siml
             {
                 return false;
             }
-            return user.ConceptHasHistory(response.BehaviorIdentity);
+            return user.ContainsResponseHash(response.ElementId);
         }
     }
 }

@@ -4,7 +4,6 @@ using Melrono.Bot.Siml.Graph;
 using Melrono.Bot.Siml.Performance;
 using Melrono.VA.Interaction;
 using Melrono.Utilities;
-using Melrono.Bot.Siml.ExtensionMethods;
 
 namespace Melrono.Bot.Siml
 {
@@ -81,7 +80,7 @@ namespace Melrono.Bot.Siml
                         {
                             string botPreviousMessage = User.LastChatResult.LastResponse.OutputMessage;
                             botPreviousMessage = Bot.Filters.Apply(botPreviousMessage);
-                            var sentences = Bot.Tokenizers.Sentence(botPreviousMessage);
+                            var sentences = Bot.Tokenizers.Tokenize(botPreviousMessage);
                             if (sentences.Count == 0)
                             {
                                 var token = new Token { Type = TokenType.PreviousWord, Key = Keyword.STAR };
@@ -141,7 +140,7 @@ namespace Melrono.Bot.Siml
                 }
 
                 // Make Constrains
-                QueryTree queue = tree.Head;
+                QueryTree queue = tree.InnerClone;
                 var list = new List<QueryTree>();
                 while (queue.Count > 0)
                 {
@@ -149,13 +148,13 @@ namespace Melrono.Bot.Siml
                     {
                         break;
                     }
-                    QueryTree constraint = queue.Head;
-                    constraint.Children = list;
+                    QueryTree constraint = queue.InnerClone;
+                    constraint.InnerRelatedQueries = list;
                     list.Add(constraint);
                     queue.Dequeue();
                 }
-                tree.Children = list;
-                tree.Complete();
+                tree.InnerRelatedQueries = list;
+                tree.UpdatePrecision();
             }
             catch (System.Exception x)
             {
@@ -206,7 +205,7 @@ namespace Melrono.Bot.Siml
                 PerformanceWatch splitTime = PerformanceWatch.Start();
 
                 // Split query string into sentences
-                foreach (string sentence in Bot.Tokenizers.Sentence(NormalizedMessage))
+                foreach (string sentence in Bot.Tokenizers.Tokenize(NormalizedMessage))
                 {
                     string denormalizedSentence = Bot.RegularExpressions.Denormalize(relates,sentence);
                     QueryTree tree = CreateTree(type,denormalizedSentence);
@@ -260,6 +259,8 @@ namespace Melrono.Bot.Siml
         }
         private string _userMessage;
         internal bool ExceptFilters { get; set; }
+        internal string Store { get; set; }
+        internal bool NeverMemorize { get; set; }
 
         #endregion
     }

@@ -4,10 +4,8 @@ using System.Linq;
 using Melrono.EmotionML;
 using Melrono.Bot.Siml.Collections;
 using Melrono.Bot.Siml.Classes.Deprecated;
-using Melrono.Bot.Siml.Expressions;
 using Melrono.Bot.Siml.Graph;
 using Melrono.Bot.Siml.Performance;
-using Melrono.Bot.Siml.Tasks;
 using Melrono.Bot.Siml.Serialization;
 using Melrono.Utilities;
 
@@ -57,13 +55,13 @@ namespace Melrono.Bot.Siml
         }
         internal void MakeTimeoutResult()
         {
-            Responses.Add(BotResponse.TimeoutBotResponse(_bot));
+            Responses.Add(BotResponse.CreateFromOutputMessage(_bot));
             SimlBot.Logger.Log(Melrono.Log.LogLevel.Warning, string.Format("Timeout for '{0}'", _request.UserMessage));
             Type = ResultType.Timedout;
         }
         internal void MakeEmptyResult()
         {
-            Responses.Add(BotResponse.EmptyBotResponse(_bot));
+            Responses.Add(BotResponse.CreateEmpty(_bot));
             Type = ResultType.Empty;
         }
         public string Label

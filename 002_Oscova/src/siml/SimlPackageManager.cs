@@ -23,9 +23,9 @@ namespace Melrono.Bot.Siml
             if (_mainBot.Is<SimlBot>())
             {
                 SimlBot simlBot = _mainBot.As<SimlBot>();
-                simlBot.Stats._timerStart = DateTime.Now;
+                simlBot.Stats.LoadStartTime = DateTime.Now;
                 simlBot.AddSiml(package);
-                simlBot.Stats._timerEnd = DateTime.Now;
+                simlBot.Stats.StartupTime = DateTime.Now;
             }
             // Import to OscovaBot
             else if (_mainBot.Is<Oscova.OscovaBot>())

@@ -17,8 +17,8 @@ namespace Melrono.Bot.Siml
         internal StackFrame(BotResponse response)
         {
             Concept = response.Concept;
-            Trigger = response.IsThatPc() ? string.Format("<that-pattern>{0}</that-pattern>", response.ThatPattern) : string.Format("<user-pattern>{0}</user-pattern>", response.UserPattern);
-            Previous = response.PreviousResult;
+            Trigger = !string.IsNullOrEmpty(response.PreviousSequence) ? string.Format("<that-pattern>{0}</that-pattern>", response.PreviousSequence) : string.Format("<user-pattern>{0}</user-pattern>", response.PatternSequence);
+            Previous = response.PreviousSequence;
             Label = response.Label;
             Siml = response.Element.ToString();
             Output = response.OutputMessage;

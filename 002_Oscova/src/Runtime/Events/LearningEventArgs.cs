@@ -30,7 +30,7 @@ namespace Melrono.Bot.Siml.Events
 		#region Methods
 		public XDocument MergeWith(XDocument userDocument)
 		{
-			var document = Document.MergeConcepts(userDocument);
+			var document = HelperUtility.MergeConcepts(Document, userDocument);
 			return document;
 		}
 		#endregion

@@ -31,7 +31,7 @@ namespace Melrono.Bot.Siml.Events
 		#region Methods
 		public XDocument MergeWith(XDocument userDocument)
 		{
-			var document = Document.MergeConcepts(userDocument);
+			var document = HelperUtility.MergeConcepts(Document, userDocument);
 			OnLearn(document);
 			return document;
 		}

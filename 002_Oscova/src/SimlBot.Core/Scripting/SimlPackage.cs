@@ -44,7 +44,7 @@ namespace Melrono.Bot.Common
         public static SimlPackage Parse(string packageString)
         {
             var result = new SimlPackage();
-            var root = XDocument.Parse(packageString.DecompressString()).Root;
+            var root = XDocument.Parse(HelperUtility.DecompressString(packageString)).Root;
             if (root == null)
                 return result;
             result.SimlProfile = GetSimlProfile(root);
@@ -62,9 +62,9 @@ namespace Melrono.Bot.Common
         {
             var packageRoot = new XElement(Tag.Element.StringTypes.SimlPackage);
             packageRoot.Add(new XAttribute(Tag.Attribute.StringTypes.Profile, simlProfile.ToString()));
-            var simlDoc = simlDocuments.GetSequencedDocument();
+            var simlDoc = HelperUtility.GetSequencedDocument(simlDocuments);
             packageRoot.Add(simlDoc.Root);
-            return new XDocument(packageRoot).ToString().CompressString();
+            return HelperUtility.CompressString(new XDocument(packageRoot).ToString());
         }
     }
 }

@@ -168,8 +168,8 @@ namespace Melrono.Bot.Siml.Collections
                 }
 
                 var time = st.TotalMilliseconds;
-                _mainBot.Stats.Add(time);
-                context.Request.GraphmasterResponse.MappingTime = time;
+                _mainBot.Stats.RegisterMappingTime(time);
+                context.Request.SpeedStats.MappingTime = time;
             }
 			catch (Exception ex)
 			{
@@ -221,7 +221,7 @@ namespace Melrono.Bot.Siml.Collections
 
 		public bool Remove(IMap item)
 		{
-			bool result = _maps.Remove(item);
+			bool result = _maps.Remove(item.Name);
 			var args = new MapCollectionChangedEventArgs
 			{
 				Map = item,

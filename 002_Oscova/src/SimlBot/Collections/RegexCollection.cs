@@ -58,7 +58,7 @@ namespace Melrono.Bot.Siml.Collections
 				{
 					string name = nameElement.Value;
 				    Regex regex;
-					if (HelperUtility.TryCreateRegex(regexElement, out regex))
+					if (HelperUtility.GetRegex(regexElement, out regex))
 					{
 						if ((this._items.ContainsKey(name)))
 						{
@@ -192,7 +192,7 @@ namespace Melrono.Bot.Siml.Collections
 
 		public bool Remove(IRegexItem item)
 		{
-			return _items.Remove(item);
+			return _items.Remove(item.Name);
 		}
 
 		public int Count

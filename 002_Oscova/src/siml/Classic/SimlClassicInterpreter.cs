@@ -3,7 +3,6 @@ using System.Xml.Linq;
 
 using Melrono.Bot.Common;
 using Melrono.Bot.Common.Delegates;
-using Melrono.Bot.Common.Enums;
 using Melrono.Bot.Common.Interfaces;
 using Melrono.Bot.Siml.Graph;
 using Melrono.Bot.Siml.Interfaces;
@@ -18,10 +17,12 @@ namespace Melrono.Bot.Siml
         {
         }
 
+        internal List<IUriHandler> UriHandlers { get; } = new List<IUriHandler>();
+
         internal static SimlClassicInterpreter Create()
         {
             AdapterEvaluator<IAdapter, Context> ed = (x1, x2) => x1.Evaluate(x2);
-            TimeoutProvider<Context> t = (s) => s.Request.Timeout.IsTimedOut();
+            TimeoutProvider<Context> t = (s) => s.Request.OperationWatch.HasTimedOut();
             Binder b = new Binder();
 
             return new SimlClassicInterpreter(ed, t, b);
@@ -66,7 +67,7 @@ namespace Melrono.Bot.Siml
                 root.Add(element);
             }
             doc.Add(root);
-            parameter.Bot.SaveModel(doc, graphNode);
+            parameter.Bot.AddSiml(doc, graphNode);
 
             return doc;
         }

@@ -32,7 +32,7 @@ namespace Melrono.Bot.Siml.Search
                 string coreWord = Utility.Text.GetSafeAlphaNumeric(word, escapedCharacters);
                 if (String.IsNullOrEmpty(coreWord)) continue;
                     
-                string meta = word.Replace(coreWord, "*");
+                string meta = word.Replace(coreWord, "{0}");
                 if (word.StartsWith(SimlSyntax.SetPattern.GetString(SimlSyntax.Tag.Siml20))) // Set word.
                 {
                     _isPlainPattern = false;

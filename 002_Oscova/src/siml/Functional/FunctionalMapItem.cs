@@ -1,3 +1,4 @@
+using Melrono.Bot.Siml.Collections;
 using Melrono.Bot.Siml.Interfaces;
 
 namespace Melrono.Bot.Siml.Functional
@@ -18,7 +19,7 @@ namespace Melrono.Bot.Siml.Functional
 
 		#region Constructors and Destructors
 
-		public FunctionalMapItem(string content, string value) : base()
+		public FunctionalMapItem(string content, string value) : base(content, value)
 		{
 			Content=content;
 			Value=value;

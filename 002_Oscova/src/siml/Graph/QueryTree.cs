@@ -26,6 +26,7 @@ namespace Melrono.Bot.Siml.Graph
 		private SearchSequence _searchSequence = null;
 		private int _precision = 0;
 		private Wildcard _wildcard;
+		private MatchValue _matchValue = new MatchValue();
 
         #endregion
 
@@ -174,6 +175,7 @@ namespace Melrono.Bot.Siml.Graph
 				tree.ConceptMatchList=ConceptMatchList;
 				tree._innerRelatedQueries=_innerRelatedQueries;
 				tree._wildcard=_wildcard;
+				tree._matchValue=_matchValue;
 				tree.SearchSequence=SearchSequence;
 				tree.Previous=Previous;
 				tree.AddRange(this);
@@ -185,6 +187,11 @@ namespace Melrono.Bot.Siml.Graph
 			get{ return _precision; }
 			set{ _precision=value; }
 		}
+		internal MatchValue MatchValue
+		{
+			get{ return _matchValue; }
+		}
+		internal List<string> DebugTraceList { get; } = new List<string>();
 		internal Wildcard Wildcard
 		{
 			get{ return _wildcard; }

@@ -58,6 +58,10 @@ namespace Melrono.Bot.Siml.Graph
                 return;
             Add(node);
         }
+        internal void RemoveVisitedNode(GraphNode node)
+        {
+            VisitedNodeList.Remove(node);
+        }
         private void Add(GraphNode node)
         {
             VisitedNodeList.Add(node);
@@ -65,10 +69,10 @@ namespace Melrono.Bot.Siml.Graph
         private static IEnumerable<GraphNode> Suffixes(GraphNode head)
         {
             var list = new List<GraphNode>();
-            while ( head.ParentNode!=null )
+            while ( head.Previous!=null )
             {
                 list.Add(head);
-                head = head.ParentNode;
+                head = head.Previous;
             }
             return list;
         }

@@ -22,9 +22,9 @@ namespace Melrono.Bot.Siml.Graph
 		static Tree()
 		{
 			_match=new Dictionary<TokenType,MatchState>(4);
-			_match.Add(TokenType.Pattern, MatchState.Pattern);
-			_match.Add(TokenType.Previous, MatchState.Previous);
-			_match.Add(TokenType.Concept, MatchState.Concept);
+			_match.Add(TokenType.PatternWord, MatchState.UserInput);
+			_match.Add(TokenType.PreviousWord, MatchState.Previous);
+			_match.Add(TokenType.ConceptWord, MatchState.Concept);
 		}
 
 		#endregion

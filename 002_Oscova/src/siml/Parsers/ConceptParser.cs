@@ -32,7 +32,7 @@ namespace Melrono.Bot.Siml.Parsers
                         {
                             graph = bot.Users[userId].MiniGraph;
                         }
-                        else if (userId.Equals(bot.MainUser.Id, StringComparison.OrdinalIgnoreCase))
+                        else if (userId.Equals(bot.MainUser.ID, StringComparison.OrdinalIgnoreCase))
                         {
                             graph = bot.MainUser.MiniGraph;
                         }
@@ -71,13 +71,13 @@ namespace Melrono.Bot.Siml.Parsers
 
                 foreach (XElement modelElement in conceptElement.Elements("model"))
                 {
-                    if (modelElement.Exists("model", false)) conceptElement.ThrowNestedException(modelElement);
+                    if (HelperUtility.Exists(modelElement, "model", false)) HelperUtility.ThrowNestedException(conceptElement, modelElement);
                     ModelParser.Parse(modelElement, bot, graph, name, conceptType, isEnabled);
                 }
 
                 foreach (XElement optionElement in conceptElement.Elements("category"))
                 {
-                    if (optionElement.Exists("model", false)) conceptElement.ThrowNestedException(optionElement);
+                    if (HelperUtility.Exists(optionElement, "model", false)) HelperUtility.ThrowNestedException(conceptElement, optionElement);
                     ModelParser.Parse(optionElement, bot, graph, name, conceptType, isEnabled);
                 }
 

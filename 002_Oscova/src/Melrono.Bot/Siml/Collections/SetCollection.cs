@@ -318,7 +318,7 @@ namespace Melrono.Bot.Siml.Collections
         /// <exception cref="System.NotSupportedException">The <see cref="T:System.Collections.Generic.ICollection`1"/> is read-only.</exception>
         public bool Remove(ISet item)
         {
-            return _items.Remove(item);
+            return _items.Remove(item.Name);
         }
 
         /// <summary>
@@ -328,7 +328,7 @@ namespace Melrono.Bot.Siml.Collections
         /// <returns>true if item was successfully removed from the <see cref="T:System.Collections.Generic.ICollection`1"/>; otherwise, false. This method also returns false if item is not found in the original <see cref="T:System.Collections.Generic.ICollection`1"/>.</returns>
         public bool Remove(string setName)
         {
-            return _items.ContainsKey(setName) && _items.Remove(_items[setName]);
+            return _items.Remove(setName);
         }
 
         /// <summary>

@@ -120,7 +120,7 @@ namespace Melrono.Bot.Siml.Collections
             {
                 parts = splitter.Tokenize(parts);
             }
-            _bot.Stats.AddTokenize(watcher.TotalMilliseconds);
+            _bot.Stats.RegisterSplittingTime(watcher.TotalMilliseconds);
             return parts;
         }
     }

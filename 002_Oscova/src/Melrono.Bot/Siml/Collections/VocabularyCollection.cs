@@ -29,7 +29,7 @@ namespace Melrono.Bot.Siml.Collections
                 return;
             }
 
-            if (_bot.IgnoredTokens.Contains(token))
+            if (_bot.FilterKeywords.Contains(token))
             {
                 return;
             }

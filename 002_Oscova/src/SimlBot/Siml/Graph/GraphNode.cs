@@ -63,7 +63,7 @@ namespace Melrono.Bot.Siml.Graph
                     }
 
                     Response = tree.ModelResponse;
-                    bot.SavedPathNodes.Add(this);
+                    bot.RootGraphNodes.Add(this);
                     return;
                 }
 
@@ -173,7 +173,7 @@ namespace Melrono.Bot.Siml.Graph
         {
             try
             {
-                request.Timer.Check();
+                if (request.OperationWatch.HasTimedOut()) return BotResponse.Empty;
 
                 if (!HasChildren && !pathTree.IsParsed)
                 {
@@ -188,12 +188,12 @@ namespace Melrono.Bot.Siml.Graph
                             break;
                     }
 
-                    request.CurrentlyVisitedNodes.Add(this);
+                    request.SelectedNode.AddVisitedNode(this);
                     return Response;
                 }
                 if (pathTree.IsParsed)
                 {
-                    request.CurrentlyVisitedNodes.Add(this);
+                    request.SelectedNode.AddVisitedNode(this);
                     return Response;
                 }
 
@@ -322,7 +322,7 @@ namespace Melrono.Bot.Siml.Graph
                     return Response;
                 }
 
-                request.CurrentlyVisitedNodes.Remove(this);
+                request.SelectedNode.RemoveVisitedNode(this);
             }
             catch (Exception e)
             {
@@ -692,8 +692,8 @@ namespace Melrono.Bot.Siml.Graph
                         }
 
                         var q = pathTree.State == MatchState.Previous
-                            ? pathTree.SubTrees[pathTree.AfterPrevious]
-                            : pathTree.SubTrees[pathTree.AfterPattern];
+                            ? pathTree.InnerRelatedQueries[pathTree.AfterPrevious]
+                            : pathTree.InnerRelatedQueries[pathTree.AfterPattern];
                         var wild = new Wildcard();
                         var result = child.Evaluate(request, q, wild);
 
@@ -731,8 +731,8 @@ namespace Melrono.Bot.Siml.Graph
                         }
 
                         var q = pathTree.State == MatchState.Previous
-                            ? pathTree.SubTrees[pathTree.AfterPrevious]
-                            : pathTree.SubTrees[pathTree.AfterPattern];
+                            ? pathTree.InnerRelatedQueries[pathTree.AfterPrevious]
+                            : pathTree.InnerRelatedQueries[pathTree.AfterPattern];
                         var wild = new Wildcard();
                         var result = child.Evaluate(request, q, wild);
 

@@ -59,7 +59,7 @@ namespace Melrono.Bot.Siml.Collections {
       Suggestion suggestion = new Suggestion();
       suggestion.AddRange(sortedResult.Take(searchQuery.MaxCount));
 
-      searchQuery.Request.Bot.Stats.RecordGetSuggestion(sw.TotalMilliseconds);
+      searchQuery.Request.Bot.Stats.RegisterSuggestionTime(sw.TotalMilliseconds);
       return suggestion;
     }
 

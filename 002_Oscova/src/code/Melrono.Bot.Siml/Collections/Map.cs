@@ -52,7 +52,7 @@ namespace Melrono.Bot.Siml.Collections {
     }
 
     public bool Remove(IMapItem mapItem) {
-      bool result = dictionary.Remove(mapItem);
+      bool result = dictionary.Remove(mapItem.Content);
       if(result) {
         MapChangedEventArgs e = new MapChangedEventArgs {
           MapItem = mapItem,

@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Linq;
-using Melrono.Utilities.Utility;
+using static Melrono.Utilities.Utility;
 
 namespace Melrono.Bot.Common.Analyzation
 {

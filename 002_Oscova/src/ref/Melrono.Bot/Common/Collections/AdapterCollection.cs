@@ -105,7 +105,7 @@ namespace Melrono.Bot.Common.Collections
         /// </returns>
         public bool Remove(T item)
         {
-            return _dictionary.Remove(item);
+            return _dictionary.Remove(item.TagName);
         }
 
         /// <summary>

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Melrono.Bot.Siml.Interfaces;
+using Melrono.WordNet;
+
+namespace Melrono.Bot.Siml.Collections
+{
+    /// <summary>
+    /// The set "wordnet": [wordnet:happy] takes the words WordNet rates close to "happy" (a shared synset or a direct
+    /// neighbour). <see cref="WordNet"/> has to be loaded first; until then the set takes no word.
+    /// </summary>
+    public class WordNetSet : ISet
+    {
+        private const float Threshold = 0.5f;
+
+        public WordNetSet(SimlBot bot)
+        {
+            WordNet = new WordNetEngine();
+        }
+
+        public WordNetEngine WordNet { get; }
+
+        public string Name => "wordnet";
+
+        public IEnumerable<string> GetValues(string parameter = "")
+        {
+            return Enumerable.Empty<string>();
+        }
+
+        public bool Contains(string value, string parameter = "")
+        {
+            return WordNet.GetWordSimilarity(value, parameter) >= Threshold;
+        }
+    }
+
+    /// <summary>
+    /// The built-in set "melrono".
+    /// </summary>
+    public class MelronoSet : ISet
+    {
+        public MelronoSet(SimlBot bot)
+        {
+        }
+
+        public string Name => "melrono";
+
+        public IEnumerable<string> GetValues(string parameter = "")
+        {
+            throw new NotImplementedException("issue: SIML sets");
+        }
+
+        public bool Contains(string value, string parameter = "")
+        {
+            throw new NotImplementedException("issue: SIML sets");
+        }
+    }
+
+    /// <summary>
+    /// The set "package" of the words defined by loaded SIML packages.
+    /// </summary>
+    public class PackageSet : ISet
+    {
+        public string Name => "package";
+
+        public IEnumerable<string> GetValues(string parameter = "")
+        {
+            throw new NotImplementedException("issue: SIML packages and projects, JavaScript, saving");
+        }
+
+        public bool Contains(string value, string parameter = "")
+        {
+            throw new NotImplementedException("issue: SIML packages and projects, JavaScript, saving");
+        }
+    }
+
+    /// <summary>
+    /// A set that is told which user it answers for before each match.
+    /// </summary>
+    public class RandomSetItem : SetItem
+    {
+        public RandomSetItem(string name) : base(name)
+        {
+        }
+
+        public BotUser Owner { get; set; }
+    }
+
+    internal static class SimlNames
+    {
+        public const string Name = "name";
+        public const string Item = "item";
+        public const string Value = "value";
+        public const string Pair = "pair";
+        public const string Strict = "strict";
+        public const string Maps = "maps";
+    }
+}

@@ -1,0 +1,7 @@
+namespace Melrono.Bot.Siml.ModelCore
+{
+    public enum ChatSettingsType
+    {
+        User
+    }
+}

@@ -7,10 +7,11 @@ using Melrono.WordNet;
 namespace Melrono.Bot.Siml.Collections
 {
     /// <summary>
+    /// The built-in sets below are made at run time, so they are not saved (<see cref="IVolatile"/>).
     /// The set "wordnet": [wordnet:happy] takes the words WordNet rates close to "happy" (a shared synset or a direct
     /// neighbour). <see cref="WordNet"/> has to be loaded first; until then the set takes no word.
     /// </summary>
-    public class WordNetSet : ISet
+    public class WordNetSet : ISet, IVolatile
     {
         private const float Threshold = 0.5f;
 
@@ -37,7 +38,7 @@ namespace Melrono.Bot.Siml.Collections
     /// <summary>
     /// The built-in set "melrono".
     /// </summary>
-    public class MelronoSet : ISet
+    public class MelronoSet : ISet, IVolatile
     {
         public MelronoSet(SimlBot bot)
         {
@@ -59,7 +60,7 @@ namespace Melrono.Bot.Siml.Collections
     /// <summary>
     /// The set "package" of the words defined by loaded SIML packages.
     /// </summary>
-    public class PackageSet : ISet
+    public class PackageSet : ISet, IVolatile
     {
         public string Name => "package";
 

@@ -121,7 +121,7 @@ namespace Melrono.Bot.Oscova.Internal
                 // Entities that aren't template entities are of a class Recognizer type.
                 if (word.StartsWith("@{"))
                 {
-                    string entityName = safeAlphaNum.Trim('{', '}');
+                    string entityName = safeAlphaNum.Trim('@', '{', '}');
                     if (string.IsNullOrEmpty(entityName))
                         InternalLog.ExpressionHasNoEntityAtPosition(Value);
                     if (DeclaredEntities.Count <= c)
@@ -164,7 +164,7 @@ namespace Melrono.Bot.Oscova.Internal
                 }
                 else if (word.StartsWith("{"))
                 {
-                    string entityName = safeAlphaNum.Trim(new []{'@'});
+                    string entityName = safeAlphaNum.Trim('@', '{', '}');
                     string entityDisplayName = string.Empty;
 
                     var parts = entityName.Split(new []{':'});

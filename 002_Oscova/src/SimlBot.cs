@@ -68,7 +68,7 @@ namespace Melrono.Bot.Siml
         /// <value>
         /// The type of the license: You can also use "trial" if you didn't activate your license.
         /// </value>
-        public static string LicenseType => InternalInstance.Type.ToString();
+        public static string LicenseType => InternalInstance.LicenseType.ToString();
 
         /// <summary>
         ///  Returns the current version of the API.
@@ -100,7 +100,7 @@ namespace Melrono.Bot.Siml
 
         #region Properties
 
-        static readonly InternalInstance InternalInstance;
+        static readonly LicenseManager InternalInstance;
         internal List<GraphNode> RootGraphNodes => _rootGraphNodes;
 
         private readonly List<GraphNode> _rootGraphNodes;
@@ -727,7 +727,7 @@ namespace Melrono.Bot.Siml
 
         static SimlBot()
         {
-            InternalInstance = new InternalInstance("PRODUCT_ID", 2);
+            InternalInstance = new LicenseManager("PRODUCT_ID", 2);
         }
         #endregion
 

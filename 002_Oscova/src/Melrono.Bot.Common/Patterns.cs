@@ -6,7 +6,7 @@ namespace Melrono.Bot.Common
     internal static class Patterns
     {
         public const string FormattableNumber = @"-?(?:\d{1,3}(?:,\d{3})+|\d+)(?:\.\d+)?";
-        public const string NumberPattern = @"(?<![\w.])" + FormattableNumber + @"(?!\w)";
+        public const string NumberPattern = @"(?<![\w.])" + FormattableNumber + @"(?!\w|\.\d)";
         public const string SequentialNumber = @"(?<![\w.])(?<value>\d+)(?:st|nd|rd|th)(?!\w)";
         public const string NumberSequencePattern = @"(?<![\w-])\d+(?:-\d+)+(?![\w-])";
 

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Oscova.Internal
         /// </summary>
         public static string GetFriendlyName(string entityType)
         {
-            return entityType.StartsWith("sys.", StringComparison.Ordinal) ? entityType.Substring(entityType.LastIndexOf('.') + 1) : entityType;
+            return entityType.StartsWith("sys.", StringComparison.Ordinal) ? entityType.Substring(4).Replace('.', ' ') : entityType;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Melrono.Bot.Oscova.Collections;
 using Melrono.Bot.Oscova.Extensions;
@@ -15,7 +16,8 @@ namespace Melrono.Bot.Oscova.Internal
             var overridden = entities
                 .Where(target => entities.Any(source => source != target
                     && source.Index <= target.EndIndex() && target.Index <= source.EndIndex()
-                    && recognizers.CanOverride(source, target)))
+                    && (recognizers.CanOverride(source, target) || (string.Equals(source.Type, target.Type, StringComparison.OrdinalIgnoreCase)
+                        && source.Value.Length > target.Value.Length))))
                 .ToList();
 
             foreach (var entity in overridden)

@@ -227,7 +227,7 @@ namespace Melrono.Bot.Oscova.Utilities
                 var ordinators = new string[] { "th", "nd", "rd", "st", };
                 foreach (var ord in ordinators)
                 {
-                    if (Phrase.EndsWith(ord, StringComparison.OrdinalIgnoreCase))
+                    if (Phrase.EndsWith(ord, StringComparison.OrdinalIgnoreCase) && Phrase.Length > ord.Length && char.IsDigit(Phrase[Phrase.Length - ord.Length - 1]))
                         return true;
                 }
                 return false;

@@ -99,7 +99,7 @@ namespace Melrono.Bot.Oscova.Collections
                     Entry synonimEntry = new Entry(synonim) { Reference = item };
                     Add(synonimEntry);
                 }
-                else
+                else if (this[synonim].Reference == null)
                 {
                     this[synonim].Reference = item;
                 }

@@ -25,7 +25,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public override IEntity CreateEntity(Match match)
         {
-            var doubleNumber = System.Convert.ToDouble(match.Value);
+            var doubleNumber = System.Convert.ToDouble(match.Value, System.Globalization.CultureInfo.InvariantCulture);
             if (doubleNumber <= int.MaxValue
                 && doubleNumber.IsWholeNumber())
             {

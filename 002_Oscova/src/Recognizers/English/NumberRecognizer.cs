@@ -40,7 +40,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
             var matches = request.NormalizedText.Matches(Regex);
             foreach (Match match in matches)
             {
-                var value = System.Convert.ToDouble(match.Value);
+                var value = System.Convert.ToDouble(match.Value, culture);
                 var entity = new NumberEntity(match.Value, match.Index, value, culture);
                 collection.Add(entity);
             }

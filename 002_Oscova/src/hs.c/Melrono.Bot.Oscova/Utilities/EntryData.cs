@@ -26,7 +26,6 @@ namespace Melrono.Bot.Oscova.Utilities
             if (_infoUnitNames == null)
             {
                 _infoUnitNames = new EntryCollection(StringComparer.OrdinalIgnoreCase);
-                _infoUnitNames.AddSynonyms("a", new[] { "anonymous", "anonymously" });
                 _infoUnitNames.AddSynonyms("b", new[] { "bits", "bit" });
                 _infoUnitNames.AddSynonyms("B", new[] { "bytes", "byte" });
                 _infoUnitNames.AddSynonyms("Eb", new[] { "exabits", "exabit" });
@@ -63,7 +62,6 @@ namespace Melrono.Bot.Oscova.Utilities
             {
                 _infoUnitSymbols = new EntryCollection(StringComparer.Ordinal)
                 {
-                    "a",
                     "b",
                     "B",
                     "Eb",
@@ -144,20 +142,20 @@ namespace Melrono.Bot.Oscova.Utilities
             {
                 _indianStates = new EntryCollection(StringComparer.OrdinalIgnoreCase)
                 {
-                    "Andhra_Pradesh",
-                    "Arunachal_Pradesh",
+                    "Andhra Pradesh",
+                    "Arunachal Pradesh",
                     "Assam",
                     "Bihar",
                     "Chhattisgarh",
                     "Goa",
                     "Gujarat",
                     { "Haryana", new[] { "hr" } },
-                    "Himachal_Pradesh",
-                    "Jammu___Kashmir",
+                    "Himachal Pradesh",
+                    "Jammu and Kashmir",
                     "Jharkhand",
                     "Karnataka",
                     "Kerala",
-                    "Madhya_Pradesh",
+                    "Madhya Pradesh",
                     "Maharashtra",
                     "Manipur",
                     "Meghalaya",
@@ -167,16 +165,16 @@ namespace Melrono.Bot.Oscova.Utilities
                     "Punjab",
                     "Rajasthan",
                     "Sikkim",
-                    "Tamil_Nadu",
+                    "Tamil Nadu",
                     "Telangana",
                     "Tripura",
-                    "Uttar_Pradesh",
+                    "Uttar Pradesh",
                     "Uttarakhand",
-                    "West_Bengal",
-                    "Andaman___Nicobar_Islands",
+                    "West Bengal",
+                    "Andaman and Nicobar Islands",
                     "Chandigarh",
-                    "Dadra___Nagar_Haveli___Daman___Diu",
-                    "The_Government_of_NCT_of_Delhi",
+                    "Dadra and Nagar Haveli and Daman and Diu",
+                    "The Government of NCT of Delhi",
                     "Lakshadweep",
                     "Puducherry"
                 };

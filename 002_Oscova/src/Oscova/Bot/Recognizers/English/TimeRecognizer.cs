@@ -23,9 +23,11 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         /// Contructs a new instance of TimeRecognizer.
         /// </summary>
 
-        public TimeRecognizer()
+        public TimeRecognizer(OscovaBot bot)
         {
             entityType = Sys.Time;
+            bot.Recognizers.SetOverridable(Sys.Time, Sys.Duration);
+            bot.Recognizers.SetOverridable(Sys.Time, Sys.UnitLength);
 
             regexHourMeridiem = RegexProvider.GetCompiledRegex(Sys.TimeEntityPatternHourMeridiem, RegexOptions.IgnoreCase);
             regexHourMinuteMeridiem = RegexProvider.GetCompiledRegex(Sys.TimeEntityPatternHourMinuteMeridiem, RegexOptions.IgnoreCase);

@@ -830,6 +830,7 @@ namespace Melrono.Bot.Siml
                 new RandomAdapter(),
                 new RepeatAdapter(),
                 new GotoAdapter(),
+                new RespondOobAdapter(),
                 new VarAdapter(),
                 new GetAdapter(),
                 new SetAdapter(),

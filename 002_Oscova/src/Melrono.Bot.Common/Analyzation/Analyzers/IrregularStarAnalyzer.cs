@@ -41,7 +41,7 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
 
         private static string Separate(Match word)
         {
-            return string.Join(" ", Regex.Replace(word.Value, @"\*(~?\d+)?", " $0 ").Split(' ', StringSplitOptions.RemoveEmptyEntries));
+            return string.Join(" ", word.Value.Replace("*", " * ").Split(' ', StringSplitOptions.RemoveEmptyEntries));
         }
     }
 }

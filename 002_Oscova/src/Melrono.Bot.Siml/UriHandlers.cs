@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 using Melrono.Bot.Common;
 
@@ -29,7 +31,7 @@ namespace Melrono.Bot.Siml
     }
 
     /// <summary>
-    /// resource: loads SIML documents embedded as resources.
+    /// resource:Name.siml loads the SIML document embedded as the resource Name.siml in a loaded assembly.
     /// </summary>
     public class ResourceUriHandler : IUriHandler
     {
@@ -37,7 +39,13 @@ namespace Melrono.Bot.Siml
 
         public IEnumerable<XDocument> Load(Uri uri)
         {
-            throw new NotImplementedException("issue: SIML packages and projects, JavaScript, saving");
+            var name = Uri.UnescapeDataString(uri.AbsolutePath);
+            var stream = AppDomain.CurrentDomain.GetAssemblies().Where(assembly => !assembly.IsDynamic).Select(assembly => assembly.GetManifestResourceStream(name)).FirstOrDefault(s => s != null);
+            if (stream == null) throw new FileNotFoundException($"No SIML resource named {name}.", name);
+            using (stream)
+            {
+                return new[] { XDocument.Load(stream) };
+            }
         }
     }
 }

@@ -4,6 +4,7 @@ using Melrono.Bot.Common.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Linq;
 
 namespace Melrono.Bot.Siml
@@ -25,6 +26,7 @@ namespace Melrono.Bot.Siml
                 SimlBot simlBot = _mainBot.As<SimlBot>();
                 simlBot.Stats.LoadStartTime = DateTime.Now;
                 simlBot.AddSiml(package);
+                simlBot.Sets.OfType<Collections.PackageSet>().FirstOrDefault()?.Add(simlBot.Sets, package);
                 simlBot.Stats.StartupTime = DateTime.Now;
             }
             // Import to OscovaBot

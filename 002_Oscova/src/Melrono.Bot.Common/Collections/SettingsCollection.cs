@@ -435,7 +435,7 @@ namespace Melrono.Bot.Common
                 var variableName = variable.Key;
                 IVariable variableValue = variable.Value;
 
-                if (variableValue is IVolatile)
+                if (variableValue is IVolatile || !(variableValue is Variable))
                 {
                     continue;
                 }

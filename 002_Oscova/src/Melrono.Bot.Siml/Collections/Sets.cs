@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using Melrono.Bot.Siml.Interfaces;
 using Melrono.WordNet;
 
@@ -58,20 +59,31 @@ namespace Melrono.Bot.Siml.Collections
     }
 
     /// <summary>
-    /// The set "package" of the words defined by loaded SIML packages.
+    /// The set "package": [package] takes the words of the sets defined by the packages that the bot's
+    /// <see cref="PackageManager"/> has loaded, [package:s] those of their set s.
     /// </summary>
     public class PackageSet : ISet, IVolatile
     {
+        private readonly List<ISet> _sets = new List<ISet>();
+
         public string Name => "package";
+
+        internal void Add(SetCollection sets, IEnumerable<XDocument> package)
+        {
+            foreach (var setElement in package.SelectMany(document => document.Root.Elements("set")))
+            {
+                if (sets.TryGetValue(setElement.Attribute(SimlNames.Name)?.Value ?? string.Empty, out var set)) _sets.Add(set);
+            }
+        }
 
         public IEnumerable<string> GetValues(string parameter = "")
         {
-            throw new NotImplementedException("issue: SIML packages and projects, JavaScript, saving");
+            return _sets.Where(set => string.IsNullOrEmpty(parameter) || set.Name.Equals(parameter, StringComparison.OrdinalIgnoreCase)).SelectMany(set => set.GetValues());
         }
 
         public bool Contains(string value, string parameter = "")
         {
-            throw new NotImplementedException("issue: SIML packages and projects, JavaScript, saving");
+            return GetValues(parameter).Contains(value, StringComparer.OrdinalIgnoreCase);
         }
     }
 

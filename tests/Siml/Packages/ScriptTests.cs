@@ -1,0 +1,49 @@
+using System.Xml.Linq;
+using Melrono.Bot.Oscova;
+using Melrono.Bot.Siml;
+using Xunit;
+
+namespace Melrono.Tests.Siml.Packages
+{
+    public class ScriptTests
+    {
+        private const string Script = "<script>function twice(n) { return n * 2; } var owner = user.ID;</script>";
+
+        [Fact]
+        public void SimlTemplatesCallScriptFunctions()
+        {
+            var bot = new SimlBot();
+            bot.AddSiml("<Siml>" + Script + "<adapter name=\"who\">return owner + ' ' + bot.MainUser.ID;</adapter><concept name=\"c\">" +
+                        "<model><pattern>double *</pattern><response><js>twice(<match />)</js></response></model>" +
+                        "<model><pattern>who</pattern><response><js name=\"who\" /></response></model>" +
+                        "<model><pattern>sum</pattern><response><eval>1 + 2</eval></response></model></concept></Siml>");
+            Assert.Equal("42", bot.Chat("double 21").BotMessage);
+            Assert.Equal(bot.MainUser.ID + " " + bot.MainUser.ID, bot.Chat("who").BotMessage);
+            Assert.Equal("3", bot.Chat("sum").BotMessage);
+        }
+
+        [Fact]
+        public void OscovaResponsesCallScriptFunctions()
+        {
+            var bot = new OscovaBot();
+            bot.Import(XDocument.Parse("<Siml>" + Script + "<dialog name=\"d\"><intent name=\"i\"><expression>double the answer</expression>" +
+                                       "<response><script>twice(21) + ' for ' + owner</script></response></intent></dialog></Siml>"));
+            bot.Trainer.StartTraining();
+            string response = null;
+            bot.MainUser.ResponseReceived += (sender, e) => response = e.Response.Text;
+            bot.Evaluate("double the answer").Invoke();
+            Assert.Equal("42 for " + bot.MainUser.ID, response);
+        }
+
+        [Theory]
+        [InlineData("", "3")]
+        [InlineData(" type=\"jressian\"", "3")]
+        [InlineData(" type=\"python\"", "")]
+        public void ScriptsRunOnTheEngineOfTheirType(string type, string answer)
+        {
+            var bot = new SimlBot();
+            bot.AddSiml($"<Siml><concept name=\"c\"><model><pattern>sum</pattern><response><eval{type}>1 + 2</eval></response></model></concept></Siml>");
+            Assert.Equal(answer, bot.Chat("sum").BotMessage);
+        }
+    }
+}

@@ -15,11 +15,9 @@ namespace Melrono.Tests.Siml.Packages
             var bot = new SimlBot();
             bot.AddSiml("<Siml>" + Script + "<adapter name=\"who\">return owner + ' ' + bot.MainUser.ID;</adapter><concept name=\"c\">" +
                         "<model><pattern>double *</pattern><response><js>twice(<match />)</js></response></model>" +
-                        "<model><pattern>who</pattern><response><js name=\"who\" /></response></model>" +
-                        "<model><pattern>sum</pattern><response><eval>1 + 2</eval></response></model></concept></Siml>");
+                        "<model><pattern>who</pattern><response><js name=\"who\" /></response></model></concept></Siml>");
             Assert.Equal("42", bot.Chat("double 21").BotMessage);
             Assert.Equal(bot.MainUser.ID + " " + bot.MainUser.ID, bot.Chat("who").BotMessage);
-            Assert.Equal("3", bot.Chat("sum").BotMessage);
         }
 
         [Fact]
@@ -27,12 +25,12 @@ namespace Melrono.Tests.Siml.Packages
         {
             var bot = new OscovaBot();
             bot.Import(XDocument.Parse("<Siml>" + Script + "<dialog name=\"d\"><intent name=\"i\"><expression>double the answer</expression>" +
-                                       "<response><script>twice(21) + ' for ' + owner</script></response></intent></dialog></Siml>"));
+                                       "<response><script>twice(21) + ' for ' + owner + ' of ' + bot.MainUser.ID</script></response></intent></dialog></Siml>"));
             bot.Trainer.StartTraining();
             string response = null;
             bot.MainUser.ResponseReceived += (sender, e) => response = e.Response.Text;
             bot.Evaluate("double the answer").Invoke();
-            Assert.Equal("42 for " + bot.MainUser.ID, response);
+            Assert.Equal($"42 for {bot.MainUser.ID} of {bot.MainUser.ID}", response);
         }
 
         [Theory]

@@ -335,6 +335,11 @@ namespace Melrono.Bot.Oscova
         /// </value>
         public UserSettings DefaultUserSettings { get; }
 
+        /// <summary>
+        /// Gets the variables every request starts with, declared in SIML request elements.
+        /// </summary>
+        internal VarSettings RequestVars { get; } = new VarSettings();
+
 
         /// <summary>
         /// Gets the date time.
@@ -653,6 +658,7 @@ namespace Melrono.Bot.Oscova
 
             #region Init
             request.User.Vars.Clear();
+            request.User.Vars.Load(RequestVars);
 
             if (Configuration.StoreUserHistory)
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Xml.Linq;
 using Melrono.Bot.Common.Interfaces;
+using Melrono.Utilities.Components;
 
 namespace Melrono.Bot.Oscova
 {
@@ -52,12 +53,20 @@ namespace Melrono.Bot.Oscova
     }
 
     /// <summary>
-    /// The binder of the Oscova SIML interpreter. Oscova SIML has no bindings, so nothing is bound.
+    /// The binder of the Oscova SIML interpreter: before a text is processed, each $type in it that names an entity of
+    /// the result is bound to the entity's value, so that adapters work on the value. Other references are left for
+    /// the replacement the response gets when sent.
     /// </summary>
     internal class SimlOptionBinder : IBinder<AdapterNode>
     {
+        private static readonly VariableReplacer _replacer = new VariableReplacer();
+
         public void Bind(AdapterNode simlContext, XNode node)
         {
+            if (node is XText text)
+            {
+                text.Value = _replacer.Replace(text.Value, name => simlContext.Result.Entities.OfType(name)?.ToString() ?? "$" + name);
+            }
         }
     }
 }

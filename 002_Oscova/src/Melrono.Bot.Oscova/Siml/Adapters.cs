@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using Jint.Native;
 using Melrono.Bot.Common;
 using Melrono.Bot.Oscova.Interfaces;
 using Melrono.Utilities;
@@ -217,10 +218,18 @@ namespace Melrono.Bot.Oscova.Siml
         }
     }
 
+    /// <summary>
+    /// Runs its text as a script and gives the script's value; a script without a value gives nothing.
+    /// </summary>
     internal sealed class ScriptAdapter : OscovaAdapter
     {
         public ScriptAdapter() : base("script", false) { }
-        public override string Evaluate(AdapterNode adapterNode) => adapterNode.Result.Bot.ScriptEngines.ExecuteScript(adapterNode.Element)?.ToString() ?? string.Empty;
+
+        public override string Evaluate(AdapterNode adapterNode)
+        {
+            var value = adapterNode.Result.Bot.ScriptEngines.ExecuteScript(adapterNode.Element);
+            return value is JsValue js && (js.IsNull() || js.IsUndefined()) ? string.Empty : value?.ToString() ?? string.Empty;
+        }
     }
 
     /// <summary>

@@ -79,7 +79,7 @@ namespace Melrono.Bot.Oscova.Siml
             return new IntentAction((context, result) =>
             {
                 var element = new XElement(response);
-                result.Request.ParsedSimlNodes += element.DescendantNodesAndSelf().Count();
+                bot.Stats.IncrementSimlNodeCount(element.DescendantNodesAndSelf().Count());
                 var text = bot.SimlInterpreter.ProcessInnerElements(element, new AdapterNode(element, context, result));
                 result.SendResponse(text.Trim());
             });
@@ -187,7 +187,7 @@ namespace Melrono.Bot.Oscova.Siml
     }
 
     /// <summary>
-    /// Loads request variables of the main user.
+    /// Loads request variables: the variables of every user's request start with them.
     /// </summary>
     public class RequestParser<TBotUser> : ISimlParser where TBotUser : IBotUserWithSettings
     {
@@ -202,7 +202,7 @@ namespace Melrono.Bot.Oscova.Siml
 
         public void Parse(XElement element, ParserContext context)
         {
-            _bot.MainUser.Vars.Load(element);
+            (_bot as OscovaBot)?.RequestVars.Load(element);
         }
     }
 

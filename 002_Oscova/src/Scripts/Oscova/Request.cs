@@ -76,7 +76,8 @@ namespace Melrono.Bot.Oscova
         internal TimeSpan CategorizationProcessTime { get; set; }
 
         /// <summary>
-        /// Gets the number of SIML nodes processed for the responses to this request.
+        /// Gets the number of SIML nodes processed while this request is evaluated. SIML responses run later, when
+        /// the result is invoked, and count into <see cref="BotStats.SimlNodeCount"/> themselves.
         /// </summary>
         internal int ParsedSimlNodes { get; set; }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Linq;
 using Melrono.Bot.Oscova;
+using Melrono.Bot.Oscova.Attributes;
 using Melrono.Bot.Oscova.Events;
 using Xunit;
 
@@ -26,6 +27,7 @@ namespace Melrono.Tests.Oscova.Siml
       <response><random><item><uppercase>a</uppercase>b</item></random></response></intent>
     <intent name='script'><expression>script</expression>
       <response><script>1 + 1</script>|<script>var unused = 1;</script>|<b>bold</b></response></intent>
+    <intent name='action'><expression>run action</expression><action id='shout' /></intent>
     <intent name='fruit'><expression>i like {fruit}</expression>
       <response>A fruit: <uppercase>$fruit</uppercase></response></intent>
   </dialog>
@@ -34,6 +36,7 @@ namespace Melrono.Tests.Oscova.Siml
         public OscovaSimlFixture()
         {
             Bot = new OscovaBot();
+            Bot.Dialogs.Add(new ActionDialog());
             Bot.Import(new[] { XDocument.Load("Data/OscovaSiml/shop.siml"), XDocument.Parse(Rules) });
             Bot.Trainer.StartTraining();
         }
@@ -51,6 +54,12 @@ namespace Melrono.Tests.Oscova.Siml
         }
     }
 
+    public class ActionDialog : Dialog
+    {
+        [Action(ID = "shout")]
+        public void Shout(Context context, Result result) => result.SendResponse("ACTION");
+    }
+
     public class OscovaSimlTests : IClassFixture<OscovaSimlFixture>
     {
         private readonly OscovaSimlFixture _fixture;
@@ -66,7 +75,7 @@ namespace Melrono.Tests.Oscova.Siml
             var bot = _fixture.Bot;
             var ordered = " cm, ordered on " + bot.DateTime.ToString("yyyy-MM-dd") + ".";
 
-            Assert.Null(_fixture.Answer(bot.MainUser, "i want a pizza"));
+            Assert.Equal("Sorry, friend.", _fixture.Answer(bot.MainUser, "i want a pizza"));
             Assert.Matches("^(Hi|Hello), friend! Welcome to PIZZA PLACE.$", _fixture.Answer(bot.MainUser, "hello"));
             Assert.Equal("Which size, small or large?", _fixture.Answer(bot.MainUser, "i want a pizza"));
             Assert.Equal("A SMALL pizza is 25" + ordered, _fixture.Answer(bot.MainUser, "tiny"));
@@ -82,6 +91,7 @@ namespace Melrono.Tests.Oscova.Siml
         [InlineData("mapin", "true|false|rot car")]
         [InlineData("randomitem", "Ab")]
         [InlineData("script", "2||<b>bold</b>")]
+        [InlineData("run action", "ACTION")]
         [InlineData("i like pear", "A fruit: PEAR")]
         public void ResponseElementsFollowTheirRules(string message, string expected)
         {

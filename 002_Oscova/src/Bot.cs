@@ -623,7 +623,7 @@ namespace Melrono.Bot.Siml
                 element.Add(new XElement(XmlSchemaString.FLAG, flagAttribute.Value));
             if (priorityAttribute != null)
                 Priority = priorityAttribute.Value;
-            if (requiredAttribute != null)
+            else if (requiredAttribute != null)
                 Priority = requiredAttribute.Value;
 
             ElementId = bot.CacheManager.Add(element.ToString());

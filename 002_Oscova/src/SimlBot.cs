@@ -596,7 +596,7 @@ namespace Melrono.Bot.Siml
                 {
                     var eventArgs = new ResponseReceivedEventArgs(chatResult);
 
-                    if (request.NeverMemorize) request.User.OnResponseReceived(eventArgs);
+                    if (!request.NeverMemorize) request.User.OnResponseReceived(eventArgs);
 
                     if (!string.IsNullOrEmpty(chatResult.LastResponse.EventSequence)
                         && chatResult.LastResponse.ConceptType == ConceptType.Private)
@@ -839,7 +839,9 @@ namespace Melrono.Bot.Siml
                 new EvalAdapter(),
                 new MatchAdapter("match", tree => tree.InputMatchList),
                 new MatchAdapter("previousmatch", tree => tree.PreviousMatchList),
-                new MatchAdapter("conceptmatch", tree => tree.ConceptMatchList)
+                new MatchAdapter("conceptmatch", tree => tree.ConceptMatchList),
+                new LearnAdapter("learn", false),
+                new LearnAdapter("remember", true)
             });
 
             Interpreter.Parsers.AddRange(new ISimlParser[]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using Melrono.Bot.Siml.Events;
 using Melrono.Bot.Siml.Graph;
 using Melrono.Bot.Siml.Helper;
 using Melrono.Bot.Siml.Interfaces;
@@ -77,6 +78,41 @@ namespace Melrono.Bot.Siml
         public string Evaluate(Context simlContext)
         {
             return GotoAdapter.Redirect(simlContext, simlContext.Element.Value.Trim(), MessageType.Event);
+        }
+    }
+
+    /// <summary>
+    /// learn: adds the models (wrapped in the current concept) and the concepts it holds to the bot's knowledge and raises
+    /// <see cref="SimlBot.Learning"/>. remember: adds them to the user's own graph only and raises
+    /// <see cref="SimlBot.Memorizing"/>, whose document can be saved and loaded again for that user.
+    /// </summary>
+    public class LearnAdapter : IAdapter
+    {
+        private readonly bool _remember;
+
+        public LearnAdapter(XName tagName, bool remember)
+        {
+            TagName = tagName;
+            _remember = remember;
+        }
+
+        public bool IsRecursive => false;
+
+        public XName TagName { get; }
+
+        public string Evaluate(Context simlContext)
+        {
+            var bot = simlContext.Bot;
+            var user = simlContext.User;
+            if (!(_remember ? bot.Configuration.AllowRemembering : bot.Configuration.AllowLearning))
+            {
+                return string.Empty;
+            }
+
+            var document = simlContext.Interpreter.SaveToGraph(simlContext.Element, simlContext, _remember ? user.MiniGraph : bot.GraphMaster);
+            if (_remember) bot.OnMemorizing(new MemorizingEventArgs(user, document));
+            else bot.OnLearning(new LearningEventArgs(user, document));
+            return string.Empty;
         }
     }
 

@@ -61,7 +61,7 @@ namespace Melrono.Bot.Siml
                 };
 
                 chatRequest.User.Settings[Constants.Repeat].Value = (unique.Count > 0).ToString();
-                chatRequest.User.Settings[Constants.RepeatPattern].Value = (unique.Count > 0).ToString();
+                chatRequest.User.Settings[Constants.RepeatPattern].Value = string.Join(" ", repeats.Select(r => r.PatternSequence));
                 chatRequest.User.Settings[Constants.RepeatCount].Value = repeats.Count.ToString();
                 chatRequest.User.Settings[Constants.RepeatConceptCount].Value = repeats.Count.ToString();
 

@@ -12,7 +12,8 @@ namespace Melrono.Bot.Siml.Parsers
     /// Saves a model (or category) into a graph: one path per pattern and per event, ending in its response.
     /// A path mirrors the query tree of <see cref="ChatRequest"/>: the pattern or event marker, the words, the that-marker,
     /// then, for a model with a previous element or of a private concept, the previous words (or *), the topic marker
-    /// and the concept name (or * for a public concept).
+    /// and the concept name (or * for a public concept). An event path of a private concept ends at the that-marker:
+    /// events are the way into a private concept (<see cref="SimlBot.GetChat"/> sets the topic to it).
     /// </summary>
     internal static class ModelParser
     {
@@ -68,7 +69,7 @@ namespace Melrono.Bot.Siml.Parsers
             }
 
             tree.Add(Keyword.DUMMY_THAT_REFERENCE);
-            if (previous != null || response.ConceptType == ConceptType.Private)
+            if (previous != null || (response.ConceptType == ConceptType.Private && marker.Type != TokenType.Event))
             {
                 tree.AddRange(Words(previous?.Value ?? Keyword.STAR, TokenType.PreviousWord));
                 tree.Add(Keyword.DUMMY_TOPIC_REFERENCE);

@@ -39,10 +39,10 @@ namespace Melrono.Bot.Siml.Events
 		{
 			var learnElement = document.Root;
 			if(null==learnElement) return;
-			var categoryElements = learnElement.Elements("category");
+			var categoryElements = learnElement.Elements("concept");
 			foreach(var element in categoryElements)
             {
-                if(element.Attribute("username")==null) element.Add(new XAttribute("username",User.ID));
+                if(element.Attribute("user")==null) element.Add(new XAttribute("user",User.ID));
 			}
 		}
 		#endregion

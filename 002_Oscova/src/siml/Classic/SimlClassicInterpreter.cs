@@ -45,23 +45,23 @@ namespace Melrono.Bot.Siml
 
             ProcessAndReplaceAll(templateElement, target, context);
 
-            XElement concept = new XElement("category");
+            XElement concept = new XElement("concept");
             concept.Add(new XAttribute("name", parameter.Response.Concept));
-            concept.Add(new XAttribute("concept-type", parameter.Response.ConceptType));
+            concept.Add(new XAttribute("type", parameter.Response.ConceptType));
             concept.Add(new XAttribute("repeat-concept", parameter.Response.ConceptRepeat));
 
             bool matchCategory = false;
-            foreach (XElement element in elementNode.Elements("concept"))
+            foreach (XElement element in elementNode.Elements("model"))
             {
                 concept.Add(element);
                 matchCategory = true;
             }
             if (matchCategory)
                 plainResponseCategory.Add(concept);
-            plainResponseCategory.AddRange(elementNode.Elements("category"));
+            plainResponseCategory.AddRange(elementNode.Elements("concept"));
 
             XDocument doc = new XDocument();
-            XElement root = new XElement("roots");
+            XElement root = new XElement(Constants.Siml);
             foreach (XElement element in plainResponseCategory)
             {
                 root.Add(element);

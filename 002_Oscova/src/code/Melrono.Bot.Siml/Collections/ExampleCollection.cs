@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Melrono.Bot.Siml.Events;
 using Melrono.Bot.Siml.Interfaces;
 using Melrono.Bot.Siml.Performance;
 using Melrono.Bot.Siml.SalienceFormatters;
@@ -58,6 +59,7 @@ namespace Melrono.Bot.Siml.Collections {
 
       Suggestion suggestion = new Suggestion();
       suggestion.AddRange(sortedResult.Take(searchQuery.MaxCount));
+      bot.OnSuggesting(new SuggestingEventArgs(searchQuery, suggestion));
 
       searchQuery.Request.Bot.Stats.RegisterSuggestionTime(sw.TotalMilliseconds);
       return suggestion;

@@ -686,7 +686,7 @@ namespace Melrono.Bot.Common
 
         public const string DelayAttribute = "Delay";
 
-        public const string UnitAttribute = "Delay";
+        public const string UnitAttribute = "Unit";
 
         public const string GlobalAttribute = "Global";
 

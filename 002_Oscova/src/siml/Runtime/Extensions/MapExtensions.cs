@@ -15,7 +15,7 @@ namespace Melrono.Bot.Siml.Extensions
 				if(mapItem is IVolatile)
 				    continue;
 				var item = new XElement("item");
-				item.Add(new XAttribute("content",mapItem.Content));
+				item.Add(new XAttribute(Collections.SimlNames.Name,mapItem.Content));
 				item.Add(new XAttribute("value",mapItem.Value));
 				mapElement.Add(item);
 			}

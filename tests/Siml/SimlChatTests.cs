@@ -1,0 +1,207 @@
+using System;
+using System.IO;
+using System.Linq;
+using Melrono.Bot.Siml;
+using Melrono.Example;
+using Xunit;
+
+namespace Melrono.Tests.Siml
+{
+    public class SimlChatTests
+    {
+        private static SimlBot Bot(string models, string head = "")
+        {
+            var bot = new SimlBot();
+            bot.AddSiml($"<Siml>{head}<concept name=\"test\">{models}</concept></Siml>");
+            return bot;
+        }
+
+        private static string Model(string pattern, string response, string previous = "")
+        {
+            return $"<model><pattern>{pattern}</pattern>{previous}<response>{response}</response></model>";
+        }
+
+        [Fact]
+        public void ConversationAnswersThroughSimlBotChat()
+        {
+            var conversation = new[]
+            {
+                "hello", "Hello!|Hi there!",
+                "hey", "Hello!|Hi there!",
+                "my name is Ada", "Nice to meet you, Ada.",
+                "what is your name", "I am Melro.",
+                "call yourself Robo", "From now on I am Robo.",
+                "i like light blue", "light blue is a fine color.",
+                "which color", "A cool one.",
+                "i like red", "red is a fine color.",
+                "which color", "A hot one.",
+                "i am 42 years old", "Noted: 42.",
+                "am i old", "You are wise.",
+                "do you like coffee", "I do. Do you like coffee?",
+                "yes", "Then we agree.",
+                "yes", "Yes to what?",
+                "repeat after me I love my cat", "you love your cat",
+                "what year is it", $"It is {DateTime.Now.Year}.",
+                "say it please", "Polite: say it.",
+                "blah blah", "I do not understand.",
+                "my name is Eve. what is your name", "Nice to meet you, Eve. You asked \"what is your name\" before: I am Robo.",
+            };
+            var answer = Program.CreateSimlBot(File.ReadAllText("Data/Siml/chat.siml"));
+            for (var i = 0; i < conversation.Length; i += 2)
+            {
+                Assert.Contains(answer(conversation[i]), conversation[i + 1].Split('|'));
+            }
+        }
+
+        [Theory]
+        [InlineData("good night", "P")]
+        [InlineData("good morning", "U:morning")]
+        [InlineData("fine day", "exact")]
+        [InlineData("fine weather today", "S:weather today")]
+        [InlineData("nice", "H:")]
+        [InlineData("nice one", "H:one")]
+        [InlineData("okay", "D:")]
+        [InlineData("okay then", "then")]
+        [InlineData("so very much cake", "cake")]
+        public void WildcardsAreTriedInTheirOrder(string input, string expected)
+        {
+            var bot = Bot(Model("^good night", "P") + Model("good _", "U:<match />") + Model("good morning", "exact")
+                + Model("fine *", "S:<match />") + Model("fine day", "exact") + Model("nice #", "H:<match />")
+                + Model("nice one", "exact") + Model("okay $", "D:<match />") + Model("okay then", "then")
+                + Model("so % cake", "cake<match />"));
+            Assert.Equal(expected, bot.Chat(input).BotMessage);
+        }
+
+        [Theory]
+        [InlineData("i like red", "set:red")]
+        [InlineData("i like light blue", "set:light blue")]
+        [InlineData("i like purple", "")]
+        [InlineData("i have a dog", "list:dog")]
+        [InlineData("i feel glad", "wordnet:glad")]
+        [InlineData("i feel tired", "")]
+        [InlineData("i am 42 years old", "regex:42")]
+        [InlineData("i am forty years old", "")]
+        [InlineData("i own a box", "")]
+        public void SetsAndRegexesMatchOnlyTheirWords(string input, string expected)
+        {
+            var bot = Bot(Model("i like [color]", "set:<match />") + Model("i have a [melrono:pets]", "list:<match />")
+                + Model("i feel [wordnet:happy]", "wordnet:<match />") + Model("i am @number years old", "regex:<match />")
+                + Model("i own a [package]", "package"),
+                "<set name=\"color\"><item>red</item><item>light blue</item></set><regex name=\"number\">\\d+</regex>"
+                + "<list name=\"pets\"><item>cat</item><item>dog</item></list>");
+            ((Bot.Siml.Collections.WordNetSet)bot.Sets["wordnet"]).WordNet.Load("Data/wordnet");
+            Assert.Equal(expected, bot.Chat(input).BotMessage);
+        }
+
+        [Fact]
+        public void PreviousAnswerConstrainsAndIsCaptured()
+        {
+            var bot = Bot(Model("ask", "Do you like tea?") + Model("ask more", "Do you like green tea?")
+                + Model("yes", "You like <previousmatch />.", "<previous>do you like *</previous>")
+                + Model("yes", "Yes what?"), "<splitter><text>?</text></splitter>");
+            Assert.Equal("Yes what?", bot.Chat("yes").BotMessage);
+            bot.Chat("ask");
+            Assert.Equal("You like tea.", bot.Chat("yes").BotMessage);
+            bot.Chat("ask more");
+            Assert.Equal("You like green tea.", bot.Chat("yes").BotMessage);
+            Assert.Equal("Yes what?", bot.Chat("yes").BotMessage);
+            Assert.Equal("yes", bot.MainUser.LastChatRequest.UserMessage);
+            Assert.Equal("test", bot.MainUser.Settings.GetValue("lastconcept"));
+        }
+
+        [Theory]
+        [InlineData("20", "red", "young, hot")]
+        [InlineData("40", "blue", "wise, cool")]
+        [InlineData("65", "green", "old, grass")]
+        [InlineData("x", "", "unknown, none")]
+        public void IfAndSelectTakeTheirBranch(string age, string color, string expected)
+        {
+            var bot = Bot(Model("set * *", "<think><user assign=\"age\"><match /></user><user assign=\"color\"><match index=\"2\" /></user></think>")
+                + Model("check", "<if user=\"age\" more=\"60\">old<elseif user=\"age\" more=\"30\">wise</elseif>"
+                    + "<elseif user=\"age\" less=\"30\">young</elseif><else>unknown</else></if>, <select user=\"color\">"
+                    + "<case value=\"red\">hot</case><case value=\"green\">grass</case><case contains=\"blue\">cool</case>"
+                    + "<default>none</default></select>"));
+            bot.Chat($"set {age} {color}".Trim());
+            Assert.Equal(expected, bot.Chat("check").BotMessage);
+        }
+
+        [Fact]
+        public void UsersKeepTheirOwnSettingsAndGraphs()
+        {
+            var bot = Bot(Model("i am *", "<user set=\"name\"><match /></user>") + Model("who am i", "<user get=\"name\" />"),
+                "<concept name=\"vip\" user=\"bob\">" + Model("secret", "for bob") + "</concept>");
+            var ann = bot.CreateUser("ann");
+            var bob = bot.Users["bob"];
+            bot.AddSiml(System.Xml.Linq.XDocument.Parse("<Siml><concept name=\"own\">" + Model("secret", "for ann") + "</concept></Siml>"), ann);
+            bot.Chat("i am Ann", ann);
+            bot.Chat("i am Bob", bob);
+            Assert.Equal("Ann", bot.Chat("who am i", ann).BotMessage);
+            Assert.Equal("Bob", bot.Chat("who am i", bob).BotMessage);
+            Assert.Equal("", bot.Chat("who am i").BotMessage);
+            Assert.Equal("for ann", bot.Chat("secret", ann).BotMessage);
+            Assert.Equal("for bob", bot.Chat("secret", bob).BotMessage);
+            Assert.Equal("", bot.Chat("secret").BotMessage);
+        }
+
+        [Fact]
+        public void ChildBotFallsBackOnItsParent()
+        {
+            var parent = Bot(Model("hello", "parent hello") + Model("bye", "parent bye") + Model("map *", "<map name=\"m\"><match /></map>"),
+                "<map name=\"m\"><item name=\"a\" value=\"b\" /></map>");
+            var child = new SimlBot(new BotConfiguration { ParentBot = parent });
+            child.AddSiml("<Siml><concept name=\"c\">" + Model("hello", "child hello") + Model("map *", "<map name=\"m\"><match /></map>") + "</concept></Siml>");
+            Assert.Equal("child hello", child.Chat("hello").BotMessage);
+            Assert.Equal("parent bye", child.Chat("bye").BotMessage);
+            Assert.Equal("b c", child.Chat("map a c").BotMessage);
+            var copy = Bot(Model("map *", "<map name=\"m\"><match /></map>"), string.Concat(parent.Maps.GetDocument().Root.Elements()));
+            Assert.Equal("b c", copy.Chat("map a c").BotMessage);
+        }
+
+        [Fact]
+        public void EventsLearningAndSuggestionsReachTheirHandlers()
+        {
+            var bot = Bot(Model("greet me", "<event>welcome</event>") + Model("cheer up", "<emotion>happy</emotion>Yay")
+                + Model("teach *", "<learn><model><pattern><Concepts><match /></Concepts></pattern><response>learned</response></model></learn>")
+                + Model("keep *", "<remember><model><pattern><Concepts><match /></Concepts></pattern><response>kept</response></model></remember>"),
+                "<event name=\"welcome\">Welcome!</event>");
+            var other = bot.CreateUser("other");
+            string received = null, emotion = null;
+            System.Xml.Linq.XDocument learned = null, memorized = null;
+            bot.MainUser.ResponseReceived += (s, e) => received = e.Result.BotMessage;
+            bot.EmotionChanged += (s, e) => emotion = bot.Settings.GetValue("emotion");
+            bot.Learning += (s, e) => learned = e.Document;
+            bot.Memorizing += (s, e) => memorized = e.Document;
+            var suggested = 0;
+            bot.Suggesting += (s, e) => suggested = e.Suggestion.Count;
+
+            bot.Raise("welcome");
+            Assert.Equal("Welcome!", received);
+            Assert.Equal("Welcome!", bot.Chat("greet me").BotMessage);
+            Assert.Equal("Yay", bot.Chat("cheer up").BotMessage);
+            Assert.Equal("happy", emotion);
+            bot.Chat("teach sky color");
+            bot.Chat("keep lucky number");
+            Assert.Equal("test", learned.Root.Element("concept").Attribute("name").Value);
+            Assert.Equal(bot.MainUser.ID, memorized.Root.Element("concept").Attribute("user").Value);
+            Assert.Equal("learned", bot.Chat("sky color", other).BotMessage);
+            Assert.Equal("kept", bot.Chat("lucky number").BotMessage);
+            Assert.Equal("", bot.Chat("lucky number", other).BotMessage);
+            Assert.Equal("cheer up", bot.Chat("cheer").GetSuggestions()[0].Example.Pattern);
+            Assert.True(suggested > 0);
+        }
+
+        [Fact]
+        public void PrivateConceptAnswersOnlyInsideItsTopic()
+        {
+            var bot = Bot(Model("start quiz", "<think><user assign=\"topic\">quiz</user></think>Go") + Model("stop", "<reset />Stopped")
+                + Model("answer", "public") + "</concept><concept name=\"quiz\" type=\"private\">" + Model("answer", "private")
+                + "<model><event>enter</event><response>Entered</response></model>");
+            var answers = new[] { "answer", "start quiz", "answer", "stop", "answer" }.Select(m => bot.Chat(m).BotMessage);
+            Assert.Equal("public Go private Stopped public", string.Join(" ", answers));
+            bot.Raise("enter");
+            Assert.Equal("quiz", bot.MainUser.Settings.GetValue("topic"));
+            Assert.Equal("private", bot.Chat("answer").BotMessage);
+            Assert.Equal("answer", bot.Interactions.Recent[0].UserMessage);
+        }
+    }
+}

@@ -169,8 +169,8 @@ namespace Melrono.Tests.Siml
             System.Xml.Linq.XDocument learned = null, memorized = null;
             bot.MainUser.ResponseReceived += (s, e) => received = e.Result.BotMessage;
             bot.EmotionChanged += (s, e) => emotion = bot.Settings.GetValue("emotion");
-            bot.Learning += (s, e) => learned = e.Document;
-            bot.Memorizing += (s, e) => memorized = e.Document;
+            bot.Learning += (s, e) => learned = e.MergeWith(new System.Xml.Linq.XDocument());
+            bot.Memorizing += (s, e) => memorized = e.MergeWith(new System.Xml.Linq.XDocument());
             var suggested = 0;
             bot.Suggesting += (s, e) => suggested = e.Suggestion.Count;
 

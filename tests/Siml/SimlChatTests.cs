@@ -147,12 +147,14 @@ namespace Melrono.Tests.Siml
         public void ChildBotFallsBackOnItsParent()
         {
             var parent = Bot(Model("hello", "parent hello") + Model("bye", "parent bye") + Model("map *", "<map name=\"m\"><match /></map>"),
-                "<map name=\"m\"><item name=\"a\" value=\"b\" /></map>");
+                "<map name=\"m\"><item name=\"a\" value=\"b\" /></map><set name=\"s\"><item>x</item><item>y z</item></set>");
             var child = new SimlBot(new BotConfiguration { ParentBot = parent });
-            child.AddSiml("<Siml><concept name=\"c\">" + Model("hello", "child hello") + Model("map *", "<map name=\"m\"><match /></map>") + "</concept></Siml>");
+            child.AddSiml("<Siml><concept name=\"c\">" + Model("hello", "child hello") + Model("map *", "<map name=\"m\"><match /></map>")
+                + Model("pick [s]", "<match />") + "</concept></Siml>");
             Assert.Equal("child hello", child.Chat("hello").BotMessage);
             Assert.Equal("parent bye", child.Chat("bye").BotMessage);
             Assert.Equal("b c", child.Chat("map a c").BotMessage);
+            Assert.Equal("y z", child.Chat("pick y z").BotMessage);
             var copy = Bot(Model("map *", "<map name=\"m\"><match /></map>"), string.Concat(parent.Maps.GetDocument().Root.Elements()));
             Assert.Equal("b c", copy.Chat("map a c").BotMessage);
         }

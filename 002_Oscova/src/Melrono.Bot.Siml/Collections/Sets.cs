@@ -37,24 +37,28 @@ namespace Melrono.Bot.Siml.Collections
     }
 
     /// <summary>
-    /// The built-in set "melrono".
+    /// The built-in set "melrono": [melrono:x] takes the values of the bot setting x, such as a list defined with
+    /// list name="x" (<see cref="Parsers.ListParser{TBotUser}"/>).
     /// </summary>
     public class MelronoSet : ISet, IVolatile
     {
+        private readonly SimlBot _bot;
+
         public MelronoSet(SimlBot bot)
         {
+            _bot = bot;
         }
 
         public string Name => "melrono";
 
         public IEnumerable<string> GetValues(string parameter = "")
         {
-            throw new NotImplementedException("issue: SIML sets");
+            return _bot.Settings.Variables.TryGetValue(parameter, out var variable) ? variable.List : Enumerable.Empty<string>();
         }
 
         public bool Contains(string value, string parameter = "")
         {
-            throw new NotImplementedException("issue: SIML sets");
+            return GetValues(parameter).Contains(value, StringComparer.OrdinalIgnoreCase);
         }
     }
 

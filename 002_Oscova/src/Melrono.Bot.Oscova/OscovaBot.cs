@@ -717,6 +717,9 @@ namespace Melrono.Bot.Oscova
 
             result.Stats.ProcessingTime = stopWatch.Elapsed;
             Stats.SetProcessingTime(result.Stats.ProcessingTime);
+            Stats.SetNormalizationTime(request.NormalizationProcessTime);
+            Stats.SetTokenizationTime(request.TokenizationProcessTime);
+            Stats.SetEntityExtractionTime(request.CategorizationProcessTime);
             Stats.IncrementSimlNodeCount(request.ParsedSimlNodes);
             Stats.IncrementWordCount(request.Grammar);
             Stats.IncrementEvaluationCount(request.EvaluationCount);

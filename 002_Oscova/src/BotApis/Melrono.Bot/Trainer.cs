@@ -411,14 +411,14 @@ namespace Melrono.Bot.Oscova
                 Oscova.Recognizers.LoadAllTypes();
                 foreach (var r in requiredEntities)
                 {
-                    if (r.ToLower().StartsWith("contextual:"))
+                    if (r.ToLower().StartsWith(Sys.User))
                     {
                         Oscova.Recognizers.LoadType(r);
                     }
                 }
                 foreach (var r in requiredEntities)
                 {
-                    if (r.ToLower().StartsWith("time:"))
+                    if (r.ToLower().StartsWith(Sys.Bot))
                     {
                         Oscova.Recognizers.LoadType(r);
                     }

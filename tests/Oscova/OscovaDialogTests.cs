@@ -78,7 +78,9 @@ namespace Melrono.Tests.Oscova
 
     public class OscovaDialogTests
     {
-        internal static OscovaBot Train(Action<OscovaBot> setUp, params Dialog[] dialogs)
+        internal static OscovaBot Train(Action<OscovaBot> setUp, params Dialog[] dialogs) => Train(setUp, null, dialogs);
+
+        internal static OscovaBot Train(Action<OscovaBot> setUp, System.Xml.Linq.XDocument trainingData, params Dialog[] dialogs)
         {
             var bot = new OscovaBot();
             bot.Configuration.RequiredRecognizersOnly = true;
@@ -89,7 +91,7 @@ namespace Melrono.Tests.Oscova
             {
                 bot.Dialogs.Add(dialog);
             }
-            bot.Trainer.StartTraining();
+            bot.Trainer.StartTraining(trainingData);
             return bot;
         }
 

@@ -82,7 +82,13 @@ namespace Melrono.Bot.Oscova
                 OscovaBot.Logger.Warn($"The selected processing mode ({ Oscova.Configuration.ProcessingMode }) is not compatible with machine learning. This mode was designed to produce repeatable results. Enabling machine learning will have no effect.");
             }
 
-            this.BuildDialogs();
+            // A trained or built bot already holds its dialogs and classifier; otherwise build and train them now.
+            if (!HasBuilt && !HasTrained)
+            {
+                this.BuildDialogs();
+                Load();
+                TrainClassifier();
+            }
 
             TrainingData trainingData = new TrainingData();
             trainingData.Classifier = Oscova.Classifier;

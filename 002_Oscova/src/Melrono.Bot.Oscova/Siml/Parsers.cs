@@ -207,22 +207,12 @@ namespace Melrono.Bot.Oscova.Siml
     }
 
     /// <summary>
-    /// Runs a script once at load time, so its functions and variables exist later.
+    /// Runs a script once at load time, so its functions and variables exist later: the SIML bot's script parser.
     /// </summary>
-    public class ScriptParser : ISimlParser
+    public class ScriptParser : Melrono.Bot.Siml.Parsers.ScriptParser
     {
-        private readonly ScriptEngineCollection _scriptEngines;
-
-        public ScriptParser(ScriptEngineCollection scriptEngines)
+        public ScriptParser(ScriptEngineCollection scriptEngines) : base(scriptEngines)
         {
-            _scriptEngines = scriptEngines;
-        }
-
-        public XName TagName => "script";
-
-        public void Parse(XElement element, ParserContext context)
-        {
-            _scriptEngines.ExecuteScript(element);
         }
     }
 

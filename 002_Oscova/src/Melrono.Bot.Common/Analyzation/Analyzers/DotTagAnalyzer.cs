@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
 using Melrono.Bot.Common.Interfaces;
 
 namespace Melrono.Bot.Common.Analyzation.Analyzers
@@ -16,25 +14,9 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
 
         public List<Analysis> Analyze(AnalysisFile analysisFile)
         {
-            var document = analysisFile.Document;
-            var analysis = new List<Analysis>();
-
-            foreach (var patternElement in document.Descendants("pattern"))
-            {
-                var texts = patternElement.Nodes().OfType<XText>().Where(text => SentenceDot.IsMatch(text.Value)).ToList();
-                if (texts.Count == 0)
-                {
-                    continue;
-                }
-
-                var detection = new Analysis(patternElement);
-                detection.Message = "A dot ends a sentence and is never part of the words a pattern matches.";
-                detection.Action = () => texts.ForEach(text => text.Value = SentenceDot.Replace(text.Value, string.Empty));
-
-                analysis.Add(detection);
-            }
-
-            return analysis;
+            return PatternTextAnalysis.Analyze(analysisFile, SentenceDot, AnalysisSeverity.Normal,
+                "A dot ends a sentence and is never part of the words a pattern matches.",
+                text => SentenceDot.Replace(text, string.Empty));
         }
     }
 }

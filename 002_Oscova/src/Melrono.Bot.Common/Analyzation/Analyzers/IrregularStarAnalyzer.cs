@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
 using Melrono.Bot.Common.Interfaces;
 
 namespace Melrono.Bot.Common.Analyzation.Analyzers
@@ -17,26 +15,9 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
 
         public List<Analysis> Analyze(AnalysisFile analysisFile)
         {
-            var document = analysisFile.Document;
-            var analysis = new List<Analysis>();
-
-            foreach (var patternElement in document.Descendants("pattern"))
-            {
-                var texts = patternElement.Nodes().OfType<XText>().Where(text => StarWord.IsMatch(text.Value)).ToList();
-                if (texts.Count == 0)
-                {
-                    continue;
-                }
-
-                var detection = new Analysis(patternElement);
-                detection.Severity = AnalysisSeverity.High;
-                detection.Message = "A star glued to a word is no wildcard: the pattern waits for the star itself.";
-                detection.Action = () => texts.ForEach(text => text.Value = StarWord.Replace(text.Value, Separate));
-
-                analysis.Add(detection);
-            }
-
-            return analysis;
+            return PatternTextAnalysis.Analyze(analysisFile, StarWord, AnalysisSeverity.High,
+                "A star glued to a word is no wildcard: the pattern waits for the star itself.",
+                text => StarWord.Replace(text, Separate));
         }
 
         private static string Separate(Match word)

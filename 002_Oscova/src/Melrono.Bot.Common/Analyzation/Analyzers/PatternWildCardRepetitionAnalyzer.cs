@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
-using System.Xml.Linq;
 using Melrono.Bot.Common.Interfaces;
 
 namespace Melrono.Bot.Common.Analyzation.Analyzers
@@ -16,26 +14,9 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
 
         public List<Analysis> Analyze(AnalysisFile analysisFile)
         {
-            var document = analysisFile.Document;
-            var analysis = new List<Analysis>();
-
-            foreach (var patternElement in document.Descendants("pattern"))
-            {
-                var texts = patternElement.Nodes().OfType<XText>().Where(text => Repetition.IsMatch(text.Value)).ToList();
-                if (texts.Count == 0)
-                {
-                    continue;
-                }
-
-                var detection = new Analysis(patternElement);
-                detection.Severity = AnalysisSeverity.Low;
-                detection.Message = "Wildcards in a row: one wildcard takes the same words.";
-                detection.Action = () => texts.ForEach(text => text.Value = Repetition.Replace(text.Value, "$1"));
-
-                analysis.Add(detection);
-            }
-
-            return analysis;
+            return PatternTextAnalysis.Analyze(analysisFile, Repetition, AnalysisSeverity.Low,
+                "Wildcards in a row: one wildcard takes the same words.",
+                text => Repetition.Replace(text, "$1"));
         }
     }
 }

@@ -53,13 +53,15 @@ namespace Melrono.Tests.Siml.Packages
             Assert.Equal("Bye from b.", response);
         }
 
-        [Fact]
-        public void PackageUriLoadsAPackageWhileChatting()
+        [Theory]
+        [InlineData(null, "bye", "Bye from b.")]
+        [InlineData("resource:embedded.siml", "ping", "Pong from a resource.")]
+        public void UrisLoadAPackageOrAResourceWhileChatting(string uri, string message, string answer)
         {
             var bot = new SimlBot();
-            bot.AddSiml($"<Siml><concept name=\"c\"><model><pattern>learn</pattern><response><loadfile>package:{WritePackage(ClassicPackage())}</loadfile>Learnt.</response></model></concept></Siml>");
+            bot.AddSiml($"<Siml><concept name=\"c\"><model><pattern>learn</pattern><response><loadfile>{uri ?? "package:" + WritePackage(ClassicPackage())}</loadfile>Learnt.</response></model></concept></Siml>");
             Assert.Equal("Learnt.", bot.Chat("learn").BotMessage);
-            Assert.Equal("Bye from b.", bot.Chat("bye").BotMessage);
+            Assert.Equal(answer, bot.Chat(message).BotMessage);
         }
 
         [Theory]

@@ -92,7 +92,8 @@ namespace Melrono.Bot.Siml.Collections {
       if(!bot.Configuration.StoreExamples) {
         return;
       }
-      if(!mappings.ContainsKey(item.Pattern) && !bot.usedMarkers.Contains(item.Pattern)) {
+      item.Marker = GetPatternMarker(item.Pattern);
+      if(!mappings.ContainsKey(item.Pattern) && !bot.usedMarkers.Contains(item.Marker)) {
         mappings.Add(item.Pattern, item.Marker);
         list.Add(item);
         bot.usedMarkers.Add(item.Marker);

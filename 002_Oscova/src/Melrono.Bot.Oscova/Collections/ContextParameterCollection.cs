@@ -5,6 +5,5 @@ namespace Melrono.Bot.Oscova.Collections
     /// </summary>
     public class ContextParameterCollection : GenericCollection<ContextParameter>
     {
-        public void Add(string name, string value) => Add(new ContextParameter(name, value));
     }
 }

@@ -191,9 +191,9 @@ namespace Melrono.Bot.Oscova.Siml
     /// </summary>
     public class RequestParser<TBotUser> : ISimlParser where TBotUser : IBotUserWithSettings
     {
-        private readonly IBotWithSettings<TBotUser> _bot;
+        private readonly OscovaBot _bot;
 
-        public RequestParser(IBotWithSettings<TBotUser> bot)
+        public RequestParser(OscovaBot bot)
         {
             _bot = bot;
         }
@@ -202,7 +202,7 @@ namespace Melrono.Bot.Oscova.Siml
 
         public void Parse(XElement element, ParserContext context)
         {
-            (_bot as OscovaBot)?.RequestVars.Load(element);
+            _bot.RequestVars.Load(element);
         }
     }
 

@@ -46,6 +46,13 @@ namespace Melrono.Bot.Oscova
     }
 
     /// <summary>
+    /// Built with the bot and kept; nothing reads it.
+    /// </summary>
+    internal class AkalAsset
+    {
+    }
+
+    /// <summary>
     /// Created with each <see cref="AdapterNode"/> and handed on by its clones; nothing reads it.
     /// </summary>
     internal class FilterContextProvider

@@ -1,5 +1,3 @@
-using Melrono.Bot.Utilities;
-
 namespace Melrono.Bot.Oscova
 {
     /// <summary>
@@ -20,12 +18,5 @@ namespace Melrono.Bot.Oscova
         public static bool CanCreateUser(OscovaBot bot) => !OscovaBot.License.IsTrial || bot.Users.Count < TrialUserLimit;
 
         public static bool CanEvaluate(OscovaBot bot) => !OscovaBot.License.IsTrial || bot.Stats.EvaluationCount < TrialEvaluationLimit;
-    }
-
-    /// <summary>
-    /// Built with the bot and kept; nothing reads it.
-    /// </summary>
-    internal class AkalAsset
-    {
     }
 }

@@ -76,10 +76,10 @@ namespace Melrono.Bot.Oscova
         internal TimeSpan CategorizationProcessTime { get; set; }
 
         /// <summary>
-        /// Gets the number of SIML nodes processed while this request is evaluated. SIML responses run later, when
-        /// the result is invoked, and count into <see cref="BotStats.SimlNodeCount"/> themselves.
+        /// Gets the number of SIML nodes processed while this request is evaluated: none. SIML responses run later,
+        /// when the result is invoked, and count into <see cref="BotStats.SimlNodeCount"/> themselves.
         /// </summary>
-        internal int ParsedSimlNodes { get; set; }
+        internal int ParsedSimlNodes => 0;
 
         /// <summary>
         /// Gets the number of words in the request.

@@ -1,9 +1,8 @@
-using System;
 using System.Xml.Linq;
 using Melrono.Bot.Oscova;
 using Melrono.Bot.Oscova.Attributes;
-using Melrono.Bot.Oscova.Events;
 using Xunit;
+using static Melrono.Tests.Oscova.OscovaDialogTests;
 
 namespace Melrono.Tests.Oscova.Siml
 {
@@ -42,16 +41,6 @@ namespace Melrono.Tests.Oscova.Siml
         }
 
         public OscovaBot Bot { get; }
-
-        public string Answer(BotUser user, string message)
-        {
-            string response = null;
-            EventHandler<ResponseReceivedEventArgs> received = (s, e) => response = e.Response.Text;
-            user.ResponseReceived += received;
-            Bot.Evaluate(user.CreateRequest(message)).Invoke();
-            user.ResponseReceived -= received;
-            return response;
-        }
     }
 
     public class ActionDialog : Dialog
@@ -75,11 +64,11 @@ namespace Melrono.Tests.Oscova.Siml
             var bot = _fixture.Bot;
             var ordered = " cm, ordered on " + bot.DateTime.ToString("yyyy-MM-dd") + ".";
 
-            Assert.Equal("Sorry, friend.", _fixture.Answer(bot.MainUser, "i want a pizza"));
-            Assert.Matches("^(Hi|Hello), friend! Welcome to PIZZA PLACE.$", _fixture.Answer(bot.MainUser, "hello"));
-            Assert.Equal("Which size, small or large?", _fixture.Answer(bot.MainUser, "i want a pizza"));
-            Assert.Equal("A SMALL pizza is 25" + ordered, _fixture.Answer(bot.MainUser, "tiny"));
-            Assert.Equal("A LARGE pizza is 35" + ordered, _fixture.Answer(bot.MainUser, "i want a huge pizza"));
+            Assert.Equal("Sorry, friend.", Say(bot, "i want a pizza"));
+            Assert.Matches("^(Hi|Hello), friend! Welcome to PIZZA PLACE.$", Say(bot, "hello"));
+            Assert.Equal("Which size, small or large?", Say(bot, "i want a pizza"));
+            Assert.Equal("A SMALL pizza is 25" + ordered, Say(bot, "tiny"));
+            Assert.Equal("A LARGE pizza is 35" + ordered, Say(bot, "i want a huge pizza"));
             Assert.Equal(new[] { "small", "large" }, bot.MainUser.Settings["order"].List);
             Assert.True(bot.Stats.SimlNodeCount > 0);
         }
@@ -95,7 +84,7 @@ namespace Melrono.Tests.Oscova.Siml
         [InlineData("i like pear", "A fruit: PEAR")]
         public void ResponseElementsFollowTheirRules(string message, string expected)
         {
-            Assert.Equal(expected, _fixture.Answer(_fixture.Bot.CreateUser(), message));
+            Assert.Equal(expected, Say(_fixture.Bot, message, _fixture.Bot.CreateUser()));
         }
     }
 }

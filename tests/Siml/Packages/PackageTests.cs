@@ -2,6 +2,7 @@ using System.IO;
 using System.Xml.Linq;
 using Melrono.Bot.Oscova;
 using Melrono.Bot.Siml;
+using Melrono.Tests.Oscova;
 using Xunit;
 
 namespace Melrono.Tests.Siml.Packages
@@ -45,12 +46,8 @@ namespace Melrono.Tests.Siml.Packages
             var bot = new OscovaBot();
             new PackageManager(bot).LoadFromString(package);
             bot.Trainer.StartTraining();
-            string response = null;
-            bot.MainUser.ResponseReceived += (sender, e) => response = e.Response.Text;
-            bot.Evaluate("hello there").Invoke();
-            Assert.Equal("Hi from a.", response);
-            bot.Evaluate("goodbye my friend").Invoke();
-            Assert.Equal("Bye from b.", response);
+            Assert.Equal("Hi from a.", OscovaDialogTests.Say(bot, "hello there"));
+            Assert.Equal("Bye from b.", OscovaDialogTests.Say(bot, "goodbye my friend"));
         }
 
         [Theory]

@@ -1,6 +1,7 @@
 using System.Xml.Linq;
 using Melrono.Bot.Oscova;
 using Melrono.Bot.Siml;
+using Melrono.Tests.Oscova;
 using Xunit;
 
 namespace Melrono.Tests.Siml.Packages
@@ -27,10 +28,7 @@ namespace Melrono.Tests.Siml.Packages
             bot.Import(XDocument.Parse("<Siml>" + Script + "<dialog name=\"d\"><intent name=\"i\"><expression>double the answer</expression>" +
                                        "<response><script>twice(21) + ' for ' + owner + ' of ' + bot.MainUser.ID</script></response></intent></dialog></Siml>"));
             bot.Trainer.StartTraining();
-            string response = null;
-            bot.MainUser.ResponseReceived += (sender, e) => response = e.Response.Text;
-            bot.Evaluate("double the answer").Invoke();
-            Assert.Equal($"42 for {bot.MainUser.ID} of {bot.MainUser.ID}", response);
+            Assert.Equal($"42 for {bot.MainUser.ID} of {bot.MainUser.ID}", OscovaDialogTests.Say(bot, "double the answer"));
         }
 
         [Theory]

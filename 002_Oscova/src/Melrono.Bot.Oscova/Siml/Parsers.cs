@@ -8,6 +8,7 @@ using Melrono.Bot.Oscova.Collections;
 using Melrono.Bot.Oscova.Internal;
 using Melrono.Bot.Oscova.Recognizers;
 using Melrono.Bot.Oscova.SimlParsers;
+using Melrono.Utilities;
 
 namespace Melrono.Bot.Oscova.Siml
 {
@@ -159,7 +160,7 @@ namespace Melrono.Bot.Oscova.Siml
             var items = element.Elements("item").Select(i => i.Value).ToList();
             if (items.Count == 0)
             {
-                items.AddRange(element.Value.Split(',').Select(v => v.Trim()).Where(v => v.Length > 0));
+                items.AddRange(Utility.Text.GetCommaSeparatedValues(element.Value));
             }
             context.Parameters.OfType<OscovaBot>().CreateRecognizer((string)element.Attribute("name"), items);
         }

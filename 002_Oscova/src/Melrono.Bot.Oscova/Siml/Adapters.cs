@@ -33,7 +33,7 @@ namespace Melrono.Bot.Oscova.Siml
         protected static string Key(AdapterNode node) => (string)node.Element.Attribute("key") ?? string.Empty;
 
         /// <summary>
-        /// Adds the element's text to the named variable, as SIML's set does, and returns nothing.
+        /// Adds the element's text to the named variable's values, as the settings' set attribute does, and returns nothing.
         /// </summary>
         protected static string Set(CommonSettings settings, AdapterNode node)
         {

@@ -8,6 +8,7 @@ using Melrono.Bot.Oscova.Collections;
 using Melrono.Bot.Oscova.Internal;
 using Melrono.Bot.Oscova.Recognizers;
 using Melrono.Bot.Oscova.SimlParsers;
+using Melrono.Utilities;
 
 namespace Melrono.Bot.Oscova.Siml
 {
@@ -159,7 +160,7 @@ namespace Melrono.Bot.Oscova.Siml
             var items = element.Elements("item").Select(i => i.Value).ToList();
             if (items.Count == 0)
             {
-                items.AddRange(element.Value.Split(',').Select(v => v.Trim()).Where(v => v.Length > 0));
+                items.AddRange(Utility.Text.GetCommaSeparatedValues(element.Value));
             }
             context.Parameters.OfType<OscovaBot>().CreateRecognizer((string)element.Attribute("name"), items);
         }
@@ -191,9 +192,9 @@ namespace Melrono.Bot.Oscova.Siml
     /// </summary>
     public class RequestParser<TBotUser> : ISimlParser where TBotUser : IBotUserWithSettings
     {
-        private readonly IBotWithSettings<TBotUser> _bot;
+        private readonly OscovaBot _bot;
 
-        public RequestParser(IBotWithSettings<TBotUser> bot)
+        public RequestParser(OscovaBot bot)
         {
             _bot = bot;
         }
@@ -202,7 +203,7 @@ namespace Melrono.Bot.Oscova.Siml
 
         public void Parse(XElement element, ParserContext context)
         {
-            (_bot as OscovaBot)?.RequestVars.Load(element);
+            _bot.RequestVars.Load(element);
         }
     }
 

@@ -1,7 +1,6 @@
 // Stand-in for Melrono.Utilities, the maker's helper library, which cannot be had.
-// Dictionary helpers: get or default, add or replace, remove by value.
+// Dictionary helpers: get or default, add or replace.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Melrono.Utilities.Extensions
 {
@@ -21,21 +20,6 @@ namespace Melrono.Utilities.Extensions
         public static void Put<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, TValue value)
         {
             dictionary[key] = value;
-        }
-
-        /// <summary>
-        /// Removes every entry whose value equals <paramref name="value"/>; true if any was removed.
-        /// </summary>
-        public static bool Remove<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TValue value)
-        {
-            var comparer = EqualityComparer<TValue>.Default;
-            List<TKey> keys = dictionary.Where(pair => comparer.Equals(pair.Value, value)).Select(pair => pair.Key).ToList();
-            foreach (TKey key in keys)
-            {
-                dictionary.Remove(key);
-            }
-
-            return keys.Count > 0;
         }
     }
 }

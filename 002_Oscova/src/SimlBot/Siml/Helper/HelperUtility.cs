@@ -252,17 +252,17 @@ namespace Melrono.Bot.Siml.Helper
             return element.Element(tagName) != null;
         }
 
+        internal static void ThrowNestedException(XElement element, XElement nestedElement)
+        {
+            throw new InvalidOperationException($"A {nestedElement.Name} element in {element.Name} '{element.Attribute("name")?.Value}' contains another {nestedElement.Name} element; models cannot be nested.");
+        }
+
         /// <summary>
         /// Replaces an element content's with value
         /// </summary>
         /// <param name="mainElement">The main element.</param>
         /// <param name="replacement">The replacement.</param>
         /// <returns></returns>
-        internal static void ThrowNestedException(XElement element, XElement nestedElement)
-        {
-            throw new InvalidOperationException($"A {nestedElement.Name} element in {element.Name} '{element.Attribute("name")?.Value}' contains another {nestedElement.Name} element; models cannot be nested.");
-        }
-
         public static XElement ReplaceWithValue(XElement mainElement, XElement replacement)
         {
             return XElement.Parse(mainElement.ToString().Replace(replacement.ToString(), replacement.Value));

@@ -373,7 +373,8 @@ namespace Melrono.Oryzer.TextRepresentation
                     float denominator = wordVector.Norm();
                     if (denominator != 0)
                     {
-                        wordVector = new WordVector(wordVector.Data.Select(v => v / denominator).ToArray());      //Divides a copy of each vector by its norm
+                        wordVector = new WordVector((float[])wordVector.Data.Clone());      //Leaves the stored vector as it is
+                        wordVector.Multiply(1f / denominator);      //Divides each vector by its norm
                         sentenceVector = sentenceVector.Add(wordVector);
                         count++;
                     }

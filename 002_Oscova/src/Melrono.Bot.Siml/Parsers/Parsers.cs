@@ -237,13 +237,21 @@ namespace Melrono.Bot.Siml.Parsers
             var name = element.Attribute("name")?.Value;
             if (string.IsNullOrEmpty(name)) return;
 
+            _bot.Settings.Add(Read(name, element));
+        }
+
+        /// <summary>
+        /// The values of the element's item children, as the multi-valued variable name.
+        /// </summary>
+        internal static Variable Read(string name, XElement element)
+        {
             var list = new Variable(name);
             foreach (var item in element.Elements("item"))
             {
                 list.Add(item.Value);
             }
 
-            _bot.Settings.Add(list);
+            return list;
         }
     }
 
@@ -269,13 +277,7 @@ namespace Melrono.Bot.Siml.Parsers
             var index = 0;
             foreach (var rowElement in element.Elements("row"))
             {
-                var row = new Variable($"{name}:{++index}");
-                foreach (var item in rowElement.Elements("item"))
-                {
-                    row.Add(item.Value);
-                }
-
-                _bot.Settings.Add(row);
+                _bot.Settings.Add(ListParser<TBotUser>.Read($"{name}:{++index}", rowElement));
             }
         }
     }

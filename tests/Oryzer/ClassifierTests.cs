@@ -8,7 +8,7 @@ using Melrono.Oryzer.Convolution;
 using Melrono.Oryzer.TextRepresentation;
 using Xunit;
 
-namespace Melrono.Tests
+namespace Melrono.Tests.Oryzer
 {
     public class ClassifierTests
     {

@@ -6,7 +6,7 @@ using System.Text;
 using Melrono.Oryzer.TextRepresentation;
 using Xunit;
 
-namespace Melrono.Tests
+namespace Melrono.Tests.Oryzer
 {
     public class WordVectorTests
     {

@@ -30,7 +30,7 @@ namespace Melrono.Bot.Siml
         /// <summary>
         /// Pattern symbols and tree markers, which are kept out of the vocabulary.
         /// </summary>
-        public static IEnumerable<string> DefaultFilterWords => new[]
+        internal static IEnumerable<string> DefaultFilterWords => new[]
         {
             Graph.Symbols.ZeroOrMore, Graph.Symbols.ZeroOrMoreHash, Graph.Symbols.ZeroOrOne, Graph.Symbols.ZeroOrOneHash,
             Graph.Symbols.Blank, Keyword.COMPATIBILITY_NORMAL.Key, Keyword.COMPATIBILITY_EVENT.Key,

@@ -15,8 +15,8 @@ namespace Melrono.Bot.Common
         {
             public static class StringTypes
             {
-                public const string SimlPackage = "SimlPackage";
-                public const string Body = "Siml";
+                public const string SimlPackage = SimlTags.SimlPackage;
+                public const string Body = SimlTags.Siml;
                 public const string Project = "Project";
                 public const string SimlProfile = "SimlProfile";
                 public const string Name = "Name";
@@ -34,7 +34,7 @@ namespace Melrono.Bot.Common
         {
             public static class StringTypes
             {
-                public const string Profile = "Profile";
+                public const string Profile = SimlTags.ProfileAttribute;
                 public const string Type = "type";
             }
         }

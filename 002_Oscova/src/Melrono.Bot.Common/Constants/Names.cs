@@ -5,7 +5,7 @@ namespace Melrono.Bot.Common.Constants
     /// </summary>
     public static class ElementNames
     {
-        public const string Root = "Siml";
+        public const string Root = SimlTags.Siml;
         public const string Value = "response";
         public const string Variable = "variable";
     }

@@ -588,7 +588,6 @@ namespace Melrono.Bot.Siml
             {
                 ElementId = ElementId,
                 Label = Label,
-                Priority = Priority,
                 SetPrecondition = SetPrecondition,
                 MapPrecondition = MapPrecondition,
                 FilterPrecondition = FilterPrecondition

@@ -142,7 +142,7 @@ namespace Melrono.Tests.Oscova
             Assert.Equal("Baking.", bot.MainUser.Responses.First().Text);
             Assert.Equal("bake a thin crust pizza", bot.MainUser.Requests.First().Text);
             Assert.True(later.Wait(TimeSpan.FromSeconds(5)));
-            Assert.Equal("Your pizza is ready.", bot.MainUser.Responses.First().Text);
+            Assert.True(SpinWait.SpinUntil(() => bot.MainUser.Responses.First().Text == "Your pizza is ready.", TimeSpan.FromSeconds(5)));
         }
 
         [Fact]

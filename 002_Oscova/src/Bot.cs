@@ -94,6 +94,7 @@ namespace Melrono.Bot.Siml
             AllowLearning = true;
             AllowRemembering = true;
             AllowScripting = true;
+            AllowJavaScript = true;
             AllowStacking = true;
             AllowEmotions = true;
             AllowConditionsInPattern = true;

@@ -582,12 +582,19 @@ namespace Melrono.Bot.Siml
 
                             if (chatResult.Precision.IsZero()) chatResult.Precision = interactionPrecisionList.Sum() / interactionPrecisionList.Count;
                         }
+                        else if (request.OperationWatch.HasTimedOut()) chatResult.MakeTimeoutResult();
                         else chatResult.MakeEmptyResult();
                     }
                 }
                 catch (Exception ex)
                 {
                     Logger.Error(ex);
+                }
+
+                if (EmotionMLDocument != null)
+                {
+                    chatResult.BotEmotion = Emotion;
+                    chatResult.UserEmotion = user.Emotion;
                 }
 
                 chatResult.Stack.Reverse();
@@ -771,7 +778,7 @@ namespace Melrono.Bot.Siml
             Settings = new BotSettings();
             DefaultUserSettings = new UserSettings();
             Maps = new MapCollection(this);
-            Filters = new FilterCollection();
+            Filters = new FilterCollection(this);
             RegularExpressions = new RegexCollection(this);
             Sets = new SetCollection(this);
             Interactions = new InteractionCollection(this);
@@ -862,7 +869,8 @@ namespace Melrono.Bot.Siml
                     new EventParser(),
                     new ElementParser("bot", Settings.Load),
                     new ElementParser("map", Maps.Add),
-                    new ElementParser("repeat", RepeatManager.AddRepeat)
+                    new ElementParser("repeat", RepeatManager.AddRepeat),
+                    new ElementParser(SimlTags.EmotionML, element => EmotionMLDocument?.Load(element))
                 });
 
             // Master ID

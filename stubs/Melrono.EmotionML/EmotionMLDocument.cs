@@ -2,15 +2,28 @@
 // The emotions of an EmotionML document, looked up by id ignoring case.
 using System;
 using System.Collections.Generic;
+using System.Xml.Linq;
 
 namespace Melrono.EmotionML
 {
     /// <summary>
-    /// Starts empty; nothing in this project fills it yet, so no way to load emotions is offered.
+    /// Starts empty; <see cref="Load"/> adds the emotions of an emotionml element.
     /// </summary>
     public class EmotionMLDocument
     {
         private readonly Dictionary<string, Emotion> emotions = new Dictionary<string, Emotion>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// Adds each emotion child with an id, in whatever namespace, as W3C EmotionML writes them.
+        /// </summary>
+        public void Load(XElement emotionml)
+        {
+            foreach (var element in emotionml.Elements())
+            {
+                var id = element.Attribute("id")?.Value;
+                if (element.Name.LocalName == "emotion" && !string.IsNullOrEmpty(id)) emotions[id] = new Emotion(id);
+            }
+        }
 
         public bool ContainsEmotion(string emotionId)
         {

@@ -147,11 +147,13 @@ namespace Melrono.Tests.Siml
         public void ChildBotFallsBackOnItsParent()
         {
             var parent = Bot(Model("hello", "parent hello") + Model("bye", "parent bye") + Model("map *", "<map name=\"m\"><match /></map>"),
-                "<map name=\"m\"><item name=\"a\" value=\"b\" /></map><set name=\"s\"><item>x</item><item>y z</item></set>");
+                "<map name=\"m\"><item name=\"a\" value=\"b\" /></map><set name=\"s\"><item>x</item><item>y z</item></set>"
+                + "<filter name=\"f\"><word value=\"hello\">howdy</word></filter>");
             var child = new SimlBot(new BotConfiguration { ParentBot = parent });
             child.AddSiml("<Siml><concept name=\"c\">" + Model("hello", "child hello") + Model("map *", "<map name=\"m\"><match /></map>")
                 + Model("pick [s]", "<match />") + "</concept></Siml>");
             Assert.Equal("child hello", child.Chat("hello").BotMessage);
+            Assert.Equal("child hello", child.Chat("howdy").BotMessage);
             Assert.Equal("parent bye", child.Chat("bye").BotMessage);
             Assert.Equal("b c", child.Chat("map a c").BotMessage);
             Assert.Equal("y z", child.Chat("pick y z").BotMessage);
@@ -190,6 +192,44 @@ namespace Melrono.Tests.Siml
             Assert.Equal("", bot.Chat("lucky number", other).BotMessage);
             Assert.Equal("cheer up", bot.Chat("cheer").GetSuggestions()[0].Example.Pattern);
             Assert.True(suggested > 0);
+        }
+
+        [Fact]
+        public void EmotionsResolveFromTheEmotionmlSection()
+        {
+            var bot = Bot(Model("cheer up", "<emotion>happy</emotion>Yay") + Model("frown", "<emotion>grumpy</emotion>Hm")
+                + Model("i feel *", "<think><user assign=\"emotion\"><match /></user></think>Noted"),
+                "<emotionml xmlns=\"http://www.w3.org/2009/10/emotionml\"><emotion id=\"happy\"><category name=\"joy\" /></emotion>"
+                + "<emotion id=\"sad\"><category name=\"sadness\" /></emotion></emotionml>");
+            var result = bot.Chat("cheer up");
+            Assert.Equal("happy", bot.Emotion.Id);
+            Assert.Same(bot.Emotion, result.BotEmotion);
+            Assert.Equal("sad", bot.Chat("i feel sad").UserEmotion.Id);
+            Assert.Null(bot.Chat("frown").BotEmotion);
+            Assert.Null(bot.Emotion);
+        }
+
+        [Fact]
+        public void RepeatNoticeAndTimeoutAreResultsOfTheirOwn()
+        {
+            var bot = Bot(Model("hello", "Hi"), "<bot><variable name=\"errormessage\" value=\"Pardon?\" /></bot>"
+                + "<repeat><response>Again: <repeat /></response></repeat>");
+            string received = null;
+            bot.MainUser.ResponseReceived += (s, e) => received = e.Result.BotMessage;
+            bot.Chat("hello");
+            Assert.Equal("Again: Hi", bot.Chat("hello").BotMessage);
+            Assert.Equal("Again: Hi", received);
+            bot.Configuration.BotTimeout = TimeSpan.FromTicks(1);
+            var timedOut = bot.Chat("hello");
+            Assert.Equal(Melrono.Bot.Siml.Classes.Deprecated.ResultType.Timedout, timedOut.Type);
+            Assert.Equal("Pardon?", timedOut.BotMessage);
+        }
+
+        [Fact]
+        public void BarePatternIsNeverSuggested()
+        {
+            var bot = Bot(Model("*", "Anything") + Model("cheer up", "Yay"));
+            Assert.Equal("cheer up", Assert.Single(bot.Chat("cheer").GetSuggestions()).Example.Pattern);
         }
 
         [Fact]

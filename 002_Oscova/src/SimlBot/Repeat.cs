@@ -53,7 +53,7 @@ namespace Melrono.Bot.Siml
             }
             if (indexes.Any())
             {
-                BotResponse repeatResponse = new BotResponse();
+                BotResponse repeatResponse = new BotResponse { Bot = _simlBot };
                 XElement element = XElement.Parse(_simlBot.CacheManager.GetValue<string>(_index));
                 var context = new Context(_simlBot.Interpreter, null, element, chatRequest, null, null)
                 {

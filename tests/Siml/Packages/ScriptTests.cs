@@ -31,6 +31,19 @@ namespace Melrono.Tests.Siml.Packages
             Assert.Equal($"42 for {bot.MainUser.ID} of {bot.MainUser.ID}", OscovaDialogTests.Say(bot, "double the answer"));
         }
 
+        [Fact]
+        public void SwitchedOffJavaScriptDoesNotRun()
+        {
+            var bot = new SimlBot(new Melrono.Bot.Siml.BotConfiguration { AllowJavaScript = false });
+            bot.AddSiml("<Siml><script>var loaded = 1;</script><concept name=\"c\"><model><pattern>run</pattern><response><js>1 + 1</js>|" +
+                        "<eval>2 + 2</eval>|<if js=\"true\">yes<else>no</else></if></response></model>" +
+                        "<model><pattern>loaded</pattern><response><eval>typeof loaded</eval></response></model></concept></Siml>");
+            Assert.Equal("||no", bot.Chat("run").BotMessage);
+            bot.Configuration.AllowJavaScript = true;
+            Assert.Equal("2|4|yes", bot.Chat("run").BotMessage);
+            Assert.Equal("undefined", bot.Chat("loaded").BotMessage);
+        }
+
         [Theory]
         [InlineData("", "3")]
         [InlineData(" type=\"jressian\"", "3")]

@@ -2,10 +2,12 @@ namespace Melrono.Bot.Common
 {
     public class JsScriptEngine : IScriptEngine
     {
+        private readonly Melrono.Bot.Siml.SimlBot _simlBot;
+
         public JsScriptEngine(Interfaces.IBot bot)
         {
             {
-                var simlBot = bot as Melrono.Bot.Siml.SimlBot;
+                var simlBot = _simlBot = bot as Melrono.Bot.Siml.SimlBot;
                 if (simlBot != null)
                     JavaScriptEngine =
                         new Jint.Engine(
@@ -33,6 +35,7 @@ namespace Melrono.Bot.Common
 
         public object Execute(string script)
         {
+            if (_simlBot != null && !_simlBot.Configuration.AllowJavaScript) return null;
             return JavaScriptEngine?.Execute(script).GetCompletionValue();
         }
     }

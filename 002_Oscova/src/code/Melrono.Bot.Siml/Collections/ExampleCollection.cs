@@ -47,7 +47,7 @@ namespace Melrono.Bot.Siml.Collections {
 
       foreach(ExampleItem pattern in list) {
         SearchResult result = bot.SearchEngine.GetSearchResult(searchQuery, pattern);
-        if(result.Score < threshold) {
+        if(!(result.Score >= threshold)) { // a pattern with no words scores NaN
           continue;
         }
 

@@ -1,6 +1,7 @@
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using Melrono.Bot.Oscova;
+using Melrono.Bot.Siml;
 
 namespace Melrono.Bot.Common.Collections
 {
@@ -10,6 +11,17 @@ namespace Melrono.Bot.Common.Collections
     /// <seealso cref="System.Collections.ObjectModel.Collection{Melrono.Bot.Common.Collections.FilterItem}" />
     public class FilterCollection : Collection<FilterItem>
     {
+        private readonly SimlBot _bot;
+
+        public FilterCollection()
+        {
+        }
+
+        internal FilterCollection(SimlBot bot)
+        {
+            _bot = bot;
+        }
+
         /// <summary>
         /// Removes the first occurrence of a specific object from the <see cref="T:System.Collections.ObjectModel.Collection`1"></see>.
         /// </summary>
@@ -81,6 +93,10 @@ namespace Melrono.Bot.Common.Collections
         public string Apply(string text)
         {
             OscovaBot.Logger.Trace<FilterCollection>($"Attempting to apply filters for test: {text} ..");
+            if (Count == 0 && _bot != null && _bot.HasParent && _bot.Configuration.UseParentFilters)
+            {
+                return _bot.Parent.Filters.Apply(text);
+            }
 
             var output = text;
 

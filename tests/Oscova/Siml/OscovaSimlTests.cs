@@ -26,6 +26,8 @@ namespace Melrono.Tests.Oscova.Siml
       <response><random><item><uppercase>a</uppercase>b</item></random></response></intent>
     <intent name='script'><expression>script</expression>
       <response><script>1 + 1</script>|<script>var unused = 1;</script>|<b>bold</b></response></intent>
+    <intent name='double'><expression>double {sys.number}</expression>
+      <response><script>$sys.number * 2</script></response></intent>
     <intent name='action'><expression>run action</expression><action id='shout' /></intent>
     <intent name='fruit'><expression>i like {fruit}</expression>
       <response>A fruit: <uppercase>$fruit</uppercase></response></intent>
@@ -80,6 +82,7 @@ namespace Melrono.Tests.Oscova.Siml
         [InlineData("mapin", "true|false|rot car")]
         [InlineData("randomitem", "Ab")]
         [InlineData("script", "2||<b>bold</b>")]
+        [InlineData("double 2.5", "5")]
         [InlineData("run action", "ACTION")]
         [InlineData("i like pear", "A fruit: PEAR")]
         public void ResponseElementsFollowTheirRules(string message, string expected)

@@ -223,7 +223,7 @@ namespace Melrono.Bot.Oscova.Siml
     /// </summary>
     internal sealed class ScriptAdapter : OscovaAdapter
     {
-        public ScriptAdapter() : base("script", false) { }
+        public ScriptAdapter() : base("script", true) { }
 
         public override string Evaluate(AdapterNode adapterNode)
         {

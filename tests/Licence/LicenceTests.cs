@@ -29,6 +29,18 @@ namespace Melrono.Tests.Licence
         }
 
         [Fact]
+        public void TrialCannotAddAnotherBotsUserPastItsLimit()
+        {
+            var bot = new OscovaBot();
+            while (bot.Users.Count < 250)
+            {
+                bot.CreateUser();
+            }
+            Assert.Throws<LicenseTypeException>(() => bot.Users.Add(new OscovaBot().MainUser));
+            Assert.Equal(250, bot.Users.Count);
+        }
+
+        [Fact]
         public void TrialEvaluatesUpToItsLimitThenRefuses()
         {
             var bot = new OscovaBot();

@@ -24,6 +24,10 @@ namespace Melrono.Bot.Oscova.Collections
 
         public void Add(BotUser user)
         {
+            if (OscovaBot.License.IsTrial && Count >= UsageLimits.TrialUserLimit)
+            {
+                InternalLog.UserLimitReached();
+            }
             _users.Add(user.ID, user);
             UserAdded?.Invoke(this, new UserCreatedEventArgs(user));
         }

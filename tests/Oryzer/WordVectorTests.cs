@@ -45,6 +45,17 @@ namespace Melrono.Tests.Oryzer
             Assert.Equal(new[] { 0.9f, 0.8f, 0.1f }, vocabulary["KING"].Data);
         }
 
+        [Fact]
+        public void LoadedHandlerSeesTheVocabularyLoaded()
+        {
+            var vocabulary = new VectorVocabulary();
+            var loaded = false;
+            vocabulary.Loaded += (s, e) => loaded = vocabulary.IsLoaded;
+            vocabulary.Load(new MemoryStream(Encoding.UTF8.GetBytes(Words)), VectorDataFormat.Text);
+
+            Assert.True(loaded);
+        }
+
         [Theory]
         [InlineData(VectorDataFormat.Text)]
         [InlineData(VectorDataFormat.Binary)]

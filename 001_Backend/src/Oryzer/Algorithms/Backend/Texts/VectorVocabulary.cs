@@ -123,8 +123,8 @@ namespace Melrono.Oryzer.TextRepresentation
                     LoadBinary(stream);
                     break;
             }
-            Loaded?.Invoke(this, EventArgs.Empty);
             IsLoaded = true;
+            Loaded?.Invoke(this, EventArgs.Empty);
         }
 
 

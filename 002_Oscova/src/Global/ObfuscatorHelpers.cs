@@ -27,7 +27,7 @@ internal static class iy
         [2493] = Sys.Day,
         [2971] = Sys.CurrencyName,
         [6335] = "{0}.Type:{1}",
-        [8618] = @"(?<![\w.,])(?:(?<unit>{1})\s?(?<amount>{0})|(?<amount>{0})\s?(?<unit>{1}))(?![^\W\d_])(?!(?<=\d)\d)",
+        [8618] = @"(?<![\w.,])(?:(?<unit>{1})\s?(?<amount>{0})|(?<amount>{0})\s?(?<unit>{1}))(?![^\W\d_])(?!(?<=[^\W_])\d)",
         [9261] = "Afghanistan", [9521] = "Peru", [9728] = "Cambodia", [9747] = "Burundi",
         [9755] = "Cabo Verde", [9767] = "Cayman Islands", [9768] = "Central African Republic",
         [9783] = "Cameroon", [9790] = "Canada", [9803] = "Brunei Darussalam", [9824] = "Burkina Faso",

@@ -13,7 +13,7 @@ namespace Melrono.Bot.Common
         /// <summary>
         /// An amount followed by a unit: {0} is the number pattern, {1} the alternation of units.
         /// </summary>
-        public const string PluralNumber = @"(?<![\w.,])(?<amount>{0})\s?(?<unit>{1})(?![^\W\d_])(?!(?<=\d)\d)";
+        public const string PluralNumber = @"(?<![\w.,])(?<amount>{0})\s?(?<unit>{1})(?![^\W\d_])(?!(?<=[^\W_])\d)";
 
         public const string EmailPattern = @"[A-Za-z0-9._%+-]+@[A-Za-z0-9-]+(?:\.[A-Za-z0-9-]+)*\.[A-Za-z]{2,}";
         public const string IpAddress = @"(?<![\d.])(?:(?:25[0-5]|2[0-4]\d|1?\d?\d)\.){3}(?:25[0-5]|2[0-4]\d|1?\d?\d)(?![\d.]*\d)";

@@ -51,6 +51,8 @@ namespace Melrono.Tests.Oscova.Recognizers
         [InlineData("meet at 5 pm", Sys.Duration, null, null)]
         [InlineData("meet at 5 pm", Sys.UnitLength, null, null)]
         [InlineData("a plot of 200 acres", Sys.UnitArea, "200 acres", "200 Acres")]
+        [InlineData("a 30 m2 flat", Sys.UnitArea, "30 m2", "30 m")]
+        [InlineData("a 30 m2 flat", null, "30 m", null)]
         [InlineData("it costs $20", Sys.Currency, "$20", "20 USD")]
         [InlineData("it costs £15", Sys.Currency, "£15", "15 GBP")]
         [InlineData("download 500 MB", Sys.UnitInformation, "500 MB", "500 MB")]

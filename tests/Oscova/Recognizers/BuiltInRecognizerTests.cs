@@ -109,5 +109,12 @@ namespace Melrono.Tests.Oscova.Recognizers
                 : DateTime.Today.AddDays(int.Parse(m.Groups[1].Value)).ToString("MMMM dd yyyy", CultureInfo.InvariantCulture));
             Assert.Equal(expected, string.Join(" ", entity.Resolutions.Select(r => Convert.ToString(r.Value, CultureInfo.InvariantCulture))));
         }
+
+        [Fact]
+        public void AWordNumberIsFoundAsAWordNotInsideAnother()
+        {
+            var entity = new ResultContract(Bot.Value.Evaluate("someone has one apple")).Entities.Single(e => e.Type == Sys.Number);
+            Assert.Equal(12, entity.Index);
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace Melrono.Bot.Oscova.Utilities
 {
@@ -166,7 +167,7 @@ namespace Melrono.Bot.Oscova.Utilities
                 {
                     Phrase = phrase,
                     Value = value,
-                    Index = Sentence.IndexOf(phrase, StringComparison.OrdinalIgnoreCase),
+                    Index = Regex.Match(Sentence, $@"\b{Regex.Escape(phrase)}\b", RegexOptions.IgnoreCase).Index,
                 };
                 cached = result;
                 return result;

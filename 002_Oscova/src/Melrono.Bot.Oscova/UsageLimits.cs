@@ -15,7 +15,9 @@ namespace Melrono.Bot.Oscova
         /// </summary>
         internal const int TrialEvaluationLimit = Melrono.Bot.Siml.BotConfiguration.InternalLimit;
 
-        public static bool CanCreateUser(OscovaBot bot) => !OscovaBot.License.IsTrial || bot.Users.Count < TrialUserLimit;
+        public static bool CanCreateUser(OscovaBot bot) => CanAddUser(bot.Users);
+
+        internal static bool CanAddUser(Collections.BotUserCollection users) => !OscovaBot.License.IsTrial || users.Count < TrialUserLimit;
 
         public static bool CanEvaluate(OscovaBot bot) => !OscovaBot.License.IsTrial || bot.Stats.EvaluationCount < TrialEvaluationLimit;
     }

@@ -24,7 +24,7 @@ namespace Melrono.Bot.Oscova.Collections
 
         public void Add(BotUser user)
         {
-            if (OscovaBot.License.IsTrial && Count >= UsageLimits.TrialUserLimit)
+            if (!UsageLimits.CanAddUser(this))
             {
                 InternalLog.UserLimitReached();
             }

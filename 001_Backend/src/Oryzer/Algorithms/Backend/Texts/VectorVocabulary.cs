@@ -196,7 +196,7 @@ namespace Melrono.Oryzer.TextRepresentation
 
                         if (vectorBytes.Length < vectorByteCount)
                         {
-                            throw new EndOfStreamException("Vector entry is truncated");
+                            throw new InvalidDataException("Vector entry is truncated");
                         }
 
                         var vector = new float[Dimension];
@@ -261,7 +261,7 @@ namespace Melrono.Oryzer.TextRepresentation
                     {
                         var line = reader.ReadLine();
 
-                        if (line != null)
+                        if (!string.IsNullOrWhiteSpace(line))
                         {
                             var lineParts = line.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
                             AddVector(lineParts);
@@ -281,7 +281,7 @@ namespace Melrono.Oryzer.TextRepresentation
                     while (!reader.EndOfStream)
                     {
                         var line = reader.ReadLine();
-                        if (line != null)
+                        if (!string.IsNullOrWhiteSpace(line))
                         {
                             var lineParts = line.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
                             AddVector(lineParts);

@@ -108,20 +108,24 @@ namespace Melrono.Oryzer.TextRepresentation
                 }
                 else
                 {
-                    for (int lIndex = 0; lIndex < maxCount; lIndex++)
+                    var weakest = 0;
+                    for (int lIndex = 1; lIndex < maxCount; lIndex++)
                     {
-                        if (list[lIndex].Similarity < comparison.Similarity)
+                        if (list[lIndex].Similarity < list[weakest].Similarity)
                         {
-                            list[lIndex] = comparison;
-                            break;
+                            weakest = lIndex;
                         }
+                    }
+                    if (list[weakest].Similarity < comparison.Similarity)
+                    {
+                        list[weakest] = comparison;
                     }
                 }
             }
 
-            list.RemoveAt(0);
+            list.RemoveAll(c => ReferenceEquals(c.WordVector, this));
 
-            return list;
+            return list.OrderByDescending(s => s.Similarity).Take(maxCount - 1);
         }
 
         internal static float GetCosineSimilarity(WordVector source, WordVector target)

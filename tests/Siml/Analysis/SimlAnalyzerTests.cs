@@ -53,11 +53,12 @@ namespace Melrono.Tests.Siml.Analysis
         [InlineData("ListTagAnalyzer", 1, "<random><li>a</li><item>b</item></random><ul><li>c</li></ul>", "<random><item>a</item><item>b</item></random><ul><li>c</li></ul>")]
         [InlineData("WordTagAnalyzer", 1, "<pattern>say <word>cheese</word></pattern><splitter><word>and</word></splitter>", "<pattern>say cheese</pattern><splitter><word>and</word></splitter>")]
         [InlineData("IrregularStarAnalyzer", 1, @"<pattern>call me* *1 *~2 @\d* *x 5*3</pattern>", @"<pattern>call me * *1 *~2 @\d* * x 5 * 3</pattern>")]
-        [InlineData("PatternWildCardRepetitionAnalyzer", 1, "<pattern>i like * _ and # $ *</pattern>", "<pattern>i like * and #</pattern>")]
+        [InlineData("PatternWildCardRepetitionAnalyzer", 1, "<pattern>i like * _ and # $ *</pattern>", "<pattern>i like * and _</pattern>")]
         [InlineData("PriorityWildCardAnalyzer", 2, "<pattern>_ #</pattern><pattern>^* ^ ^hi _</pattern><pattern>_ hi</pattern>", "<pattern>* $</pattern><pattern>* ^hi _</pattern><pattern>_ hi</pattern>")]
         [InlineData("MissingContextAnalyzer", 1, "<model><pattern>a</pattern></model><concept><model /></concept>", "<concept><model><pattern>a</pattern></model></concept><concept><model /></concept>")]
         [InlineData("DoubleSpaceAnalyzer", 1, "<pattern>how  are   you</pattern><response>\n   fine</response><filter>a  b</filter>", "<pattern>how are you</pattern><response>\n   fine</response><filter>a  b</filter>")]
         [InlineData("GotoAnalyzer", 2, "<goto>hi</goto><goto topic='t' />", "<respond-oob>hi</respond-oob><respond-oob topic='t' />")]
+        [InlineData("GotoAnalyzer", 1, "<respond-oob topic='onInput_YPP2029' /><respond-oob>hi</respond-oob>", "<respond-oob>hi</respond-oob>")]
         [InlineData("ReduntantRandomTagAnalyzer", 1, "<response>x <random><item>a <b>c</b></item></random></response><random><item>d</item><li>e</li></random>",
             "<response>x a <b>c</b></response><random><item>d</item><li>e</li></random>")]
         [InlineData("UselessTagsAnalyzer", 2, "<think>note</think><think><set name='a'>b</set></think><random />", "<think><set name='a'>b</set></think>")]

@@ -10,7 +10,7 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
 
         public GotoAnalyzer()
         {
-            _gotoElementSample = XElement.Parse(@"<goto topic=""onInput_YPP2029"" />");
+            _gotoElementSample = XElement.Parse(@"<respond-oob topic=""onInput_YPP2029"" />");
         }
 
         private XElement gotoElementSample
@@ -61,7 +61,7 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
 
                 var detection = new Analysis(localElement);
                 detection.Message = "Empty respond-oob with goto should be removed.";
-                detection.Action = () => localElement.RemoveAll();
+                detection.Action = () => localElement.Remove();
 
                 analysis.Add(detection);
             }

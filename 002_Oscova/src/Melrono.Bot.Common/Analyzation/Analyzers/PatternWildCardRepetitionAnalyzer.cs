@@ -6,7 +6,8 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
 {
     /// <summary>
     /// Two wildcards in a row in a pattern (* *): the first takes a single word and the split between them is
-    /// arbitrary. The fix keeps the first wildcard.
+    /// arbitrary. The fix keeps the first wildcard; one that may take no word (#, $) followed by one that takes a word
+    /// becomes the wildcard of its priority that takes a word (_, *).
     /// </summary>
     public class PatternWildCardRepetitionAnalyzer : ISimlAnalyzer
     {
@@ -16,7 +17,8 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
         {
             return PatternTextAnalysis.Analyze(analysisFile, Repetition, AnalysisSeverity.Low,
                 "Wildcards in a row: one wildcard takes the same words.",
-                text => Repetition.Replace(text, "$1"));
+                text => Repetition.Replace(text, m => m.Value.IndexOfAny(new[] { '*', '_' }) < 0 ? m.Groups[1].Value
+                    : m.Groups[1].Value == "#" ? "_" : m.Groups[1].Value == "$" ? "*" : m.Groups[1].Value));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -104,7 +105,7 @@ namespace Melrono.Bot.Common
             simlProject.StartDate = startDateElement?.Value ?? DefaultUnknownString;
 
             DateTime dateResult;
-            if (DateTime.TryParse(simlProject.StartDate, out dateResult))
+            if (DateTime.TryParseExact(simlProject.StartDate, "dd-MM-yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out dateResult) || DateTime.TryParse(simlProject.StartDate, out dateResult))
             {
                 simlProject.StartDate = dateResult.ToString("dd-MM-yyyy");
             }
@@ -122,6 +123,7 @@ namespace Melrono.Bot.Common
 
         public void Scan()
         {
+            _simlFiles.Clear();
             if (Directory.Exists(ProjectDirectory))
             {
                 Logger.Info<SimlProject>($@"Project directory {ProjectDirectory} doesn't exist. Attempting to reload the project.");

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Melrono.Bot.Siml;
+using Melrono.Bot.Siml.Helper;
 using Melrono.Example;
 using Xunit;
 
@@ -82,12 +84,13 @@ namespace Melrono.Tests.Siml
         [InlineData("i am 42 years old", "regex:42")]
         [InlineData("i am forty years old", "")]
         [InlineData("i own a box", "")]
+        [InlineData("i eat apple", "single:apple")]
         public void SetsAndRegexesMatchOnlyTheirWords(string input, string expected)
         {
             var bot = Bot(Model("i like [color]", "set:<match />") + Model("i have a [melrono:pets]", "list:<match />")
                 + Model("i feel [wordnet:happy]", "wordnet:<match />") + Model("i am @number years old", "regex:<match />")
-                + Model("i own a [package]", "package"),
-                "<set name=\"color\"><item>red</item><item>light blue</item></set><regex name=\"number\">\\d+</regex>"
+                + Model("i own a [package]", "package") + Model("i eat [fruit]", "single:<match />"),
+                "<set name=\"color\"><item>red</item><item>light blue</item></set><regex name=\"number\">\\d+</regex><set name=\"fruit\">apple</set>"
                 + "<list name=\"pets\"><item>cat</item><item>dog</item></list>");
             ((Bot.Siml.Collections.WordNetSet)bot.Sets["wordnet"]).WordNet.Load("Data/wordnet");
             Assert.Equal(expected, bot.Chat(input).BotMessage);
@@ -148,17 +151,49 @@ namespace Melrono.Tests.Siml
         {
             var parent = Bot(Model("hello", "parent hello") + Model("bye", "parent bye") + Model("map *", "<map name=\"m\"><match /></map>"),
                 "<map name=\"m\"><item name=\"a\" value=\"b\" /></map><set name=\"s\"><item>x</item><item>y z</item></set>"
-                + "<filter name=\"f\"><word value=\"hello\">howdy</word></filter>");
+                + "<filter name=\"f\"><word value=\"hello\">howdy</word></filter><list name=\"pets\"><item>dog</item></list>");
             var child = new SimlBot(new BotConfiguration { ParentBot = parent });
             child.AddSiml("<Siml><concept name=\"c\">" + Model("hello", "child hello") + Model("map *", "<map name=\"m\"><match /></map>")
-                + Model("pick [s]", "<match />") + "</concept></Siml>");
+                + Model("pick [s]", "<match />") + Model("i have a [melrono:pets]", "<match />") + "</concept></Siml>");
             Assert.Equal("child hello", child.Chat("hello").BotMessage);
             Assert.Equal("child hello", child.Chat("howdy").BotMessage);
             Assert.Equal("parent bye", child.Chat("bye").BotMessage);
             Assert.Equal("b c", child.Chat("map a c").BotMessage);
             Assert.Equal("y z", child.Chat("pick y z").BotMessage);
+            Assert.Equal("dog", child.Chat("i have a dog").BotMessage);
+            Assert.Contains("pick [s]", child.Chat("pick the x").GetSuggestions().Select(s => s.Example.Pattern));
             var copy = Bot(Model("map *", "<map name=\"m\"><match /></map>"), string.Concat(parent.Maps.GetDocument().Root.Elements()));
             Assert.Equal("b c", copy.Chat("map a c").BotMessage);
+        }
+
+        [Fact]
+        public void PairedMapDefinedAgainExtendsItsPair()
+        {
+            var bot = Bot(Model("back *", "<map name=\"m2\"><match /></map>"),
+                "<map name=\"m\" pair=\"m2\"><item name=\"a\" value=\"b\" /></map><map name=\"m\" pair=\"m2\"><item name=\"c\" value=\"d\" /></map>");
+            Assert.Equal("a c", bot.Chat("back b d").BotMessage);
+        }
+
+        [Fact]
+        public void PickOfAVariableWithNoValuesLeftIsEmpty()
+        {
+            var bot = Bot(Model("add *", "<user set=\"pets\"><match /></user>") + Model("drop *", "<user unset=\"pets\"><match /></user>")
+                + Model("list", "pets:<user pick=\"pets\" />"));
+            var errors = 0;
+            bot.Interpreter.Logger.LogReceived += (s, e) => errors += e.Log.Level == Melrono.Log.LogLevel.Error ? 1 : 0;
+            bot.Chat("add cat");
+            bot.Chat("drop cat");
+            Assert.Equal("pets:", bot.Chat("list").BotMessage);
+            Assert.Equal(0, errors);
+        }
+
+        [Fact]
+        public void ReplaceWithValueKeepsEscapedTextAndIndentedChildren()
+        {
+            var main = XElement.Parse("<p><r>1 &amp; 2</r></p>");
+            Assert.Equal("<p>1 &amp; 2</p>", HelperUtility.ReplaceWithValue(main, main.Element("r")).ToString());
+            main = XElement.Parse("<p><q><r><i>d</i></r></q></p>");
+            Assert.Equal("<p><q>d</q></p>", HelperUtility.ReplaceWithValue(main, main.Element("q").Element("r")).ToString(SaveOptions.DisableFormatting));
         }
 
         [Fact]

@@ -181,7 +181,7 @@ namespace Melrono.Bot.Common
                 {
                     var variable = this[pickElement.Value];
 
-                    if (variable.Count == 1)
+                    if (variable.Count <= 1)
                     {
                         return GetValue(pickElement.Value);
                     }

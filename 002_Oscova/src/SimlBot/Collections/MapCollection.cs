@@ -81,7 +81,7 @@ namespace Melrono.Bot.Siml.Collections
 				XAttribute mapPair = mapElement.Attribute(SimlNames.Pair);
 				if (mapPair == null) return;
 
-				_pairedMaps.Add(mapName1, mapPair.Value);
+				_pairedMaps[mapName1] = mapPair.Value;
 				string mapName2 = mapPair.Value;
 				IMap map2 = new Map(mapName2);
 				if (_maps.ContainsKey(mapName2))
@@ -163,7 +163,7 @@ namespace Melrono.Bot.Siml.Collections
                 {
                     string escapedVal = Regex.Escape(mapEntry.Content);
                     string pattern = "\\b" + escapedVal.Trim() + "\\b";
-                    string result = marker + mapEntry.Value + marker; ;
+                    string result = marker + mapEntry.Value.Replace("$", "$$") + marker; ;
                     message = Regex.Replace(message, pattern, result, RegexOptions.IgnoreCase);
                 }
 

@@ -42,9 +42,9 @@ namespace Melrono.Bot.Siml.Collections
             var retval = string.Empty;
             while (true)
             {
-                if (_bot.HasParent && (_bot.Configuration.UseParentSets && _bot.Parent.Sets.Contains(setName)))
+                if (_bot.HasParent && (_bot.Configuration.UseParentSets && _bot.Parent.Sets.Contains(setName.Split(':')[0])))
                 {
-                    return _bot.Parent.Sets.GetMatchString(request, setName, sentence);
+                    return _bot.Parent.Sets.GetMatchString(request, setName, sentence, looseSearch);
                 }
 
                 var allWords = Utility.Text.GetWords(sentence);
@@ -156,6 +156,10 @@ namespace Melrono.Bot.Siml.Collections
                         {
                             set.Add(s);
                         }
+                    }
+                    else if (!string.IsNullOrWhiteSpace(value))
+                    {
+                        set.Add(value.Trim());
                     }
                 }
 

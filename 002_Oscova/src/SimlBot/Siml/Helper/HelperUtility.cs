@@ -265,7 +265,7 @@ namespace Melrono.Bot.Siml.Helper
         /// <returns></returns>
         public static XElement ReplaceWithValue(XElement mainElement, XElement replacement)
         {
-            return XElement.Parse(mainElement.ToString().Replace(replacement.ToString(), replacement.Value));
+            return XElement.Parse(mainElement.ToString(SaveOptions.DisableFormatting).Replace(replacement.ToString(SaveOptions.DisableFormatting), new XText(replacement.Value).ToString()));
         }
     }
 }

@@ -66,7 +66,7 @@ namespace Melrono.Bot.Siml.Parsers
                 XAttribute conceptAttribute = conceptElement.Attribute("enabled");
                 if (conceptAttribute != null)
                 {
-                    bool.TryParse(conceptAttribute.Value, out isEnabled);
+                    if (!bool.TryParse(conceptAttribute.Value, out isEnabled)) isEnabled = true;
                 }
 
                 foreach (XElement modelElement in conceptElement.Elements("model"))

@@ -30,7 +30,7 @@ namespace Melrono.Bot.Siml.Collections
                         result.AddRange(s.Split(new[] {Value}, System.StringSplitOptions.RemoveEmptyEntries));
                         break;
                     case TokenizerType.Word:
-                        var pattern = string.Format(@"\s({0})\s", Value);
+                        var pattern = string.Format(@"\s({0})\s", Regex.Escape(Value));
                         var words = Regex.Split(s, pattern);
                         foreach (var word in words)
                         {

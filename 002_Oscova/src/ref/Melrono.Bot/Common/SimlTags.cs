@@ -130,6 +130,9 @@ namespace Melrono.Bot.Common
                     else if (field.Name.EndsWith("Tag"))
                         continue;
 
+                    else if (field.Name.EndsWith("Tagged"))
+                        continue;
+
                     else
                         KnownTags.Add(field.GetRawConstantValue().ToString());
                 }

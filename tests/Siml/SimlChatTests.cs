@@ -93,6 +93,18 @@ namespace Melrono.Tests.Siml
             Assert.Equal(expected, bot.Chat(input).BotMessage);
         }
 
+        [Theory]
+        [InlineData("i like red apple", "fruit:red apple")]
+        [InlineData("i am 42 years", "age:42 years")]
+        public void LaterSetAndRegexPathsSeeTheWholeInput(string input, string expected)
+        {
+            var bot = Bot(Model("i like [color] shoes", "color") + Model("i like [fruit]", "fruit:<match />")
+                + Model("i am @number now", "number") + Model("i am @age", "age:<match />"),
+                "<set name=\"color\"><item>red</item></set><set name=\"fruit\"><item>red apple</item></set>"
+                + "<regex name=\"number\">\\d+</regex><regex name=\"age\">\\d+ years</regex>");
+            Assert.Equal(expected, bot.Chat(input).BotMessage);
+        }
+
         [Fact]
         public void PreviousAnswerConstrainsAndIsCaptured()
         {
@@ -107,6 +119,16 @@ namespace Melrono.Tests.Siml
             Assert.Equal("Yes what?", bot.Chat("yes").BotMessage);
             Assert.Equal("yes", bot.MainUser.LastChatRequest.UserMessage);
             Assert.Equal("test", bot.MainUser.Settings.GetValue("lastconcept"));
+        }
+
+        [Fact]
+        public void DeletingAPatternKeepsTheOneEndingOnItsPath()
+        {
+            var bot = Bot(Model("yes", "Yes what?") + Model("yes", "You like it.", "<previous>do you like *</previous>"));
+            var node = bot.GraphMaster;
+            while (node.HasChildren) node = node.Children.Values.First();
+            node.Delete();
+            Assert.Equal("Yes what?", bot.Chat("yes").BotMessage);
         }
 
         [Theory]

@@ -72,7 +72,7 @@ namespace Melrono.Bot.Siml.Graph
                 {
                     var vocabulary = bot.Vocabulary;
                     var keyword = node.Keyword;
-                    vocabulary.Add(keyword);
+                    if (vocabulary[keyword] != null) vocabulary.Add(keyword);
                     var newTree = tree.RemoveLastToken();
                     node.SavePath(newTree, bot);
                 }
@@ -382,8 +382,8 @@ namespace Melrono.Bot.Siml.Graph
                             continue;
                         }
 
-                        lastInputSentence = lastInputSentence.Remove(0, setMatchString.Length);
-                        QueryTree newTree = pathTree.Regenerate(lastInputSentence);
+                        var remainingSentence = lastInputSentence.Remove(0, setMatchString.Length);
+                        QueryTree newTree = pathTree.Regenerate(remainingSentence);
                         var wild = new Wildcard();
                         wild.Add(setMatchString);
                         var result = child.Evaluate(request, newTree, wild);
@@ -437,8 +437,8 @@ namespace Melrono.Bot.Siml.Graph
                             continue;
                         }
 
-                        lastInputSentence = lastInputSentence.Remove(regexMatch.Index, regexMatch.Length);
-                        var newTree = pathTree.Regenerate(lastInputSentence);
+                        var remainingSentence = lastInputSentence.Remove(regexMatch.Index, regexMatch.Length);
+                        var newTree = pathTree.Regenerate(remainingSentence);
                         var wildcard = new Wildcard();
                         wildcard.Add(regexMatch.Value);
                         var responseResult = child.Evaluate(request, newTree, wildcard);
@@ -869,12 +869,13 @@ namespace Melrono.Bot.Siml.Graph
 
         public void Delete()
         {
+            Response = BotResponse.Empty;
             if (Children.Count == 0)
             {
                 if (Previous != null)
                 {
                     Previous.Children.Remove(Keyword);
-                    Previous.Delete();
+                    if (Previous.Response.IsEmpty) Previous.Delete();
                 }
             }
         }

@@ -149,7 +149,7 @@ namespace Melrono.Tests.Oscova
         public void ActionsByIdAndQuickRepliesAnswer()
         {
             var bot = Train(null, new ShopDialog());
-            bot.Settings.Add("bot.name", () => "Pizzabot");
+            bot.Settings.Add("name", () => "Pizzabot");
 
             Assert.True(bot.Actions.Contains("welcome"));
             Assert.Equal("You are welcome.", Say(bot, "thank you"));

@@ -148,16 +148,16 @@ namespace Melrono.Bot.Oscova
                 }
                 else if (variable.StartsWith("bot.", StringComparison.OrdinalIgnoreCase))
                 {
-                    if (Bot.Settings.Contains(variable))
+                    if (Bot.Settings.TryGetValue(variable, out value) || Bot.Settings.TryGetValue(variable.Substring("bot.".Length), out value))
                     {
-                        return Bot.Settings[variable].Value;
+                        return value;
                     }
                 }
                 else if (variable.StartsWith("user.", StringComparison.OrdinalIgnoreCase))
                 {
-                    if (User.Settings.Contains(variable))
+                    if (User.Settings.TryGetValue(variable, out value) || User.Settings.TryGetValue(variable.Substring("user.".Length), out value))
                     {
-                        return User.Settings[variable].Value;
+                        return value;
                     }
                 }
                 return string.Empty;

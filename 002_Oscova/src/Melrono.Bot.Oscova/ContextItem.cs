@@ -50,7 +50,7 @@ namespace Melrono.Bot.Oscova
             if (Stopwatch.IsRunning == false)
             {
 
-                OscovaBot.Logger.Info<ContextItem>(string.Format("Context Started", Name));
+                OscovaBot.Logger.Info<ContextItem>(string.Format("Context {0} Started", Name));
                 Stopwatch.Start();
             } 
         }

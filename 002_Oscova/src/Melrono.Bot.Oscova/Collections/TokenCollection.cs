@@ -93,6 +93,11 @@ namespace Melrono.Bot.Oscova.Collections
 			Language language = Bot.Language;
 			string expressionStem = language.Stemmer.Stem(expressionWord);
 
+			if (Find(expressionWord, out token))
+			{
+				return 1d;
+			}
+
 			foreach (var wordToken in this)
 			{
 				var wordStem = expressionStem;

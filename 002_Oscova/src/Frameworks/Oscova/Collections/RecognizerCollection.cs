@@ -233,7 +233,7 @@ namespace Melrono.Bot.Oscova.Collections
                 if (_recognizerTypes.TryGetValue(entityType, out Type type))
                 {
                     LoadType(entityType);
-                    return _recognizers[entityType];
+                    return _recognizers.TryGetValue(entityType, out recognizer) ? recognizer : null;
                 }
 
                 return null;

@@ -43,7 +43,7 @@ namespace Melrono.Bot.Oscova.Languages.English
 
             OscovaBot.Logger.Info<EnglishTokenizer>($"Normalizing Text With English Language Specific Rules: {text}");
 
-            if(!string.IsNullOrEmpty(text)) {
+            if(!string.IsNullOrEmpty(normalizedText)) {
                 normalizedText = Language.Filters.Apply(normalizedText);
                 var words = Language.Tokenizer.Tokenize(normalizedText).ToList();
                 for (int i = 0; i < words.Count; i++)

@@ -585,8 +585,15 @@ namespace Melrono.Bot.Siml
         /// </summary>
         public BotResponse Clone()
         {
-            return new BotResponse(Element, Concept, Bot, ConceptType, ConceptRepeat)
+            return new BotResponse
             {
+                Bot = Bot,
+                Concept = Concept,
+                ConceptType = ConceptType,
+                ConceptRepeat = ConceptRepeat,
+                Priority = Priority,
+                IsEmpty = IsEmpty,
+                OutputMessage = OutputMessage,
                 ElementId = ElementId,
                 Label = Label,
                 SetPrecondition = SetPrecondition,

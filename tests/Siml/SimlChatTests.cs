@@ -226,6 +226,51 @@ namespace Melrono.Tests.Siml
         }
 
         [Fact]
+        public void UnansweredResponseClonesWithItsMessage()
+        {
+            var bot = Bot(Model("hello", "Hi"), "<bot><variable name=\"errormessage\" value=\"Pardon?\" /></bot>");
+            var clone = bot.Chat("blah").Responses[0].Clone();
+            Assert.True(clone.IsEmpty);
+            Assert.Equal("Pardon?", clone.OutputMessage);
+        }
+
+        [Fact]
+        public void MappingTimeIsTheMeanOfEveryRequest()
+        {
+            var bot = Bot(Model("map *", "<map name=\"m\"><match /></map>"), "<map name=\"m\"><item name=\"a\" value=\"b\" /></map>");
+            var times = Enumerable.Range(0, 4).Select(i => bot.Chat("map a").Stats.MappingTime).Where(t => t != 0).ToList();
+            Assert.True(times.Count >= 3);
+            Assert.Equal(times.Average(), bot.Stats.MappingTime, 6);
+        }
+
+        [Fact]
+        public void CacheManagerGivesEachValueItsOwnKey()
+        {
+            var cache = new Melrono.Bot.Siml.Helper.CacheManager();
+            var first = cache.Add("a");
+            var second = cache.Add("b");
+            cache.Remove(first);
+            Assert.NotEqual(second, cache.Add("c"));
+            Assert.Equal("b", cache.GetValue<string>(second));
+            var start = new System.Threading.Barrier(2);
+            var adders = Enumerable.Range(0, 2).Select(t => System.Threading.Tasks.Task.Run(() =>
+            {
+                start.SignalAndWait();
+                for (var i = 0; i < 200000; i++) cache.Add(i.ToString());
+            })).ToArray();
+            System.Threading.Tasks.Task.WaitAll(adders);
+            Assert.Equal(200004, cache.Size);
+        }
+
+        [Fact]
+        public void CopiedSearchResultHasItsOwnMatches()
+        {
+            var copy = new Melrono.Bot.Siml.Search.SearchResult(Melrono.Bot.Siml.Search.SearchResult.Empty);
+            copy.InputMatchList.Add("tea");
+            Assert.Empty(Melrono.Bot.Siml.Search.SearchResult.Empty.InputMatchList);
+        }
+
+        [Fact]
         public void BarePatternIsNeverSuggested()
         {
             var bot = Bot(Model("*", "Anything") + Model("cheer up", "Yay"));

@@ -139,7 +139,7 @@ namespace Melrono.Bot.Siml
         {
             if (!time.IsZero())
             {
-                MappingTime = (MappingTime + time) / _mappingTimeCount;
+                MappingTime += (time - MappingTime) / _mappingTimeCount;
                 _mappingTimeCount++;
             }
         }
@@ -151,7 +151,7 @@ namespace Melrono.Bot.Siml
         {
             if (!time.IsZero())
             {
-                FiltrationTime = (FiltrationTime + time) / _filtrationTimeCount;
+                FiltrationTime += (time - FiltrationTime) / _filtrationTimeCount;
                 _filtrationTimeCount++;
             }
         }
@@ -163,7 +163,7 @@ namespace Melrono.Bot.Siml
         {
             if (!time.IsZero())
             {
-                SplittingTime = (SplittingTime + time) / _splittingTimeCount;
+                SplittingTime += (time - SplittingTime) / _splittingTimeCount;
                 _splittingTimeCount++;
             }
         }
@@ -175,7 +175,7 @@ namespace Melrono.Bot.Siml
         {
             if (!time.IsZero())
             {
-                BindingTime = (BindingTime + time) / _bindingTimeCount;
+                BindingTime += (time - BindingTime) / _bindingTimeCount;
                 _bindingTimeCount++;
             }
         }
@@ -187,7 +187,7 @@ namespace Melrono.Bot.Siml
         {
             if (!time.IsZero())
             {
-                SuggestionTime = (SuggestionTime + time) / _suggestionTimeCount;
+                SuggestionTime += (time - SuggestionTime) / _suggestionTimeCount;
                 _suggestionTimeCount++;
             }
         }

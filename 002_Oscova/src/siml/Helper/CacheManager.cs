@@ -7,6 +7,7 @@ namespace Melrono.Bot.Siml.Helper
     {
         private readonly Dictionary<int, object> _mIntToObjectMap = new Dictionary<int, object>();
         private readonly Dictionary<object, int> _mObjectToIntMap = new Dictionary<object, int>();
+        private int _mIndex;
 
         public CacheManager()
         {
@@ -19,16 +20,16 @@ namespace Melrono.Bot.Siml.Helper
             if (value == null) 
                 return 0;
             
-            if (_mObjectToIntMap.TryGetValue(value, out var result))
-                return result;
-            
             lock (_mIntToObjectMap)
             {
-                result = _mIntToObjectMap.Count + 1;
+                if (_mObjectToIntMap.TryGetValue(value, out var result))
+                    return result;
+
+                result = ++_mIndex;
                 _mIntToObjectMap[result] = value;
                 _mObjectToIntMap[value] = result;
+                return result;
             }
-            return result;
         }
 
         public void Clear()
@@ -112,6 +113,8 @@ namespace Melrono.Bot.Siml.Helper
         public void Clear()
         {
             _mInner.Clear();
+            _mInner.Add(_mIndex1, string.Empty);
+            _mInner.Add(_mIndex2, "Star");
         }
 
         public bool IsEmpty => Size == 0;

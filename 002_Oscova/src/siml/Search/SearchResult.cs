@@ -28,7 +28,7 @@ namespace Melrono.Bot.Siml.Search
             Score = searchResult.Score;
             Query = searchResult.Query;
             Value = searchResult.Value;
-            _mInputMatchList = searchResult.InputMatchList;
+            _mInputMatchList = new List<string>(searchResult.InputMatchList);
         }
 
         public double Score { get { return _mScore; } set => _mScore = value; }

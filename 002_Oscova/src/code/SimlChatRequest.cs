@@ -159,6 +159,7 @@ namespace Melrono.Bot.Siml
             catch (System.Exception x)
             {
                 SimlBot.Logger.Error(x);
+                return null;
             }
             return tree;
         }
@@ -209,7 +210,8 @@ namespace Melrono.Bot.Siml
                 {
                     string denormalizedSentence = Bot.RegularExpressions.Denormalize(relates,sentence);
                     QueryTree tree = CreateTree(type,denormalizedSentence);
-                    InputList.Add(tree);
+                    if (tree != null)
+                        InputList.Add(tree);
                 }
 
                 _speedStats.SplittingTime = splitTime.TotalMilliseconds;

@@ -235,7 +235,7 @@ namespace Melrono.Bot.Siml.Search
             }
             else
             {
-                resultConcept = currentConcepts[0];
+                resultConcept = currentConcepts.FirstOrDefault();
             }
             return resultConcept;
         }

@@ -70,7 +70,7 @@ namespace Melrono.Bot.Siml.Graph
         {
             get
 			{
-				return this[0];
+				return Count > 0 ? this[0] : default(Token);
             }
         }
 		/// <summary>

@@ -303,7 +303,7 @@ namespace Melrono.Tests.Siml
         [Fact]
         public void CacheManagerGivesEachValueItsOwnKey()
         {
-            var cache = new Melrono.Bot.Siml.Helper.CacheManager();
+            var cache = new CacheManager();
             var first = cache.Add("a");
             var second = cache.Add("b");
             cache.Remove(first);

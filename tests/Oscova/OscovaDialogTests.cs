@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Melrono.Bot.Oscova;
@@ -321,6 +322,16 @@ namespace Melrono.Tests.Oscova
             var result = bot.Evaluate("thank you very much");
             Assert.DoesNotContain(result.Intents, i => i.Name == "shop.thanks");
             Assert.NotEqual("You are welcome.", Say(bot, "thank you very much"));
+        }
+
+        [Fact]
+        public void SearchForIntentsFindsOnlyIntentsThatMatchTheQuery()
+        {
+            var bot = Train(null, new PizzaDialog());
+            var search = typeof(EvaluationResult).GetMethod("SearchForIntents", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            Assert.Equal("PizzaDialog.Deliver", ((IntentResult)search.Invoke(bot.Evaluate("please deliver"), null)).Name);
+            Assert.Null(search.Invoke(bot.Evaluate("hello there"), null));
         }
 
         [Fact]

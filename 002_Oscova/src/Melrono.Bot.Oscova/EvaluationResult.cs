@@ -59,7 +59,9 @@ namespace Melrono.Bot.Oscova
                 switch (expr.Type)
                 {
                     case IntentType.UserDeclared:
-                        var expression = expr.Expressions[0];
+                        var expression = expr.Expressions.FirstOrDefault(e => Request.Bot.ScoreEngine.Score(Request, Entities, e).Score >= Request.Bot.Configuration.Scoring.MinimumScore);
+                        if (expression == null)
+                            break;
                         intentMatches.Add(expression);
 
                         if (Context.Intent != null && Context.Intent.Dialog == expr.Dialog)

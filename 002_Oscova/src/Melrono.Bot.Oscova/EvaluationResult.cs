@@ -121,7 +121,7 @@ namespace Melrono.Bot.Oscova
         {
             if (Intents.Any())
             {
-                OscovaBot.Logger.Info<EvaluationResult>(string.Format("Invoking", SuggestedIntent.Name));
+                OscovaBot.Logger.Info<EvaluationResult>(string.Format("Invoking {0}", SuggestedIntent.Name));
                 Invoke(SuggestedIntent);
             } 
         }

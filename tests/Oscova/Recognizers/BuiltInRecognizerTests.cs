@@ -116,5 +116,12 @@ namespace Melrono.Tests.Oscova.Recognizers
             var entity = new ResultContract(Bot.Value.Evaluate("someone has one apple")).Entities.Single(e => e.Type == Sys.Number);
             Assert.Equal(12, entity.Index);
         }
+
+        [Fact]
+        public void AnEmptyMessageHasNoNumberFromTheMessageBefore()
+        {
+            Bot.Value.Evaluate("twenty apples");
+            Assert.Empty(Bot.Value.Evaluate("").Entities);
+        }
     }
 }

@@ -165,6 +165,7 @@ namespace Melrono.Bot.Oscova.Utilities
                 var value = total + subtotal * mx;
                 result = new EnglishNumberResult()
                 {
+                    Sentence = Sentence,
                     Phrase = phrase,
                     Value = value,
                     Index = Regex.Match(Sentence, $@"\b{Regex.Escape(phrase)}\b", RegexOptions.IgnoreCase).Index,

@@ -105,9 +105,9 @@ namespace Melrono.Bot.Oscova.Utilities
 
             EnglishNumberResult result = null;
             var tokensToProcess = _bot.Language.Tokenizer.Tokenize(Sentence);
-            int total = 0;
-            int subtotal = 0;
-            int mx = 1;
+            long total = 0;
+            long subtotal = 0;
+            long mx = 1;
 
             var index = new List<int>();
             for (int i = 0; i < tokensToProcess.Count; i++)
@@ -184,7 +184,7 @@ namespace Melrono.Bot.Oscova.Utilities
     public class EnglishNumberResult
     {
         private string sentence;
-        private int number;
+        private long number;
         private int index;
         private string phrase;
 
@@ -208,7 +208,7 @@ namespace Melrono.Bot.Oscova.Utilities
         /// <summary>
         /// Gets the number parsed value
         /// </summary>
-        public int Value { get => number; set => number = value; }
+        public long Value { get => number; set => number = value; }
 
         /// <summary>
         /// Gets the starting index in the input sentence

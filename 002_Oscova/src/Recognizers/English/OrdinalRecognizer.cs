@@ -43,7 +43,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
             if (result != EnglishNumberResult.Empty 
                 && result.IsOrdinal)
             {
-                var entity = new OrdinalEntity(result.Phrase, result.Index, result.Value);
+                var entity = new OrdinalEntity(result.Phrase, result.Index, (int)result.Value);
                 collection.Add(entity);
             }
 

@@ -68,7 +68,7 @@ namespace Melrono.Bot.Oscova.Utilities
                 { "Duisend", 1000 },{ "Thousand", 1000 },
                 { "Miljoen", 1000000 },{ "Million", 1000000 },
                 { "Miljard", 1000000000 },{ "Billion", 1000000000 },
-                { "Oppervlakte", 100000 },
+                { "Honderdduisend", 100000 },
                 { "Tiendui", 10000000 },
             };
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Melrono.Bot.Oscova;
 using Melrono.Bot.Oscova.Contracts;
+using Melrono.Bot.Oscova.Entities;
 using Xunit;
 
 namespace Melrono.Tests.Oscova.Recognizers
@@ -115,6 +116,13 @@ namespace Melrono.Tests.Oscova.Recognizers
         {
             var entity = new ResultContract(Bot.Value.Evaluate("someone has one apple")).Entities.Single(e => e.Type == Sys.Number);
             Assert.Equal(12, entity.Index);
+        }
+
+        [Fact]
+        public void AnOrdinalSpansItsWholeText()
+        {
+            var ordinal = (OrdinalEntity)Bot.Value.Evaluate("the 3rd time").Entities.OfType(Sys.Ordinal);
+            Assert.Equal("3rd".Length, ordinal.Length);
         }
 
         [Fact]

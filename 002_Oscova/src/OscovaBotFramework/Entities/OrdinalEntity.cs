@@ -55,7 +55,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// <summary>
         /// Gets the length in original text. This value permits the mapping between the entity and the text it was extracted from, by tracking the exact length of the extracted text.
         /// </summary>
-        public int Length => Ordinal.ToString().Length;
+        public int Length => Value.Length;
 
         /// <inheritdoc />
         public override string ToString() => Ordinal.ToString();

@@ -87,6 +87,7 @@ namespace Melrono.Tests.Oscova.Recognizers
         [InlineData("I speak French", Sys.Language, "French", "French")]
         [InlineData("I love jazz music", Sys.MusicGenre, "jazz", "Jazz")]
         [InlineData("a proactive team", Sys.Positive, "proactive", "")]
+        [InlineData("an abusive prostitute", Sys.Positive, null, null)]
         [InlineData("I am unable to come", Sys.Negative, "unable", "")]
         [InlineData("mail john@example.com", Sys.Email, "john@example.com", "")]
         [InlineData("visit https://www.example.com/page", Sys.Url, "https://www.example.com/page", "")]

@@ -13,13 +13,6 @@ namespace Melrono.Bot.Oscova.Recognizers.English
             Entries.Add("Proactiev");
             Entries.Add("Proactiove");
             Entries.Add("Proactvie");
-            Entries.Add("Prostitute");
-            Entries.Add("Prostitue");
-            Entries.Add("Abusive");
-            Entries.Add("Absuive");
-            Entries.Add("Absuvie");
-            Entries.Add("Adsvue");
-            Entries.Add("Asbuvie");
             Entries.Add("Archaic");
             Entries.Add("Archic");
             Entries.Add("Archica");

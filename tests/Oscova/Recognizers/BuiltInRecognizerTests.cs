@@ -3,8 +3,10 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Melrono.Bot.Oscova;
+using Melrono.Bot.Oscova.Collections;
 using Melrono.Bot.Oscova.Contracts;
 using Melrono.Bot.Oscova.Entities;
+using Melrono.Bot.Oscova.Recognizers;
 using Xunit;
 
 namespace Melrono.Tests.Oscova.Recognizers
@@ -124,6 +126,16 @@ namespace Melrono.Tests.Oscova.Recognizers
         {
             var ordinal = (OrdinalEntity)Bot.Value.Evaluate("the 3rd time").Entities.OfType(Sys.Ordinal);
             Assert.Equal("3rd".Length, ordinal.Length);
+        }
+
+        [Fact]
+        public void ARebakedRecognizerFindsEachEntityOnce()
+        {
+            Bot.Value.Evaluate("size in gigabytes");
+            var recognizer = (MultiEntryRecognizer)Bot.Value.Recognizers[Sys.UnitInformationName];
+            recognizer.EntryList.Add(new EntryCollection(StringComparer.OrdinalIgnoreCase) { "nibbles" });
+            recognizer.IsBaked = false;
+            Assert.Equal(2, Bot.Value.Evaluate("from gigabytes to nibbles").Entities.Count(e => e.Type == Sys.UnitInformationName));
         }
 
         [Fact]

@@ -118,6 +118,7 @@ namespace Melrono.Bot.Oscova.Recognizers
         public void Bake()
         {
             OscovaBot.Logger.Trace("Baking " + this.EntityType);
+            EntryRegexTable.Clear();
             foreach (var entryCollection in EntryList)
             {
                 var orderedEntries = entryCollection.OrderByDescending(s => s.Value.Length);

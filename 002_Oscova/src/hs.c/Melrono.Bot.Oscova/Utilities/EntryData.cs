@@ -283,7 +283,7 @@ namespace Melrono.Bot.Oscova.Utilities
                     { "UAH", new[] { "&#x0055;&#x0061;&#x0068;" } },
                     { "UAH", new[] { "&#x20b4;" } },
                     { "UGX", new[] { "U" } },
-                    { "USD", new[] { "$U" } },
+                    { "UYU", new[] { "$U" } },
                     { "USD", new[] { "&#x0024;" } },
                     { "USD", new[] { "US&#x0024;" } },
                     { "UYU", new[] { "&#x0024;U" } },

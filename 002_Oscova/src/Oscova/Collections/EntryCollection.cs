@@ -192,8 +192,8 @@ namespace Melrono.Bot.Oscova.Collections
         {
             if(indexedEntries.ContainsKey(item.Value))
             {
+                this.entries.Remove(this.indexedEntries[item.Value]);
                 this.indexedEntries.Remove(item.Value);
-                this.entries.Remove(item);
                 return true;
             }
             return false;

@@ -116,6 +116,8 @@ namespace Melrono.Bot.Oscova.Utilities
 
                 if (Modifiers.TryGetValue(token, out int value))
                 {
+                    if (subtotal == 0 && mx == 1)
+                        subtotal = 1;
                     mx *= value;
                     index.Add(i);
                 }

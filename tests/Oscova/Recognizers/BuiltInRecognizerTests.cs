@@ -3,7 +3,10 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Melrono.Bot.Oscova;
+using Melrono.Bot.Oscova.Collections;
 using Melrono.Bot.Oscova.Contracts;
+using Melrono.Bot.Oscova.Entities;
+using Melrono.Bot.Oscova.Recognizers;
 using Xunit;
 
 namespace Melrono.Tests.Oscova.Recognizers
@@ -86,6 +89,7 @@ namespace Melrono.Tests.Oscova.Recognizers
         [InlineData("I speak French", Sys.Language, "French", "French")]
         [InlineData("I love jazz music", Sys.MusicGenre, "jazz", "Jazz")]
         [InlineData("a proactive team", Sys.Positive, "proactive", "")]
+        [InlineData("an abusive prostitute", Sys.Positive, null, null)]
         [InlineData("I am unable to come", Sys.Negative, "unable", "")]
         [InlineData("mail john@example.com", Sys.Email, "john@example.com", "")]
         [InlineData("visit https://www.example.com/page", Sys.Url, "https://www.example.com/page", "")]
@@ -115,6 +119,30 @@ namespace Melrono.Tests.Oscova.Recognizers
         {
             var entity = new ResultContract(Bot.Value.Evaluate("someone has one apple")).Entities.Single(e => e.Type == Sys.Number);
             Assert.Equal(12, entity.Index);
+        }
+
+        [Fact]
+        public void AnOrdinalSpansItsWholeText()
+        {
+            var ordinal = (OrdinalEntity)Bot.Value.Evaluate("the 3rd time").Entities.OfType(Sys.Ordinal);
+            Assert.Equal("3rd".Length, ordinal.Length);
+        }
+
+        [Fact]
+        public void ARebakedRecognizerFindsEachEntityOnce()
+        {
+            Bot.Value.Evaluate("size in gigabytes");
+            var recognizer = (MultiEntryRecognizer)Bot.Value.Recognizers[Sys.UnitInformationName];
+            recognizer.EntryList.Add(new EntryCollection(StringComparer.OrdinalIgnoreCase) { "nibbles" });
+            recognizer.IsBaked = false;
+            Assert.Equal(2, Bot.Value.Evaluate("from gigabytes to nibbles").Entities.Count(e => e.Type == Sys.UnitInformationName));
+        }
+
+        [Fact]
+        public void AnEmptyMessageHasNoNumberFromTheMessageBefore()
+        {
+            Bot.Value.Evaluate("twenty apples");
+            Assert.Empty(Bot.Value.Evaluate("").Entities);
         }
     }
 }

@@ -68,7 +68,7 @@ namespace Melrono.Bot.Oscova.Utilities
                 { "Duisend", 1000 },{ "Thousand", 1000 },
                 { "Miljoen", 1000000 },{ "Million", 1000000 },
                 { "Miljard", 1000000000 },{ "Billion", 1000000000 },
-                { "Oppervlakte", 100000 },
+                { "Honderdduisend", 100000 },
                 { "Tiendui", 10000000 },
             };
         }
@@ -105,9 +105,9 @@ namespace Melrono.Bot.Oscova.Utilities
 
             EnglishNumberResult result = null;
             var tokensToProcess = _bot.Language.Tokenizer.Tokenize(Sentence);
-            int total = 0;
-            int subtotal = 0;
-            int mx = 1;
+            long total = 0;
+            long subtotal = 0;
+            long mx = 1;
 
             var index = new List<int>();
             for (int i = 0; i < tokensToProcess.Count; i++)
@@ -116,6 +116,8 @@ namespace Melrono.Bot.Oscova.Utilities
 
                 if (Modifiers.TryGetValue(token, out int value))
                 {
+                    if (subtotal == 0 && mx == 1)
+                        subtotal = 1;
                     mx *= value;
                     index.Add(i);
                 }
@@ -165,6 +167,7 @@ namespace Melrono.Bot.Oscova.Utilities
                 var value = total + subtotal * mx;
                 result = new EnglishNumberResult()
                 {
+                    Sentence = Sentence,
                     Phrase = phrase,
                     Value = value,
                     Index = Regex.Match(Sentence, $@"\b{Regex.Escape(phrase)}\b", RegexOptions.IgnoreCase).Index,
@@ -183,7 +186,7 @@ namespace Melrono.Bot.Oscova.Utilities
     public class EnglishNumberResult
     {
         private string sentence;
-        private int number;
+        private long number;
         private int index;
         private string phrase;
 
@@ -207,7 +210,7 @@ namespace Melrono.Bot.Oscova.Utilities
         /// <summary>
         /// Gets the number parsed value
         /// </summary>
-        public int Value { get => number; set => number = value; }
+        public long Value { get => number; set => number = value; }
 
         /// <summary>
         /// Gets the starting index in the input sentence

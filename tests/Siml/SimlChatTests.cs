@@ -301,7 +301,7 @@ namespace Melrono.Tests.Siml
         }
 
         [Fact]
-        public void CacheManagerGivesEachValueItsOwnKey()
+        public async System.Threading.Tasks.Task CacheManagerGivesEachValueItsOwnKey()
         {
             var cache = new CacheManager();
             var first = cache.Add("a");
@@ -315,7 +315,7 @@ namespace Melrono.Tests.Siml
                 start.SignalAndWait();
                 for (var i = 0; i < 200000; i++) cache.Add(i.ToString());
             })).ToArray();
-            System.Threading.Tasks.Task.WaitAll(adders);
+            await System.Threading.Tasks.Task.WhenAll(adders);
             Assert.Equal(200004, cache.Size);
         }
 

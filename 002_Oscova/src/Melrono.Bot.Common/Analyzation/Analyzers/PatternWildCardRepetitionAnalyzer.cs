@@ -18,7 +18,7 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
             return PatternTextAnalysis.Analyze(analysisFile, Repetition, AnalysisSeverity.Low,
                 "Wildcards in a row: one wildcard takes the same words.",
                 text => Repetition.Replace(text, m => m.Value.IndexOfAny(new[] { '*', '_' }) < 0 ? m.Groups[1].Value
-                    : m.Groups[1].Value == "#" ? "_" : m.Groups[1].Value == "$" ? "*" : m.Groups[1].Value));
+                    : m.Groups[1].Value.Replace('#', '_').Replace('$', '*')));
         }
     }
 }

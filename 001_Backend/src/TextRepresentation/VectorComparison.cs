@@ -4,7 +4,7 @@ namespace Melrono.Oryzer.TextRepresentation
     {
         public VectorComparison(WordVector wordVector, float similarity)
         {
-            this.WordVector = wordVector;
+            WordVector = wordVector;
             Similarity = similarity;
         }
 

@@ -170,7 +170,7 @@ namespace Melrono.Oryzer.TextRepresentation
                     {
                         var wordBytes = new List<byte>();
 
-                        var vectorByteCount = Dimension * 4;
+                        var vectorByteCount = Dimension * sizeof(float);
 
                         while (true)
                         {
@@ -183,7 +183,7 @@ namespace Melrono.Oryzer.TextRepresentation
                                     continue;
                                 }
                             }
-                            if (readByte == 0x20)
+                            if (readByte == ' ')
                             {
                                 break;
                             }
@@ -211,13 +211,12 @@ namespace Melrono.Oryzer.TextRepresentation
                             LoadProgress?.Invoke(this, args);
                         }
                     }
-                    catch (EndOfStreamException ex)
+                    catch (EndOfStreamException)
                     {
                         break;
                     }
                 }
-                var argsEx = new LoadProgressEventArgs(_wordVectorTable.Count, _wordVectorTable.Count / stopwatch.Elapsed.TotalSeconds, 100);
-                LoadProgress?.Invoke(this, argsEx);
+                LoadProgress?.Invoke(this, new LoadProgressEventArgs(_wordVectorTable.Count, _wordVectorTable.Count / stopwatch.Elapsed.TotalSeconds, 100));
                 Logger.Info<VectorVocabulary>($"Loaded vector data in {stopwatch.Elapsed.TotalMilliseconds} Milliseconds");
             }
         }
@@ -294,8 +293,7 @@ namespace Melrono.Oryzer.TextRepresentation
                     }
                 }
 
-                var argsEx = new LoadProgressEventArgs(_wordVectorTable.Count, _wordVectorTable.Count / stopwatch.Elapsed.TotalSeconds, 100);
-                LoadProgress?.Invoke(this, argsEx);
+                LoadProgress?.Invoke(this, new LoadProgressEventArgs(_wordVectorTable.Count, _wordVectorTable.Count / stopwatch.Elapsed.TotalSeconds, 100));
                 Logger.Info<VectorVocabulary>($"Loaded vector data in {stopwatch.Elapsed.TotalMilliseconds} Milliseconds");
             }
         }
@@ -319,8 +317,7 @@ namespace Melrono.Oryzer.TextRepresentation
                 }
             }
 
-            var wordVector = new WordVector(text, data);
-            Add(wordVector);
+            Add(new WordVector(text, data));
         }
         public void Add(WordVector wordVector)
         {
@@ -424,7 +421,7 @@ namespace Melrono.Oryzer.TextRepresentation
 
         public IEnumerable<VectorComparison> Analogy(WordVector wordA, WordVector wordB, WordVector wordC, int count)
         {
-            return (wordB.Subtract(wordA).Add(wordC)).GetCosineNearest(this.Where(t => t != wordA && t != wordB && t != wordC), count);
+            return wordB.Subtract(wordA).Add(wordC).GetCosineNearest(this.Where(t => t != wordA && t != wordB && t != wordC), count);
         }
 
         /// <summary>
@@ -440,10 +437,7 @@ namespace Melrono.Oryzer.TextRepresentation
         /// </summary>
         public double GetSimilarity(string sourceWord, string targetWord)
         {
-            var wpi = GetWordVector(sourceWord);
-            var wpj = GetWordVector(targetWord);
-            var cosineSimilarity = WordVector.GetCosineSimilarity(wpi, wpj);
-            return cosineSimilarity;
+            return WordVector.GetCosineSimilarity(GetWordVector(sourceWord), GetWordVector(targetWord));
         }
 
         /// <summary>

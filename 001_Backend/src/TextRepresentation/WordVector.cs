@@ -84,15 +84,12 @@ namespace Melrono.Oryzer.TextRepresentation
 
         public VectorComparison GetCosineSimilarity(WordVector wordVector)
         {
-            var cosineSimilarity = GetCosineSimilarity(this, wordVector);
-            var comparison = new VectorComparison(wordVector, cosineSimilarity);
-            return comparison;
+            return new VectorComparison(wordVector, GetCosineSimilarity(this, wordVector));
         }
 
         internal IEnumerable<VectorComparison> GetCosineNearest(IEnumerable<WordVector> wordVectors, int maxCount)
         {
-            var list = wordVectors.Where(w => !ReferenceEquals(w, this)).AsParallel().Select(GetCosineSimilarity).OrderByDescending(s => s.Similarity).Take(maxCount);
-            return list;
+            return wordVectors.Where(w => !ReferenceEquals(w, this)).AsParallel().Select(GetCosineSimilarity).OrderByDescending(s => s.Similarity).Take(maxCount);
         }
 
         internal IEnumerable<VectorComparison> GetCosineNearestEx(IEnumerable<WordVector> wordVectors, int maxCount)
@@ -109,11 +106,11 @@ namespace Melrono.Oryzer.TextRepresentation
                 else
                 {
                     var weakest = 0;
-                    for (int lIndex = 1; lIndex < maxCount; lIndex++)
+                    for (int index = 1; index < maxCount; index++)
                     {
-                        if (list[lIndex].Similarity < list[weakest].Similarity)
+                        if (list[index].Similarity < list[weakest].Similarity)
                         {
-                            weakest = lIndex;
+                            weakest = index;
                         }
                     }
                     if (list[weakest].Similarity < comparison.Similarity)

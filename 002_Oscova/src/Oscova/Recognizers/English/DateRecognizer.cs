@@ -38,19 +38,19 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			{
 				if (e.CompositeEntity.Type == MonthNumberType)
 				{
-					CreateDateEntity(e);
+					CreateMonthNumberDate(e);
 				}
 				else if (e.CompositeEntity.Type == NumberMonthType)
 				{
-					CreateDateEntity2(e);
+					CreateNumberMonthDate(e);
 				}
 				else if (e.CompositeEntity.Type == MonthOrdinalType)
 				{
-					CreateDateEntity3(e);
+					CreateMonthOrdinalDate(e);
 				}
 				else if (e.CompositeEntity.Type == OrdinalMonthType)
 				{
-					CreateDateEntity4(e);
+					CreateOrdinalMonthDate(e);
 				}
 			};
 		}
@@ -63,7 +63,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			}
 		}
 
-		private static void CreateDateEntity(CompositeEntityCreatedEventArgs e)
+		private static void CreateMonthNumberDate(CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
 			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>();
@@ -79,7 +79,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			e.Entities.Add(dateEntity);
 		}
 
-		private static void CreateDateEntity2(CompositeEntityCreatedEventArgs e)
+		private static void CreateNumberMonthDate(CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
 			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>();
@@ -95,7 +95,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			e.Entities.Add(dateEntity);
 		}
 
-		private static void CreateDateEntity3(CompositeEntityCreatedEventArgs e)
+		private static void CreateMonthOrdinalDate(CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
 			MonthEntity month = e.CompositeEntity.Children.OfType<MonthEntity>();
@@ -111,7 +111,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			e.Entities.Add(dateEntity);
 		}
 
-		private static void CreateDateEntity4(CompositeEntityCreatedEventArgs e)
+		private static void CreateOrdinalMonthDate(CompositeEntityCreatedEventArgs e)
 		{
 			Request request = e.Request;
 			OrdinalEntity day = e.CompositeEntity.Children.OfType<OrdinalEntity>();
@@ -129,8 +129,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
 		public EntityCollection Parse(Request request)
 		{
-			EntityCollection entityCollection = new EntityCollection();
-			return entityCollection;
+			return new EntityCollection();
 		}
 	}
 }

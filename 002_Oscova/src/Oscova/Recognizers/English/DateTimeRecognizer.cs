@@ -54,8 +54,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
 		public EntityCollection Parse(Request request)
 		{
-			EntityCollection entityCollection = new EntityCollection();
-			return entityCollection;
+			return new EntityCollection();
 		}
 	}
 }

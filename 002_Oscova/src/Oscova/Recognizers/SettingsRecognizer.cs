@@ -73,16 +73,16 @@ namespace Melrono.Bot.Oscova.Recognizers
         {
             EntityCollection entities = new EntityCollection();
             Settings settings = GetSettings(request);
-            foreach (string t in VariableNames)
+            foreach (string variableName in VariableNames)
             {
-                if (!settings.Contains(t))
+                if (!settings.Contains(variableName))
                     continue;
 
-                var regExStr = settings[t].List.OrderByDescending(s => s.Length).ToList().CreateMatchWordPattern();
+                var regExStr = settings[variableName].List.OrderByDescending(s => s.Length).ToList().CreateMatchWordPattern();
                 Regex regEx = new Regex(regExStr, RegexOptions.IgnoreCase);
                 foreach (Match match in request.NormalizedText.MatchAll(regEx))
                 {
-                    entities.Add(CreateEntity(match, t));
+                    entities.Add(CreateEntity(match, variableName));
                 }
             }
             return entities;

@@ -22,8 +22,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public override IEntity CreateEntity(Match match)
         {
-            var entity = new PhoneNumberEntity(Sys.IndianPhoneNumber, match.Value, match.Index);
-            return entity;
+            return new PhoneNumberEntity(Sys.IndianPhoneNumber, match.Value, match.Index);
         }
     }
 }

@@ -12,14 +12,14 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
     public class UnitInformationRecognizer : IEntityRecognizer
     {
-        private static string compositType => $"{nameof(UnitInformationEntity)}.Type:{nameof(UnitInformationRecognizer)}";
+        private static string CompositeType => $"{nameof(UnitInformationEntity)}.Type:{nameof(UnitInformationRecognizer)}";
 
         public UnitInformationRecognizer(OscovaBot bot)
         {
-            bot.CreateCompositeType(compositType, new string[] { Sys.Number, Sys.UnitInformationName }, 2);
+            bot.CreateCompositeType(CompositeType, new string[] { Sys.Number, Sys.UnitInformationName }, 2);
             bot.Recognizers.CompositeEntityCreated += (s, e) =>
             {
-                if (e.CompositeEntity.Type == compositType)
+                if (e.CompositeEntity.Type == CompositeType)
                     OnEntityCreated(e);
             };
         }

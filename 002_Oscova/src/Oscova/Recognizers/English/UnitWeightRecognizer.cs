@@ -21,9 +21,9 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 
         public UnitWeightRecognizer(OscovaBot bot) : base(Sys.UnitWeight)
         {
-            EntryCollection weighUnits = EntryData.GetWeightUnits();
+            EntryCollection weightUnits = EntryData.GetWeightUnits();
 
-            string unitPattern = ConstructRegexPattern(weighUnits);
+            string unitPattern = ConstructRegexPattern(weightUnits);
             string weightPattern = string.Format(Sys.WeightEntityPattern, Sys.DecimalEntityPattern, unitPattern);
 
             regex = RegexProvider.GetCompiledRegex(weightPattern, RegexOptions.IgnoreCase);

@@ -11,8 +11,8 @@ namespace Melrono.Bot.Oscova.Entities
     /// <seealso cref="IEntity" />
     public class DateTimeEntity : IEntity
     {
-        private readonly string _dateTime;
-        private readonly DateTime _datetime;
+        private readonly string _dateTimeString;
+        private readonly DateTime _dateTime;
         private string _type;
         private readonly string _originalValue;
         private readonly int _index;
@@ -26,20 +26,20 @@ namespace Melrono.Bot.Oscova.Entities
             _originalValue = value;
             _index = index;
 
-            _datetime = dateTime;
-            _dateTime = DateTimeUtility.GetDateTimeString(dateTime);
+            _dateTime = dateTime;
+            _dateTimeString = DateTimeUtility.GetDateTimeString(dateTime);
         }
 
         /// <summary>
         /// Gets the Value of the entity.
         /// </summary>
         [Resolution("dateTime")]
-        public string DateTimeString => _dateTime;
+        public string DateTimeString => _dateTimeString;
 
         /// <summary>
         /// Gets the date time.
         /// </summary>
-        public DateTime DateTime => _datetime;
+        public DateTime DateTime => _dateTime;
 
         /// <summary>
         /// Gets the type of the entity as labeled by the model.

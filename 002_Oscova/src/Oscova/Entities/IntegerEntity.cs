@@ -11,7 +11,7 @@ namespace Melrono.Bot.Oscova.Entities
     {
         private string _type;
         private readonly string _originalValue;
-        private readonly int _value;
+        private readonly int _integer;
         private readonly int _index;
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace Melrono.Bot.Oscova.Entities
             Type = Sys.Integer;
             _originalValue = value;
             _index = index;
-            _value = integer;
+            _integer = integer;
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Melrono.Bot.Oscova.Entities
         /// Gets the value of the entity.
         /// </summary>
         [Resolution("integer")]
-        public int Integer => _value;
+        public int Integer => _integer;
 
         /// <summary>
         /// Gets the index of the entity in the original text.

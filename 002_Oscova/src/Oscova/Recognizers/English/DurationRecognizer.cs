@@ -14,8 +14,8 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         public DurationRecognizer() : base(Sys.Duration)
         {
             var collection = EntryData.GetTimeUnits();
-            var joinedNumbers = ConstructRegexPattern(collection);
-            var pattern = string.Format(Patterns.PluralNumber, Patterns.FormattableNumber, joinedNumbers);
+            var joinedUnits = ConstructRegexPattern(collection);
+            var pattern = string.Format(Patterns.PluralNumber, Patterns.FormattableNumber, joinedUnits);
             _regex = RegexProvider.GetCompiledRegex(pattern, RegexOptions.IgnoreCase);
         }
 

@@ -128,16 +128,3 @@ internal static class di
             .OrderByDescending(value => value.Length).Select(Regex.Escape));
     }
 }
-
-internal static class dh
-{
-    public static readonly string cjf = Sys.DecimalEntityPattern;
-}
-
-internal static class df
-{
-    public static void awe(EntryCollection entries, AmountUnitEntity entity, Match match)
-    {
-        Utility.FillMeasuredLifeEntity(entries, entity, match);
-    }
-}

@@ -6,7 +6,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			: base(iy.cbq(2127), System.StringComparer.OrdinalIgnoreCase)
 		{
 			Entries.Add(iy.cbq(9261));
-			Entries.Add(iy.cbq(10193), (System.Collections.Generic.IEnumerable<string>)new string[1] { iy.cbq(10178) });
+			Entries.Add(iy.cbq(10193), new string[1] { iy.cbq(10178) });
 			Entries.Add(iy.cbq(10228));
 			Entries.Add(iy.cbq(10236));
 			Entries.Add(iy.cbq(10212));
@@ -31,7 +31,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			Entries.Add(iy.cbq(10046));
 			Entries.Add(iy.cbq(10040));
 			Entries.Add(iy.cbq(10016));
-			Entries.Add(iy.cbq(10025), (System.Collections.Generic.IEnumerable<string>)new string[1] { iy.cbq(9928) });
+			Entries.Add(iy.cbq(10025), new string[1] { iy.cbq(9928) });
 			Entries.Add(iy.cbq(9968));
 			Entries.Add(iy.cbq(9887));
 			Entries.Add(iy.cbq(9864));
@@ -236,15 +236,15 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			Entries.Add(iy.cbq(20759));
 			Entries.Add(iy.cbq(20767));
 			Entries.Add(iy.cbq(20746));
-			Entries.Add(iy.cbq(20677), (System.Collections.Generic.IEnumerable<string>)new string[2] { iy.cbq(20732), iy.cbq(20718) });
+			Entries.Add(iy.cbq(20677), new string[2] { iy.cbq(20732), iy.cbq(20718) });
 			Entries.Add(iy.cbq(20630));
 			Entries.Add(iy.cbq(20657));
 			Entries.Add(iy.cbq(20665));
 			Entries.Add(iy.cbq(20654));
-			Entries.Add(iy.cbq(20566), (System.Collections.Generic.IEnumerable<string>)new string[1] { iy.cbq(20595) });
+			Entries.Add(iy.cbq(20566), new string[1] { iy.cbq(20595) });
 			Entries.Add(iy.cbq(20601));
-			Entries.Add(iy.cbq(20576), (System.Collections.Generic.IEnumerable<string>)new string[1] { iy.cbq(20487) });
-			Entries.Add(iy.cbq(20528), (System.Collections.Generic.IEnumerable<string>)new string[1] { iy.cbq(20522) });
+			Entries.Add(iy.cbq(20576), new string[1] { iy.cbq(20487) });
+			Entries.Add(iy.cbq(20528), new string[1] { iy.cbq(20522) });
 			Entries.Add(iy.cbq(21464));
 			Entries.Add(iy.cbq(21494));
 			Entries.Add(iy.cbq(21479));

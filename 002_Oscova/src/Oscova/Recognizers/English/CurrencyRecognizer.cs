@@ -18,7 +18,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 		{
 			EntryCollection entryCollection = EntryData.GetCurrencyUnits();
 			string text = di.axo(iy.cbq(121), entryCollection);
-			string s = string.Format(iy.cbq(8618), dh.cjf, text);
+			string s = string.Format(iy.cbq(8618), Sys.DecimalEntityPattern, text);
 			currencyRegex = RegexProvider.GetCompiledRegex(s, RegexOptions.IgnoreCase);
 			bot.Recognizers.SetOverridable(iy.cbq(2257), iy.cbq(2971));
 		}
@@ -35,7 +35,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 		{
 			EntryCollection entryCollection = EntryData.GetCurrencyUnits();
 			CurrencyEntity currencyEntity = new CurrencyEntity();
-			df.awe(entryCollection, currencyEntity, match);
+			Utility.FillMeasuredLifeEntity(entryCollection, currencyEntity, match);
 			return currencyEntity;
 		}
 	}

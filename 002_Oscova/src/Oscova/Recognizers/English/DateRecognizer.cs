@@ -13,10 +13,10 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 	[EntityExample("date", "day", "period", "era", "epoch", "century", "decade", "year")]
 	public class DateRecognizer : IEntityRecognizer
 	{
-		private static string MonthNumberType => (string.Format(iy.cbq(21393), (object)(iy.cbq(2486)), (object)(iy.cbq(21390))));
-		private static string NumberMonthType => (string.Format(iy.cbq(21385), (object)(iy.cbq(2486)), (object)(iy.cbq(21390))));
-		private static string MonthOrdinalType => (string.Format(iy.cbq(21414), (object)(iy.cbq(2486)), (object)(iy.cbq(21390))));
-		private static string OrdinalMonthType => (string.Format(iy.cbq(21331), (object)(iy.cbq(2486)), (object)(iy.cbq(21390))));
+		private static string MonthNumberType => string.Format(iy.cbq(21393), iy.cbq(2486), iy.cbq(21390));
+		private static string NumberMonthType => string.Format(iy.cbq(21385), iy.cbq(2486), iy.cbq(21390));
+		private static string MonthOrdinalType => string.Format(iy.cbq(21414), iy.cbq(2486), iy.cbq(21390));
+		private static string OrdinalMonthType => string.Format(iy.cbq(21331), iy.cbq(2486), iy.cbq(21390));
 
 		public DateRecognizer(OscovaBot bot)
 		{

@@ -14,7 +14,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 	[EntityExample("time", "hour", "minute", "second", "moment")]
 	public class DateTimeRecognizer : IEntityRecognizer
 	{
-		private static string DateTimeType => (string.Format(iy.cbq(6335), (object)(iy.cbq(2392)), (object)(iy.cbq(21390))));
+		private static string DateTimeType => string.Format(iy.cbq(6335), iy.cbq(2392), iy.cbq(21390));
 
 		public DateTimeRecognizer(OscovaBot bot)
 		{

@@ -49,9 +49,9 @@ namespace Melrono.Bot.Oscova
 
 			this.Settings.Load(bot.DefaultUserSettings);
 
-			this.Settings.Add(Constants.CONSTAN380, () => this.ID);
-			this.Settings.Add(Constants.CONSTAN381, () => this.IsMain.ToString());
-			this.Settings.Add(Constants.CONSTAN382, () =>
+			this.Settings.Add(Constants.UserIdSetting, () => this.ID);
+			this.Settings.Add(Constants.UserIsMainSetting, () => this.IsMain.ToString());
+			this.Settings.Add(Constants.UserLastInputSetting, () =>
 			{
 				if (this.requestHistory.Count == 0) return string.Empty;
 				else return this.requestHistory.First.Value.Text;

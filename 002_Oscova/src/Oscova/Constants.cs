@@ -5,11 +5,11 @@ namespace Melrono.Bot.Oscova
     /// </summary>
     internal static class Constants
     {
-        public const string CONSTAN31 = "Context '{0}' removed.";
-        public const string CONSTAN33 = "Context '{0}' added.";
-        public const string CONSTAN225 = "Context '{0}' expired.";
-        public const string CONSTAN380 = "user.id";
-        public const string CONSTAN381 = "user.ismain";
-        public const string CONSTAN382 = "user.lastinput";
+        public const string ContextRemoved = "Context '{0}' removed.";
+        public const string ContextAdded = "Context '{0}' added.";
+        public const string ContextExpired = "Context '{0}' expired.";
+        public const string UserIdSetting = "user.id";
+        public const string UserIsMainSetting = "user.ismain";
+        public const string UserLastInputSetting = "user.lastinput";
     }
 }

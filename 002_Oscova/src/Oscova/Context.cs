@@ -40,7 +40,7 @@ namespace Melrono.Bot.Oscova
 			{
 				if (!ctx.IsActive)
 				{
-					OscovaBot.Logger.Info<Context>(string.Format(Constants.CONSTAN225, ctx.Name));
+					OscovaBot.Logger.Info<Context>(string.Format(Constants.ContextExpired, ctx.Name));
 					this.Remove(ctx);
 				}
 			}
@@ -67,7 +67,7 @@ namespace Melrono.Bot.Oscova
 			else
 				this.items.Add(item.Name, item);
 
-			OscovaBot.Logger.Info<Context>(string.Format(Constants.CONSTAN33, item.Name));
+			OscovaBot.Logger.Info<Context>(string.Format(Constants.ContextAdded, item.Name));
 
 			item.StartTimer();
 		}
@@ -116,7 +116,7 @@ namespace Melrono.Bot.Oscova
 
 		public bool Remove(string name)
 		{
-			OscovaBot.Logger.Info<Context>(string.Format(Constants.CONSTAN31, name));
+			OscovaBot.Logger.Info<Context>(string.Format(Constants.ContextRemoved, name));
 			return this.items.Remove(name);
 		}
 

@@ -9,10 +9,10 @@ namespace Melrono.Bot.Oscova
 		private TimeSpan normalizationTime;
 		private TimeSpan tokenizationTime;
 		private TimeSpan entityTime;
-		private int n0 = 1;
-		private int n1 = 1;
-		private int n2 = 1;
-		private int n3 = 1;
+		private int processingSamples = 1;
+		private int normalizationSamples = 1;
+		private int tokenizationSamples = 1;
+		private int entityExtractionSamples = 1;
 
 		internal BotStats(OscovaBot bot)
 		{
@@ -21,8 +21,8 @@ namespace Melrono.Bot.Oscova
 
 		internal void SetProcessingTime(TimeSpan span)
 		{
-			this.ProcessingTime = TimeSpan.FromMilliseconds(this.ProcessingTime.TotalMilliseconds + (span.TotalMilliseconds - this.ProcessingTime.TotalMilliseconds) / n0);
-			n0++;
+			this.ProcessingTime = TimeSpan.FromMilliseconds(this.ProcessingTime.TotalMilliseconds + (span.TotalMilliseconds - this.ProcessingTime.TotalMilliseconds) / processingSamples);
+			processingSamples++;
 		}
 
 		internal void IncrementSimlNodeCount(int count) { this.SimlNodeCount += count; }
@@ -31,20 +31,20 @@ namespace Melrono.Bot.Oscova
 
 		internal void SetNormalizationTime(TimeSpan span)
 		{
-			this.NormalizationTime = TimeSpan.FromMilliseconds(this.NormalizationTime.TotalMilliseconds + (span.TotalMilliseconds - this.NormalizationTime.TotalMilliseconds) / n1);
-			n1++;
+			this.NormalizationTime = TimeSpan.FromMilliseconds(this.NormalizationTime.TotalMilliseconds + (span.TotalMilliseconds - this.NormalizationTime.TotalMilliseconds) / normalizationSamples);
+			normalizationSamples++;
 		}
 
 		internal void SetTokenizationTime(TimeSpan span)
 		{
-			this.TokenizationTime = TimeSpan.FromMilliseconds(this.TokenizationTime.TotalMilliseconds + (span.TotalMilliseconds - this.TokenizationTime.TotalMilliseconds) / n2);
-			n2++;
+			this.TokenizationTime = TimeSpan.FromMilliseconds(this.TokenizationTime.TotalMilliseconds + (span.TotalMilliseconds - this.TokenizationTime.TotalMilliseconds) / tokenizationSamples);
+			tokenizationSamples++;
 		}
 
 		internal void SetEntityExtractionTime(TimeSpan span)
 		{
-			this.EntityExtractionTime = TimeSpan.FromMilliseconds(this.EntityExtractionTime.TotalMilliseconds + (span.TotalMilliseconds - this.EntityExtractionTime.TotalMilliseconds) / n3);
-			n3++;
+			this.EntityExtractionTime = TimeSpan.FromMilliseconds(this.EntityExtractionTime.TotalMilliseconds + (span.TotalMilliseconds - this.EntityExtractionTime.TotalMilliseconds) / entityExtractionSamples);
+			entityExtractionSamples++;
 		}
 
 		public int DialogCount { get { return this.bot.Dialogs.Count; } }

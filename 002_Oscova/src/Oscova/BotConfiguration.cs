@@ -17,10 +17,10 @@ namespace Melrono.Bot.Oscova
 		private bool useFullIntentName;
 		private bool storeUserHistory;
 		private int userHistoryLimit;
-		private string defaultUserID;
+		private string mainUserID;
 		private string botID;
 		private bool decryptRequest;
-		private bool checkIntentPath;
+		private bool checkIntentNames;
 		private bool removeContextOnFallback;
 		private char[] contextSeperators;
 		private readonly ScoreConfiguration scoreConfiguration;
@@ -68,10 +68,10 @@ namespace Melrono.Bot.Oscova
 		public bool UseFullIntentName { get { return useFullIntentName; } set { useFullIntentName = value; base.OnPropertyChanged(nameof(this.UseFullIntentName)); } }
 		public bool StoreUserHistory { get { return storeUserHistory; } set { storeUserHistory = value; base.OnPropertyChanged(nameof(this.StoreUserHistory)); } }
 		public int UserHistoryLimit { get { return userHistoryLimit; } set { userHistoryLimit = value; base.OnPropertyChanged(nameof(this.UserHistoryLimit)); } }
-		public string MainUserId { get { return defaultUserID; } set { defaultUserID = value; base.OnPropertyChanged(nameof(this.MainUserId)); } }
+		public string MainUserId { get { return mainUserID; } set { mainUserID = value; base.OnPropertyChanged(nameof(this.MainUserId)); } }
 		public string BotId { get { return botID; } set { botID = value; base.OnPropertyChanged(nameof(this.BotId)); } }
 		public bool DecryptRequest { get { return decryptRequest; } set { decryptRequest = value; base.OnPropertyChanged(nameof(this.DecryptRequest)); } }
-		public bool CheckIntentNames { get { return checkIntentPath; } set { checkIntentPath = value; base.OnPropertyChanged(nameof(this.CheckIntentNames)); } }
+		public bool CheckIntentNames { get { return checkIntentNames; } set { checkIntentNames = value; base.OnPropertyChanged(nameof(this.CheckIntentNames)); } }
 		public bool RemoveContextOnFallback { get { return removeContextOnFallback; } set { removeContextOnFallback = value; base.OnPropertyChanged(nameof(this.RemoveContextOnFallback)); } }
 		
 	}

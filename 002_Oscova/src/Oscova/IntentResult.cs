@@ -17,7 +17,7 @@ namespace Melrono.Bot.Oscova
         private string _promptMessage;
         private readonly ExpressionInfo _expressionInfo;
         private double _score;
-        private string _interpration;
+        private string _interpretation;
         public static readonly IntentResult Empty = new IntentResult();
         private readonly IntentInfo _intent;
         private double _contextualRank;
@@ -90,8 +90,8 @@ namespace Melrono.Bot.Oscova
         /// </summary>
         public string Interpretation
         {
-            get => _interpration;
-            internal set => _interpration = value;
+            get => _interpretation;
+            internal set => _interpretation = value;
         }
 
         /// <summary>

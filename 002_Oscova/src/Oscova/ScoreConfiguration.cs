@@ -11,7 +11,7 @@ namespace Melrono.Bot.Oscova
         private double _textEntityDisorderPenalty;
         private double _minimumScore;
         private double _missingScore;
-        private double _maxEntityScore;
+        private double _maxIntentScore;
         private double _missingWordInPromptMode;
         private double _ruleScoreDependency;
         private double _textEntityStrength;
@@ -99,11 +99,11 @@ namespace Melrono.Bot.Oscova
         {
             get
             {
-                return _maxEntityScore;
+                return _maxIntentScore;
             }
             set
             {
-                _maxEntityScore = value;
+                _maxIntentScore = value;
                 OnPropertyChanged(nameof(MaxIntentScore));
             }
         }

@@ -54,17 +54,17 @@ namespace Melrono.Bot.Oscova
         {
             List<ExpressionInfo> intentMatches = new List<ExpressionInfo>();
 
-            foreach (var expr in Request.Bot.Dialogs.Intents)
+            foreach (var intent in Request.Bot.Dialogs.Intents)
             {
-                switch (expr.Type)
+                switch (intent.Type)
                 {
                     case IntentType.UserDeclared:
-                        var expression = expr.Expressions.FirstOrDefault(e => Request.Bot.ScoreEngine.Score(Request, Entities, e).Score >= Request.Bot.Configuration.Scoring.MinimumScore);
+                        var expression = intent.Expressions.FirstOrDefault(e => Request.Bot.ScoreEngine.Score(Request, Entities, e).Score >= Request.Bot.Configuration.Scoring.MinimumScore);
                         if (expression == null)
                             break;
                         intentMatches.Add(expression);
 
-                        if (Context.Intent != null && Context.Intent.Dialog == expr.Dialog)
+                        if (Context.Intent != null && Context.Intent.Dialog == intent.Dialog)
                         {
                             return new IntentResult(expression);
                         }

@@ -26,7 +26,7 @@ namespace Melrono.Bot.Oscova
         /// <param name="response">The automated response upon match.</param>
         public QuickReply(string templateExpression, string response) : this(templateExpression)
         {
-            _responder = (s, @as) => @as.SendResponse(response);
+            _responder = (context, result) => result.SendResponse(response);
         }
 
         /// <summary>

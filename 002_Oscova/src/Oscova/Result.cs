@@ -123,7 +123,7 @@ namespace Melrono.Bot.Oscova
             this.Request.User.AddDelayedResult(response, timeSpan);
         }
 
-        private void ReplaceResponseStringVariable(Response s)
+        private void ReplaceResponseStringVariable(Response response)
         {
             if (!this.Request.Bot.Configuration.ReplaceResponseVariable)
             {
@@ -140,7 +140,7 @@ namespace Melrono.Bot.Oscova
                 }
             }
 
-            s.Text = _replacer.Replace(s.Text, variable =>
+            response.Text = _replacer.Replace(response.Text, variable =>
             {
                 if (categories.TryGetValue(variable, out string value))
                 {

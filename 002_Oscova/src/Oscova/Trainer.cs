@@ -294,18 +294,18 @@ namespace Melrono.Bot.Oscova
                 if (!method.IsPublic) continue;
 
                 //Default Intent
-                var contexts = method.GetCustomAttributes<ExpressionAttribute>();
-                var _action = method.GetCustomAttribute<ActionAttribute>();
-                var _fallback = method.GetCustomAttribute<FallbackAttribute>();
+                var expressions = method.GetCustomAttributes<ExpressionAttribute>();
+                var actionAttribute = method.GetCustomAttribute<ActionAttribute>();
+                var fallbackAttribute = method.GetCustomAttribute<FallbackAttribute>();
 
-                if (_action != null)
+                if (actionAttribute != null)
                 {
                     var action = new IntentAction(dialog, method);
-                    action.ID = _action.ID;
+                    action.ID = actionAttribute.ID;
                     this.Oscova.Actions.Add(action);
                 }
                 else
-                if (_fallback != null)
+                if (fallbackAttribute != null)
                 {
                     //Fallback handler for the current context
                     var intent = new IntentInfo(this.Oscova, IntentHandler.FromMethod(dialog, method));
@@ -313,7 +313,7 @@ namespace Melrono.Bot.Oscova
                     InitializeIntent(intent);
                 }
                 else
-                if (contexts.Any())
+                if (expressions.Any())
                 {
                     var intent = new IntentInfo(this.Oscova, IntentHandler.FromMethod(dialog, method));
 
@@ -448,13 +448,13 @@ namespace Melrono.Bot.Oscova
                         {
                             foreach (var entry in entityRecognizer.Entries)
                             {
-                                string iv = entry.Value;
-                                if (Oscova.Language.WordVectors.Contains(iv) && !Oscova.Language.WordVectors.Contains(contextEntityId))
+                                string word = entry.Value;
+                                if (Oscova.Language.WordVectors.Contains(word) && !Oscova.Language.WordVectors.Contains(contextEntityId))
                                 {
-                                    var data = Oscova.Language.WordVectors[iv];
+                                    var data = Oscova.Language.WordVectors[word];
                                     Oscova.Language.WordVectors.Add(contextEntityId, data.Data);
                                     RequiredWords.Add(contextEntityId);
-                                    OscovaBot.Logger.Trace<Trainer>($"Set WordVector({contextEntityId}) = WordVector({iv})");
+                                    OscovaBot.Logger.Trace<Trainer>($"Set WordVector({contextEntityId}) = WordVector({word})");
                                     vectorSet = true;
                                     break;
                                 }

@@ -73,8 +73,7 @@ namespace Melrono.Bot.Oscova
 		{
 			System.Diagnostics.Stopwatch sw = new System.Diagnostics.Stopwatch();
 			sw.Start();
-			UnqueuedResponse r = new UnqueuedResponse(response, delay, sw);
-			this.unqueuedResponses.Add(r);
+			this.unqueuedResponses.Add(new UnqueuedResponse(response, delay, sw));
 		}
 
 

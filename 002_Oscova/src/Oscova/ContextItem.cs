@@ -36,7 +36,7 @@ namespace Melrono.Bot.Oscova
             CallCount = 0;
             _parameters = new ContextParameterCollection();
 
-            IsActiveProvider = IsActive_Override;
+            IsActiveProvider = IsWithinLifespan;
         }
 
         internal int CallCount { get => _callCount; set => _callCount = value; }
@@ -91,12 +91,9 @@ namespace Melrono.Bot.Oscova
         /// Gets true if count of queries after this context item has been set is less than the
         /// specified lifespan and the elapsed minutes are less than five times the lifespan, otherwise, false.
         /// </summary>
-        private bool IsActive_Override()
+        private bool IsWithinLifespan()
         {
-            int lifespan = Lifespan;
-            int callCount = CallCount;
-
-            if (lifespan > callCount)
+            if (Lifespan > CallCount)
             { 
                 return Stopwatch.Elapsed.TotalMinutes < Lifespan * 5;
             }

@@ -45,21 +45,18 @@ namespace Melrono.Bot.Oscova
             }
             set
             {
-                var text = Bot.Configuration.DecryptRequest ? Bot.Cryptographer.Decrypt(value) : value;
+                this._text = Bot.Configuration.DecryptRequest ? Bot.Cryptographer.Decrypt(value) : value;
 
-                this._text = text;
+                var stopwatch = Stopwatch.StartNew();
 
-                var currentTime = Stopwatch.StartNew();
+                this.NormalizedText = Bot.Language.Normalizer.Normalize(_text);
 
-                var normalized = Bot.Language.Normalizer.Normalize(_text);
-                this.NormalizedText = normalized;
-
-                this.NormalizationProcessTime = currentTime.Elapsed;
-                currentTime.Restart();
+                this.NormalizationProcessTime = stopwatch.Elapsed;
+                stopwatch.Restart();
 
                 var tokens = Bot.Language.Tokenizer.Tokenize(NormalizedText);
 
-                this.TokenizationProcessTime = currentTime.Elapsed;
+                this.TokenizationProcessTime = stopwatch.Elapsed;
 
                 this.Tokens = TokenCollection.Create(Bot, this.NormalizedText, tokens);
             }

@@ -23,7 +23,7 @@ namespace Melrono.Bot.Oscova.Extensions
         /// </summary>
         public static string GetJoinedWordPattern(this EntryCollection entries)
         {
-            return MatchExtensions.WordPattern(di.axo("|", entries));
+            return MatchExtensions.WordPattern(EntryPattern.Join("|", entries));
         }
 
         /// <summary>

@@ -66,7 +66,7 @@ namespace Melrono.Bot.Oscova.Recognizers
         /// <summary>
         /// Joins the entries into the alternation of units for an amount-with-unit pattern.
         /// </summary>
-        protected static string ConstructRegexPattern(EntryCollection entries) => di.axo("|", entries);
+        protected static string ConstructRegexPattern(EntryCollection entries) => EntryPattern.Join("|", entries);
 
         /// <summary>
         /// Sets value, index, amount and canonical unit of the entity from the match.

@@ -17,9 +17,9 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 			: base(iy.cbq(2257))
 		{
 			EntryCollection entryCollection = EntryData.GetCurrencyUnits();
-			string text = di.axo(iy.cbq(121), entryCollection);
-			string s = string.Format(iy.cbq(8618), Sys.DecimalEntityPattern, text);
-			currencyRegex = RegexProvider.GetCompiledRegex(s, RegexOptions.IgnoreCase);
+			string unitPattern = EntryPattern.Join(iy.cbq(121), entryCollection);
+			string pattern = string.Format(iy.cbq(8618), Sys.DecimalEntityPattern, unitPattern);
+			currencyRegex = RegexProvider.GetCompiledRegex(pattern, RegexOptions.IgnoreCase);
 			bot.Recognizers.SetOverridable(iy.cbq(2257), iy.cbq(2971));
 		}
 

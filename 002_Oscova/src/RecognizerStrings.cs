@@ -1,15 +1,8 @@
 using System.Collections.Generic;
-using System.Linq;
-using System.Net;
-using System.Text.RegularExpressions;
 using Melrono.Bot.Oscova;
-using Melrono.Bot.Oscova.Collections;
-using Melrono.Bot.Oscova.Entities;
-using Melrono.Bot.Oscova.Utilities;
 
 /// <summary>
-/// String table of the recognizers kept in their obfuscated form. An id is the string's byte offset XOR 6615
-/// in the original length-prefixed table; the countries are the ISO 3166-1 short names.
+/// String table of the recognizers, by id; the countries are the ISO 3166-1 short names.
 /// </summary>
 internal static class iy
 {
@@ -115,16 +108,4 @@ internal static class iy
     };
 
     public static string cbq(int id) => _strings[id];
-}
-
-internal static class di
-{
-    /// <summary>
-    /// Joins the entries (character references decoded, regex-escaped, longest first) with the separator.
-    /// </summary>
-    public static string axo(string separator, EntryCollection entries)
-    {
-        return string.Join(separator, entries.Select(entry => WebUtility.HtmlDecode(entry.Value))
-            .OrderByDescending(value => value.Length).Select(Regex.Escape));
-    }
 }

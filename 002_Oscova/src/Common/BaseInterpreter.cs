@@ -171,7 +171,7 @@ namespace Melrono.Bot.Common
 
             if (n != ElementNames.Root)
             {
-                this.Logger.Warn(string.Format(Resources.Error_7, ElementNames.Root, n));
+                this.Logger.Warn(string.Format(Resources.UnexpectedRoot, ElementNames.Root, n));
                 return;
             }
 
@@ -181,12 +181,12 @@ namespace Melrono.Bot.Common
 
                 if (this.Parsers.Contains(name))
                 {
-                    this.Logger.Trace(string.Format(Resources.Trace_1, name));
+                    this.Logger.Trace(string.Format(Resources.ParsingElement, name));
                     this.Parsers[name].Parse(element, parserContext);
                 }
                 else
                 {
-                    this.Logger.Warn(string.Format(Resources.Warn_1, name));
+                    this.Logger.Warn(string.Format(Resources.NoParser, name));
                 }
             }
         }
@@ -259,7 +259,7 @@ namespace Melrono.Bot.Common
 
                 if (pi != null)
                 {
-                    this.Logger.Info(string.Format(Resources.Trace_15, Resources.NodeInstruction));
+                    this.Logger.Info(string.Format(Resources.PreparingNode, Resources.NodeInstruction));
                     result = this.ProcessInstruction(pi);
                     pi.ReplaceWith(result);
                     return result;
@@ -268,7 +268,7 @@ namespace Melrono.Bot.Common
                 return element;
             }
 
-            this.Logger.Trace(string.Format(Resources.Trace_15, Resources.NodeElement));
+            this.Logger.Trace(string.Format(Resources.PreparingNode, Resources.NodeElement));
             result = element;
             return result;
         }
@@ -285,7 +285,7 @@ namespace Melrono.Bot.Common
             {
                 if (!this.TimeoutProvider(simlContext))
                 {
-                    this.Logger.Trace(string.Format(Resources.Trace_47, simlContext.Element.Name));
+                    this.Logger.Trace(string.Format(Resources.ProcessingElement, simlContext.Element.Name));
 
                     XName tagName = simlContext.Element.Name;
 
@@ -328,7 +328,7 @@ namespace Melrono.Bot.Common
                     }
                     if (adapter.IsRecursive)
                     {
-                        this.Logger.Trace(string.Format(Resources.Trace_34, adapter.TagName));
+                        this.Logger.Trace(string.Format(Resources.EvaluatingRecursiveAdapter, adapter.TagName));
                         foreach (XNode node in simlContext.Element.Nodes().ToList())
                         {
                             XElement element = this.PrepareNode(simlContext, node);
@@ -340,10 +340,10 @@ namespace Melrono.Bot.Common
                                 element.ReplaceWith(this.Process(clone));
                             }
                         }
-                        this.Logger.Trace(string.Format(Resources.Trace_66, adapter.TagName));
+                        this.Logger.Trace(string.Format(Resources.EvaluatingAdapter, adapter.TagName));
                         return this.AdapterEvaluator(adapter, simlContext);
                     }
-                    this.Logger.Trace(string.Format(Resources.Trace_66, adapter.TagName));
+                    this.Logger.Trace(string.Format(Resources.EvaluatingAdapter, adapter.TagName));
 
                     string getTemplateInnerResponse = this.AdapterEvaluator(adapter, simlContext);
 
@@ -370,7 +370,7 @@ namespace Melrono.Bot.Common
                     return finalResults.Value;
                 }
 
-                this.Logger.Trace(Resources.Trace_Timeout);
+                this.Logger.Trace(Resources.TimedOut);
             }
             catch (Exception ex)
             {

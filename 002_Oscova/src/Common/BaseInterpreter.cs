@@ -167,11 +167,11 @@ namespace Melrono.Bot.Common
                 return;
             }
 
-            string n = node.Name.LocalName;
+            string rootName = node.Name.LocalName;
 
-            if (n != ElementNames.Root)
+            if (rootName != ElementNames.Root)
             {
-                this.Logger.Warn(string.Format(Resources.UnexpectedRoot, ElementNames.Root, n));
+                this.Logger.Warn(string.Format(Resources.UnexpectedRoot, ElementNames.Root, rootName));
                 return;
             }
 
@@ -269,8 +269,7 @@ namespace Melrono.Bot.Common
             }
 
             this.Logger.Trace(string.Format(Resources.PreparingNode, Resources.NodeElement));
-            result = element;
-            return result;
+            return element;
         }
 
         /// <summary>
@@ -345,9 +344,9 @@ namespace Melrono.Bot.Common
                     }
                     this.Logger.Trace(string.Format(Resources.EvaluatingAdapter, adapter.TagName));
 
-                    string getTemplateInnerResponse = this.AdapterEvaluator(adapter, simlContext);
+                    string adapterResponse = this.AdapterEvaluator(adapter, simlContext);
 
-                    XElement xmlResponse = Melrono.Utilities.Utility.Xml.CreateElement(getTemplateInnerResponse);
+                    XElement xmlResponse = Melrono.Utilities.Utility.Xml.CreateElement(adapterResponse);
 
                     if (xmlResponse.HasElements)
                     {

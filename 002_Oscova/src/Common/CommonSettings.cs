@@ -248,14 +248,14 @@ namespace Melrono.Bot.Common
                 }
             }
 
-            XAttribute greaterOrEqualAttributeOrCaseInsensitive = element.Attribute(XName.Get(AttributeNames.GreaterOrEqual)) ?? element.Attribute(XName.Get(AttributeNames.GreaterThanOrEqual));
+            XAttribute greaterOrEqualAttribute = element.Attribute(XName.Get(AttributeNames.GreaterOrEqual)) ?? element.Attribute(XName.Get(AttributeNames.GreaterThanOrEqual));
 
-            if (greaterOrEqualAttributeOrCaseInsensitive != null)
+            if (greaterOrEqualAttribute != null)
             {
                 equalElementGetResult = this.GetValue(variableName);
-                string greaterOrEqualAttributeOrCaseInsensitiveValue = greaterOrEqualAttributeOrCaseInsensitive.Value;
+                string greaterOrEqualAttributeValue = greaterOrEqualAttribute.Value;
 
-                if (double.TryParse(equalElementGetResult, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double equalElementGetResultNumber) && double.TryParse(greaterOrEqualAttributeOrCaseInsensitiveValue, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double greaterOrEqualAttributeOrCaseInsensitiveValueNumber) && equalElementGetResultNumber >= greaterOrEqualAttributeOrCaseInsensitiveValueNumber)
+                if (double.TryParse(equalElementGetResult, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double equalElementGetResultNumber) && double.TryParse(greaterOrEqualAttributeValue, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double greaterOrEqualAttributeValueNumber) && equalElementGetResultNumber >= greaterOrEqualAttributeValueNumber)
                 {
                     return true;
                 }
@@ -274,36 +274,36 @@ namespace Melrono.Bot.Common
                 }
             }
 
-            XAttribute lessOrEqualAttributeOrCaseInsensitive = element.Attribute(XName.Get(AttributeNames.LessOrEqual)) ?? element.Attribute(XName.Get(AttributeNames.LessThanOrEqual));
+            XAttribute lessOrEqualAttribute = element.Attribute(XName.Get(AttributeNames.LessOrEqual)) ?? element.Attribute(XName.Get(AttributeNames.LessThanOrEqual));
 
-            if (lessOrEqualAttributeOrCaseInsensitive != null)
+            if (lessOrEqualAttribute != null)
             {
                 equalElementGetResult = this.GetValue(variableName);
-                string lessOrEqualAttributeOrCaseInsensitiveValue = lessOrEqualAttributeOrCaseInsensitive.Value;
+                string lessOrEqualAttributeValue = lessOrEqualAttribute.Value;
 
-                if (double.TryParse(equalElementGetResult, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double equalElementGetResultNumber) && double.TryParse(lessOrEqualAttributeOrCaseInsensitiveValue, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double lessOrEqualAttributeOrCaseInsensitiveValueNumber) && equalElementGetResultNumber <= lessOrEqualAttributeOrCaseInsensitiveValueNumber)
+                if (double.TryParse(equalElementGetResult, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double equalElementGetResultNumber) && double.TryParse(lessOrEqualAttributeValue, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double lessOrEqualAttributeValueNumber) && equalElementGetResultNumber <= lessOrEqualAttributeValueNumber)
                 {
                     return true;
                 }
             }
 
-            XAttribute doesNotEqualOrNotEqual = element.Attribute(XName.Get(AttributeNames.NotEqual));
+            XAttribute notEqualAttribute = element.Attribute(XName.Get(AttributeNames.NotEqual));
 
-            if (doesNotEqualOrNotEqual != null)
+            if (notEqualAttribute != null)
             {
                 equalElementGetResult = this.GetValue(variableName);
-                string doesNotEqualOrNotEqualValue = doesNotEqualOrNotEqual.Value;
+                string notEqualAttributeValue = notEqualAttribute.Value;
 
                 if (double.TryParse(equalElementGetResult, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double equalElementGetResultNumber))
                 {
-                    if (double.TryParse(doesNotEqualOrNotEqualValue, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double doesNotEqualOrNotEqualValueNumber) && DoubleExtensions.IsNotEqualTo(doesNotEqualOrNotEqualValueNumber, equalElementGetResultNumber))
+                    if (double.TryParse(notEqualAttributeValue, NumberStyles.Number, CultureInfo.InvariantCulture.NumberFormat, out double notEqualAttributeValueNumber) && DoubleExtensions.IsNotEqualTo(notEqualAttributeValueNumber, equalElementGetResultNumber))
                     {
                         return true;
                     }
                 }
                 else
                 {
-                    return equalElementGetResult != doesNotEqualOrNotEqualValue;
+                    return equalElementGetResult != notEqualAttributeValue;
                 }
             }
 
@@ -318,12 +318,12 @@ namespace Melrono.Bot.Common
             XAttribute valueContains;
             if ((valueContains = element.Attribute(XName.Get(AttributeNames.Contains))) != null)
             {
-                var containsNoearction = valueContains.Value;
+                var containsValue = valueContains.Value;
 
                 if (this.Contains(variableName))
                 {
                     return this[variableName]
-                        .Contains(containsNoearction);
+                        .Contains(containsValue);
                 }
             }
             XAttribute valueDefined;
@@ -375,9 +375,9 @@ namespace Melrono.Bot.Common
         /// <param name="settingsElement">A <see cref="XElement" /> containing variable definitions.</param>
         public void Load(XElement settingsElement)
         {
-            var flow = XElement.Parse(settingsElement.ToString());
+            var settingsCopy = XElement.Parse(settingsElement.ToString());
 
-            foreach (XElement variable in flow.Elements(XName.Get(ElementNames.Variable)))
+            foreach (XElement variable in settingsCopy.Elements(XName.Get(ElementNames.Variable)))
             {
                 XAttribute nameAttribute;
 

@@ -12,8 +12,8 @@ namespace Melrono.Bot.Common.Analyzation
     public class SimlAnalyzer : Collection<ISimlAnalyzer>, INotifyPropertyChanged
     {
         private bool _isCancelling;
-        private string _tempStatus;
-        private string _tempCurrentFileName;
+        private string _status;
+        private string _currentFileName;
         private readonly List<AnalysisFile> _analysisFiles;
         private readonly List<AnalysisResult> _analysisResults;
 
@@ -92,20 +92,20 @@ namespace Melrono.Bot.Common.Analyzation
 
         public string CurrentFileName
         {
-            get { return _tempCurrentFileName; }
+            get { return _currentFileName; }
             set
             {
-                _tempCurrentFileName = value;
+                _currentFileName = value;
                 OnPropertyChanged("CurrentFileName");
             }
         }
 
         public string Status
         {
-            get { return _tempStatus; }
+            get { return _status; }
             set
             {
-                _tempStatus = value;
+                _status = value;
                 OnPropertyChanged("Status");
             }
         }

@@ -63,9 +63,8 @@ namespace Melrono.Bot.Common
         public static SimlProject Load(string filePath)
         {
             var simlProject = new SimlProject();
-            var processingFile = filePath;
-            simlProject.FilePath = processingFile;
-            if (!filePath.ToLower().EndsWith(ScriptingHandler.SimlProjectFileExtension))
+            simlProject.FilePath = filePath;
+            if (!filePath.ToLower().EndsWith(FileExtensions.SimlProjectFileExtension))
             {
                 throw new FileLoadException("Project filename extension is wrong.");
             }

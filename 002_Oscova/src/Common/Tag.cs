@@ -48,7 +48,7 @@ namespace Melrono.Bot.Common
         }
     }
 
-    internal static class ScriptingHandler
+    internal static class FileExtensions
     {
         public const string SimlProjectFileExtension = ".simlproj";
     }

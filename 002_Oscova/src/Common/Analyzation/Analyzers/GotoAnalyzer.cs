@@ -37,7 +37,7 @@ namespace Melrono.Bot.Common.Analyzation.Analyzers
 
                 var detection = new Analysis(localElement);
                 detection.Message = "respond-oob with goto should have been used.";
-                detection.Action = (gotoAttribute == null) ? (System.Action)(() => localElement.Name = "respond-oob") :
+                detection.Action = (gotoAttribute == null) ? () => localElement.Name = "respond-oob" :
                     (() =>
                         {
                             var value = gotoAttribute.Value;

@@ -33,14 +33,14 @@ namespace Melrono.Bot.Common.Collections
         {
             var matchingFilter = default(FilterItem);
 
-            foreach (var i in this)
+            foreach (var filter in this)
             {
-                if (string.IsNullOrEmpty(i.Name))
+                if (string.IsNullOrEmpty(filter.Name))
                     continue;
 
-                if (i.Name.Equals(filterName, System.StringComparison.OrdinalIgnoreCase))
+                if (filter.Name.Equals(filterName, System.StringComparison.OrdinalIgnoreCase))
                 {
-                    matchingFilter = i;
+                    matchingFilter = filter;
                     break;
                 }
             }

@@ -57,7 +57,7 @@ namespace Melrono.Bot.Common
 
             XAttribute setElement = context.Element.Attribute(XName.Get(AttributeNames.Set));
             XAttribute setElementThink = context.Element.Attribute(SimlSpecification.Namespace.Think + AttributeNames.Set);
-            XAttribute setIndex = context.Element.Attribute(XName.Get(AttributeNames.Index));
+            XAttribute indexAttribute = context.Element.Attribute(XName.Get(AttributeNames.Index));
 
             XAttribute setElementOrThink = setElement ?? setElementThink;
             if (setElementOrThink != null)
@@ -112,12 +112,12 @@ namespace Melrono.Bot.Common
             {
                 string getValue = getElement.Value;
 
-                if (setIndex == null)
+                if (indexAttribute == null)
                     return GetValue(getValue);
 
                 if (this.Contains(getElement.Value))
                 {
-                    if (int.TryParse(setIndex.Value, out int index))
+                    if (int.TryParse(indexAttribute.Value, out int index))
                     {
                         if (index > 0 && this[getValue].List.Count >= index)
                         {
@@ -427,7 +427,7 @@ namespace Melrono.Bot.Common
         /// <returns>A <see cref="XDocument" /> that contains defined user variables.</returns>
         public XDocument GetDocument()
         {
-            var user = new XDocument(new XElement(ElementNames.Root));
+            var document = new XDocument(new XElement(ElementNames.Root));
             var settingsElement = new XElement(this.Name);
 
             foreach (KeyValuePair<string, IVariable> variable in this.Variables)
@@ -464,9 +464,9 @@ namespace Melrono.Bot.Common
             }
 
             if (!settingsElement.IsEmpty)
-                user.Root?.Add(settingsElement);
+                document.Root?.Add(settingsElement);
 
-            return user;
+            return document;
         }
     }
 }

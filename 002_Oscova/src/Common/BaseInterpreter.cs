@@ -167,11 +167,11 @@ namespace Melrono.Bot.Common
                 return;
             }
 
-            string n = node.Name.LocalName;
+            string rootName = node.Name.LocalName;
 
-            if (n != ElementNames.Root)
+            if (rootName != ElementNames.Root)
             {
-                this.Logger.Warn(string.Format(Resources.Error_7, ElementNames.Root, n));
+                this.Logger.Warn(string.Format(Resources.UnexpectedRoot, ElementNames.Root, rootName));
                 return;
             }
 
@@ -181,12 +181,12 @@ namespace Melrono.Bot.Common
 
                 if (this.Parsers.Contains(name))
                 {
-                    this.Logger.Trace(string.Format(Resources.Trace_1, name));
+                    this.Logger.Trace(string.Format(Resources.ParsingElement, name));
                     this.Parsers[name].Parse(element, parserContext);
                 }
                 else
                 {
-                    this.Logger.Warn(string.Format(Resources.Warn_1, name));
+                    this.Logger.Warn(string.Format(Resources.NoParser, name));
                 }
             }
         }
@@ -259,7 +259,7 @@ namespace Melrono.Bot.Common
 
                 if (pi != null)
                 {
-                    this.Logger.Info(string.Format(Resources.Trace_15, Resources.NodeInstruction));
+                    this.Logger.Info(string.Format(Resources.PreparingNode, Resources.NodeInstruction));
                     result = this.ProcessInstruction(pi);
                     pi.ReplaceWith(result);
                     return result;
@@ -268,9 +268,8 @@ namespace Melrono.Bot.Common
                 return element;
             }
 
-            this.Logger.Trace(string.Format(Resources.Trace_15, Resources.NodeElement));
-            result = element;
-            return result;
+            this.Logger.Trace(string.Format(Resources.PreparingNode, Resources.NodeElement));
+            return element;
         }
 
         /// <summary>
@@ -285,7 +284,7 @@ namespace Melrono.Bot.Common
             {
                 if (!this.TimeoutProvider(simlContext))
                 {
-                    this.Logger.Trace(string.Format(Resources.Trace_47, simlContext.Element.Name));
+                    this.Logger.Trace(string.Format(Resources.ProcessingElement, simlContext.Element.Name));
 
                     XName tagName = simlContext.Element.Name;
 
@@ -328,7 +327,7 @@ namespace Melrono.Bot.Common
                     }
                     if (adapter.IsRecursive)
                     {
-                        this.Logger.Trace(string.Format(Resources.Trace_34, adapter.TagName));
+                        this.Logger.Trace(string.Format(Resources.EvaluatingRecursiveAdapter, adapter.TagName));
                         foreach (XNode node in simlContext.Element.Nodes().ToList())
                         {
                             XElement element = this.PrepareNode(simlContext, node);
@@ -340,14 +339,14 @@ namespace Melrono.Bot.Common
                                 element.ReplaceWith(this.Process(clone));
                             }
                         }
-                        this.Logger.Trace(string.Format(Resources.Trace_66, adapter.TagName));
+                        this.Logger.Trace(string.Format(Resources.EvaluatingAdapter, adapter.TagName));
                         return this.AdapterEvaluator(adapter, simlContext);
                     }
-                    this.Logger.Trace(string.Format(Resources.Trace_66, adapter.TagName));
+                    this.Logger.Trace(string.Format(Resources.EvaluatingAdapter, adapter.TagName));
 
-                    string getTemplateInnerResponse = this.AdapterEvaluator(adapter, simlContext);
+                    string adapterResponse = this.AdapterEvaluator(adapter, simlContext);
 
-                    XElement xmlResponse = Melrono.Utilities.Utility.Xml.CreateElement(getTemplateInnerResponse);
+                    XElement xmlResponse = Melrono.Utilities.Utility.Xml.CreateElement(adapterResponse);
 
                     if (xmlResponse.HasElements)
                     {
@@ -370,7 +369,7 @@ namespace Melrono.Bot.Common
                     return finalResults.Value;
                 }
 
-                this.Logger.Trace(Resources.Trace_Timeout);
+                this.Logger.Trace(Resources.TimedOut);
             }
             catch (Exception ex)
             {

@@ -24,7 +24,7 @@ namespace Melrono.Bot.Common
                             .SetValue("bot", oscovaBot)
                             .SetValue("user", oscovaBot.MainUser);
             }
-            TypeSynonyms = new[] {"jressian"};
+            TypeSynonyms = new[] {"js"};
         }
 
         public string Type => Tag.Const.ScriptTypes.JavaScript;

@@ -46,7 +46,7 @@ namespace Melrono.Tests.Siml.Packages
 
         [Theory]
         [InlineData("", "3")]
-        [InlineData(" type=\"jressian\"", "3")]
+        [InlineData(" type=\"js\"", "3")]
         [InlineData(" type=\"python\"", "")]
         public void ScriptsRunOnTheEngineOfTheirType(string type, string answer)
         {

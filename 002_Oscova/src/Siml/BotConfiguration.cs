@@ -18,7 +18,7 @@ namespace Melrono.Bot.Siml
 
         private static readonly TimeSpan PermanentBot = PermanentUser;
 
-        private static readonly TimeSpan NoTimeout = TimeSpan.FromSeconds(5f);
+        private static readonly TimeSpan DefaultTimeout = TimeSpan.FromSeconds(5f);
 
         internal static readonly string[] CommonAbbreviations =
         {
@@ -122,7 +122,7 @@ namespace Melrono.Bot.Siml
             RegexLimit = int.MaxValue;
             MaxUserIdleTime = PermanentUser;
             MaxBotIdleTime = PermanentBot;
-            BotTimeout = NoTimeout;
+            BotTimeout = DefaultTimeout;
             Encoding = Encoding.UTF8;
             UserHistoryLimit = 10;
         }
@@ -743,10 +743,10 @@ namespace Melrono.Bot.Siml
 
         internal static BotResponse CreateFromOutputMessage(SimlBot bot)
         {
-            string OutputMessage;
-            if (bot.Settings.TryGetValue(XmlSchemaString.OUPUTMESSAGE, out OutputMessage))
+            string outputMessage;
+            if (bot.Settings.TryGetValue(XmlSchemaString.OUPUTMESSAGE, out outputMessage))
             {
-                return new BotResponse { OutputMessage = OutputMessage };
+                return new BotResponse { OutputMessage = outputMessage };
             }
             else
             {

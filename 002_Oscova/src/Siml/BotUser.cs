@@ -158,17 +158,17 @@ namespace Melrono.Bot.Siml
 
         #region Methods
 
-        internal void UpdateHash(ChatResult s)
+        internal void UpdateHash(ChatResult result)
         {
-            foreach (var response in s.Responses)
+            foreach (var response in result.Responses)
             {
                 _hashedResponseStore.Add(response.ElementId);
             }
         }
 
-        internal bool ContainsResponseHash(int s)
+        internal bool ContainsResponseHash(int elementId)
         {
-            return _hashedResponseStore.Contains(s);
+            return _hashedResponseStore.Contains(elementId);
         }
 
         private string GetUserId()

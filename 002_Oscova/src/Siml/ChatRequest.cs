@@ -199,8 +199,8 @@ namespace Melrono.Bot.Siml
                 }
 
                 // Use the Regex to match custom patterns
-                var relates = Bot.RegularExpressions.Normalize(NormalizedMessage);
-                _normalizedMessage = relates.NormalizedMessage;
+                var normalized = Bot.RegularExpressions.Normalize(NormalizedMessage);
+                _normalizedMessage = normalized.NormalizedMessage;
 
                 // Measure the time it took to split the input
                 PerformanceWatch splitTime = PerformanceWatch.Start();
@@ -208,7 +208,7 @@ namespace Melrono.Bot.Siml
                 // Split query string into sentences
                 foreach (string sentence in Bot.Tokenizers.Tokenize(NormalizedMessage))
                 {
-                    string denormalizedSentence = Bot.RegularExpressions.Denormalize(relates,sentence);
+                    string denormalizedSentence = Bot.RegularExpressions.Denormalize(normalized,sentence);
                     QueryTree tree = CreateTree(type,denormalizedSentence);
                     if (tree != null)
                         InputList.Add(tree);

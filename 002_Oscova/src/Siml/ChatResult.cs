@@ -19,7 +19,7 @@ namespace Melrono.Bot.Siml
         private ResultType _resultType;
         private readonly List<StackFrame> _stack;
         private readonly BotUser _botUser;
-        private List<BotResponse> _outputList;
+        private List<BotResponse> _responses;
         private bool _success;
         private string _hint;
         private SpeedStats _stats;
@@ -30,10 +30,10 @@ namespace Melrono.Bot.Siml
         private DataCollection _data;
 
         public List<StackFrame> Stack { get { return _stack; } }
-        internal void PushStack(BotResponse subbotResponse)
+        internal void PushStack(BotResponse response)
         {
             if (_bot.Configuration.AllowStacking)
-                Stack.Add(new StackFrame(subbotResponse));
+                Stack.Add(new StackFrame(response));
         }
         public BotUser User
         {
@@ -80,8 +80,8 @@ namespace Melrono.Bot.Siml
         }
         public List<BotResponse> Responses
         {
-            get { return _outputList; }
-            set { _outputList = value; }
+            get { return _responses; }
+            set { _responses = value; }
         }
         public ResultType Type
         {

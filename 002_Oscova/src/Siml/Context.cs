@@ -17,9 +17,9 @@ namespace Melrono.Bot.Siml
         private BotUser _user;
         private SimlBot _bot;
         private readonly SimlClassicInterpreter _interpreter;
-        private List<BotResponse> _compared;
+        private List<BotResponse> _repeatedResponses;
 
-        internal Context(SimlClassicInterpreter interpreter, BotResponse response, XElement element, ChatRequest request, ChatResult result, QueryTree queryTree, List<BotResponse> compared, RecursionWatch recursionWatch)
+        internal Context(SimlClassicInterpreter interpreter, BotResponse response, XElement element, ChatRequest request, ChatResult result, QueryTree queryTree, List<BotResponse> repeatedResponses, RecursionWatch recursionWatch)
         {
             _interpreter = interpreter;
             _response = response;
@@ -29,7 +29,7 @@ namespace Melrono.Bot.Siml
             _queryTree = queryTree;
             this.Bot = request.Bot;
             this.User = request.User;
-            RepeatedResponses = compared;
+            RepeatedResponses = repeatedResponses;
             _recursionWatch = recursionWatch;
         }
         internal Context(Context context)
@@ -87,8 +87,8 @@ namespace Melrono.Bot.Siml
         }
         public List<BotResponse> RepeatedResponses
         {
-            get { return _compared; }
-            set { _compared = value; }
+            get { return _repeatedResponses; }
+            set { _repeatedResponses = value; }
         }
         public Context Clone()
         {

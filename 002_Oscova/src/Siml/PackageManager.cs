@@ -45,9 +45,9 @@ namespace Melrono.Bot.Siml
         }
         public string ConvertToPackage(IEnumerable<XDocument> simlDocuments)
         {
-            SimlProfile cloud = _mainBot.GetProfile();
+            SimlProfile profile = _mainBot.GetProfile();
 
-            return SimlPackage.ConvertToPackage(simlDocuments, cloud);
+            return SimlPackage.ConvertToPackage(simlDocuments, profile);
         }
     }
 }

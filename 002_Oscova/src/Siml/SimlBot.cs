@@ -619,18 +619,18 @@ namespace Melrono.Bot.Siml
 
                 Interactions.Add(interaction);
 
-                if (!request.User.Settings.TryGetValue(SettingNames.botname, out var _user))
+                if (!request.User.Settings.TryGetValue(SettingNames.botname, out var userName))
                 {
-                    _user = request.User.ID;
+                    userName = request.User.ID;
                 }
 
-                if (!Settings.TryGetValue(SettingNames.botname, out var _bot))
+                if (!Settings.TryGetValue(SettingNames.botname, out var botName))
                 {
-                    _bot = ID;
+                    botName = ID;
                 }
 
                 // Log to console
-                Logger.Info<SimlBot>($"[{_bot}] {string.Format("{0} <= {1} <= {2}", _user, request.UserMessage, chatResult.BotMessage)}");
+                Logger.Info<SimlBot>($"[{botName}] {string.Format("{0} <= {1} <= {2}", userName, request.UserMessage, chatResult.BotMessage)}");
 
                 return chatResult;
             }

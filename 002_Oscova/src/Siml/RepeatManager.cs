@@ -11,9 +11,9 @@ namespace Melrono.Bot.Siml
         int _index;
         private readonly SimlBot _simlBot;
 
-        internal RepeatManager(SimlBot s)
+        internal RepeatManager(SimlBot bot)
         {
-            _simlBot = s;
+            _simlBot = bot;
         }
 
         public void AddRepeat(XElement repeatElement)
@@ -74,8 +74,7 @@ namespace Melrono.Bot.Siml
 
         private static bool HasHistory(BotResponse response, BotUser user)
         {
-            var result = response.ConceptRepeat;
-            if (result)
+            if (response.ConceptRepeat)
             {
                 return false;
             }

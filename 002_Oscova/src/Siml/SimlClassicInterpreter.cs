@@ -12,8 +12,8 @@ namespace Melrono.Bot.Siml
 {
     public sealed class SimlClassicInterpreter : BaseInterpreter<IAdapter, Context>
     {
-        internal SimlClassicInterpreter(AdapterEvaluator<IAdapter, Context> evaluator, TimeoutProvider<Context> timeoutProvider, IBinder<Context> t = null) :
-            base(evaluator, timeoutProvider, t)
+        internal SimlClassicInterpreter(AdapterEvaluator<IAdapter, Context> evaluator, TimeoutProvider<Context> timeoutProvider, IBinder<Context> binder = null) :
+            base(evaluator, timeoutProvider, binder)
         {
         }
 
@@ -21,11 +21,11 @@ namespace Melrono.Bot.Siml
 
         internal static SimlClassicInterpreter Create()
         {
-            AdapterEvaluator<IAdapter, Context> ed = (x1, x2) => x1.Evaluate(x2);
-            TimeoutProvider<Context> t = (s) => s.Request.OperationWatch.HasTimedOut();
-            Binder b = new Binder();
+            AdapterEvaluator<IAdapter, Context> evaluator = (adapter, context) => adapter.Evaluate(context);
+            TimeoutProvider<Context> timeoutProvider = (context) => context.Request.OperationWatch.HasTimedOut();
+            Binder binder = new Binder();
 
-            return new SimlClassicInterpreter(ed, t, b);
+            return new SimlClassicInterpreter(evaluator, timeoutProvider, binder);
         }
 
         /// <summary>
@@ -39,11 +39,7 @@ namespace Melrono.Bot.Siml
         {
             List<XElement> plainResponseCategory = new List<XElement>();
 
-            XElement templateElement = elementNode;
-            string target = "Concepts";
-            Context context = parameter;
-
-            ProcessAndReplaceAll(templateElement, target, context);
+            ProcessAndReplaceAll(elementNode, "Concepts", parameter);
 
             XElement concept = new XElement("concept");
             concept.Add(new XAttribute("name", parameter.Response.Concept));

@@ -30,8 +30,7 @@ namespace Melrono.Bot.Siml.Events
 		#region Methods
 		public XDocument MergeWith(XDocument userDocument)
 		{
-			var document = HelperUtility.MergeConcepts(Document, userDocument);
-			return document;
+			return HelperUtility.MergeConcepts(Document, userDocument);
 		}
 		#endregion
 	}

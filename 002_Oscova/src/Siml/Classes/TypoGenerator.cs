@@ -51,13 +51,13 @@ namespace Melrono.Bot.Siml.Classes
 			if (min == max) return null;
 
 			char[] chars = s.ToCharArray();
-			char A = chars[index];
-			char B = chars[index + 1];
+			char first = chars[index];
+			char second = chars[index + 1];
 
-			if (A == B) return null;
+			if (first == second) return null;
 
-			chars[index] = B;
-			chars[index + 1] = A;
+			chars[index] = second;
+			chars[index + 1] = first;
 
 			return new string(chars);
 		}
@@ -72,12 +72,12 @@ namespace Melrono.Bot.Siml.Classes
 			return s.Substring(0, index) + s.Substring(index + 1);
 		}
 
-		private static string ConfuseCharacter(string s, int index, char A, char B)
+		private static string ConfuseCharacter(string s, int index, char confused, char replacement)
 		{
-			if (s[index] == A)
+			if (s[index] == confused)
 			{
 				char[] chars = s.ToCharArray();
-				chars[index] = B;
+				chars[index] = replacement;
 				return new string(chars);
 			}
 

@@ -15,7 +15,7 @@ namespace Melrono.Bot.Siml.Events
 		{
 			_user=user;
 			_document=document;
-			OnLearn(Document);
+			AddUserToConcepts(Document);
 		}
 		#endregion
 		#region Properties
@@ -32,10 +32,10 @@ namespace Melrono.Bot.Siml.Events
 		public XDocument MergeWith(XDocument userDocument)
 		{
 			var document = HelperUtility.MergeConcepts(Document, userDocument);
-			OnLearn(document);
+			AddUserToConcepts(document);
 			return document;
 		}
-		void OnLearn(XDocument document)
+		void AddUserToConcepts(XDocument document)
 		{
 			var learnElement = document.Root;
 			if(null==learnElement) return;

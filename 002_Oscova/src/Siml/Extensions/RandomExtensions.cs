@@ -8,12 +8,12 @@ namespace Melrono.Bot.Siml.Extensions
 	{
 		public static T ChooseByProbability<T>(this IList<WeightedItem<T>> source)
 		{
-			var item = Utility.Random.NextDouble();
+			var point = Utility.Random.NextDouble();
 			var accumulator = 0.0;
 			for(var i = 0;i<source.Count;i++)
 			{
 				accumulator+=source[i].Weight;
-				if(item<accumulator) return source[i].Value;
+				if(point<accumulator) return source[i].Value;
 			}
 			return source[0].Value;
 		}

@@ -22,8 +22,8 @@ namespace Melrono.Bot.Siml.Information
             if (rootElement != null)
                 foreach (var node in rootElement.Elements("concept"))
                 {
-                    var parentConcept = new ConceptInfo(this, node);
-                    Concepts.Add(parentConcept);
+                    var concept = new ConceptInfo(this, node);
+                    Concepts.Add(concept);
                 }
         }
 

@@ -73,8 +73,7 @@ namespace Melrono.Bot.Siml.Graph
                     var vocabulary = bot.Vocabulary;
                     var keyword = node.Keyword;
                     if (vocabulary[keyword] != null) vocabulary.Add(keyword);
-                    var newTree = tree.RemoveLastToken();
-                    node.SavePath(newTree, bot);
+                    node.SavePath(tree.RemoveLastToken(), bot);
                 }
                 else
                 {
@@ -94,10 +93,10 @@ namespace Melrono.Bot.Siml.Graph
 
                     if (tree.Token.Type == TokenType.PatternWord)
                     {
-                        if (newNode.Keyword.StartsWith(Symbols.AnyToken))
+                        if (newNode.Keyword.StartsWith(Symbols.Regex))
                         {
                             action.Invoke();
-                            var condition = newNode.Keyword.Replace(Symbols.AnyToken, string.Empty);
+                            var condition = newNode.Keyword.Replace(Symbols.Regex, string.Empty);
                             Script.Add(new Next(NextPathType.Regex, condition, newNode));
                         }
                         else if (newNode.Keyword.StartsWith(Symbols.AnyTokenRanged) || newNode.Keyword.StartsWith(Symbols.AnyTokenRangedUnderscore))
@@ -108,22 +107,22 @@ namespace Melrono.Bot.Siml.Graph
                         }
                         else if (newNode.Keyword.StartsWith(Symbols.ZeroOrOne) && newNode.Keyword.Length > 1)
                         {
-                            InsertThat(Symbols.ZeroOrOne, newNode, NextPathType.ZeroOrOne,
+                            AddLimitedPath(Symbols.ZeroOrOne, newNode, NextPathType.ZeroOrOne,
                                 NextPathType.ZeroOrOneRanged);
                         }
                         else if (newNode.Keyword.StartsWith(Symbols.ZeroOrMore) && newNode.Keyword.Length > 1)
                         {
-                            InsertThat(Symbols.ZeroOrMore, newNode, NextPathType.ZeroOrMore,
+                            AddLimitedPath(Symbols.ZeroOrMore, newNode, NextPathType.ZeroOrMore,
                                 NextPathType.ZeroOrMoreRanged);
                         }
                         else if (newNode.Keyword.StartsWith(Symbols.ZeroOrOneHash) && newNode.Keyword.Length > 1)
                         {
-                            InsertThat(Symbols.ZeroOrOneHash, newNode, NextPathType.ZeroOrOneHash,
+                            AddLimitedPath(Symbols.ZeroOrOneHash, newNode, NextPathType.ZeroOrOneHash,
                                 NextPathType.ZeroOrOneHashRanged);
                         }
                         else if (newNode.Keyword.StartsWith(Symbols.ZeroOrMoreHash) && newNode.Keyword.Length > 1)
                         {
-                            InsertThat(Symbols.ZeroOrMoreHash, newNode, NextPathType.ZeroOrMoreHash,
+                            AddLimitedPath(Symbols.ZeroOrMoreHash, newNode, NextPathType.ZeroOrMoreHash,
                                 NextPathType.ZeroOrMoreHashRanged);
                         }
                         else if (newNode.Keyword.StartsWith(Symbols.Illegal) && newNode.Keyword.Length > 1)
@@ -201,7 +200,7 @@ namespace Melrono.Bot.Siml.Graph
 
                 if (pathTree.Token.Type == TokenType.PatternWord)
                 {
-                    var stringMatchKey = Symbols.Underscore + pathTree.Token.Key;
+                    var stringMatchKey = Symbols.PriorityWord + pathTree.Token.Key;
                     var result = EvaluateWildcardPath(request, stringMatchKey, pathTree, removeLastToken);
                     if (!result.IsEmpty)
                     {
@@ -399,7 +398,7 @@ namespace Melrono.Bot.Siml.Graph
                         }
 
                         UpdateMatchState(wild, pathTree);
-                        InsertMatchState(string.Format(SystemReservedNames.That, keyword), pathTree);
+                        InsertMatchState(string.Format(SystemReservedNames.Set, keyword), pathTree);
                         return result;
                     }
                 }
@@ -483,12 +482,12 @@ namespace Melrono.Bot.Siml.Graph
                         if (type == NextPathType.IllegalStart)
                         {
                             isMatch = token.EndsWith(keyword, StringComparison.OrdinalIgnoreCase);
-                            matchKey = string.Format(SystemReservedNames.JavascriptOutsideRange, keyword);
+                            matchKey = string.Format(SystemReservedNames.WordEnd, keyword);
                         }
                         else if (type == NextPathType.IllegalEnd)
                         {
                             isMatch = token.StartsWith(keyword, StringComparison.OrdinalIgnoreCase);
-                            matchKey = string.Format(SystemReservedNames.JavascriptInsideRange, keyword);
+                            matchKey = string.Format(SystemReservedNames.WordStart, keyword);
                         }
 
                         if (isMatch)
@@ -505,7 +504,7 @@ namespace Melrono.Bot.Siml.Graph
                                 }
 
                                 UpdateMatchState(wildcard, pathTree);
-                                InsertMatchState(string.Format(SystemReservedNames.Javascript, matchKey), pathTree);
+                                InsertMatchState(string.Format(SystemReservedNames.Keyword, matchKey), pathTree);
                                 return responseResult;
                             }
                         }
@@ -593,7 +592,7 @@ namespace Melrono.Bot.Siml.Graph
                 }
 
                 UpdateMatchState(wild, pathTree);
-                InsertMatchState(string.Format(SystemReservedNames.Javascript, stringMatchKey), pathTree);
+                InsertMatchState(string.Format(SystemReservedNames.Keyword, stringMatchKey), pathTree);
                 return result;
             }
             catch (Exception e)
@@ -663,7 +662,7 @@ namespace Melrono.Bot.Siml.Graph
                     }
 
                     UpdateMatchState(wild, startPath);
-                    InsertMatchState(string.Format(SystemReservedNames.Javascript, stringMatchKey), startPath);
+                    InsertMatchState(string.Format(SystemReservedNames.Keyword, stringMatchKey), startPath);
                     return result;
                 }
             }
@@ -699,7 +698,7 @@ namespace Melrono.Bot.Siml.Graph
 
                         if (result.IsEmpty) continue;
                         UpdateMatchState(wild, pathTree);
-                        InsertMatchState(string.Format(SystemReservedNames.Javascript, path.Element),
+                        InsertMatchState(string.Format(SystemReservedNames.Keyword, path.Element),
                             pathTree);
                         return result;
                     }
@@ -738,7 +737,7 @@ namespace Melrono.Bot.Siml.Graph
 
                         if (result.IsEmpty) continue;
                         UpdateMatchState(wild, pathTree);
-                        InsertMatchState(string.Format(SystemReservedNames.Javascript, path.Element),
+                        InsertMatchState(string.Format(SystemReservedNames.Keyword, path.Element),
                             pathTree);
                         return result;
                     }
@@ -754,15 +753,12 @@ namespace Melrono.Bot.Siml.Graph
 
         private static void UpdateMatchState(Wildcard wildcard, QueryTree pathTree)
         {
-            var length = wildcard.Length;
-
-            if (length <= 0)
+            if (wildcard.Length <= 0)
             {
                 return;
             }
 
-            MatchState state = pathTree.State;
-            switch (state)
+            switch (pathTree.State)
             {
                 case MatchState.UserInput:
                     pathTree.InputMatchList.Insert(0, wildcard.ToString());
@@ -809,7 +805,7 @@ namespace Melrono.Bot.Siml.Graph
                 }
 
                 UpdateMatchState(wild, startPath);
-                InsertMatchState(string.Format(SystemReservedNames.Javascript, wild), startPath);
+                InsertMatchState(string.Format(SystemReservedNames.Keyword, wild), startPath);
                 return result;
             }
 
@@ -838,14 +834,14 @@ namespace Melrono.Bot.Siml.Graph
                 }
 
                 UpdateMatchState(wild, startPath);
-                InsertMatchState(string.Format(SystemReservedNames.Javascript, wild), startPath);
+                InsertMatchState(string.Format(SystemReservedNames.Keyword, wild), startPath);
                 return result;
             }
 
             return BotResponse.Empty;
         }
 
-        internal void InsertThat(string sep, GraphNode child, NextPathType type, NextPathType typeinclrange)
+        internal void AddLimitedPath(string symbol, GraphNode child, NextPathType type, NextPathType rangedType)
         {
             if (Equals(Script, null))
             {
@@ -854,16 +850,14 @@ namespace Melrono.Bot.Siml.Graph
 
             if (child.Keyword[1] == '~')
             {
-                var that = child.Keyword.Substring(child.Keyword.IndexOf('~') + 1);
-                Next newValue = new Next(typeinclrange, that, child);
-                Script.Add(newValue);
+                var limit = child.Keyword.Substring(child.Keyword.IndexOf('~') + 1);
+                Script.Add(new Next(rangedType, limit, child));
             }
             else
             {
-                var objectFromThat =
-                    child.Keyword.Substring(child.Keyword.IndexOf(sep, StringComparison.Ordinal) + 1);
-                Next newValue = new Next(type, objectFromThat, child);
-                Script.Add(newValue);
+                var limit =
+                    child.Keyword.Substring(child.Keyword.IndexOf(symbol, StringComparison.Ordinal) + 1);
+                Script.Add(new Next(type, limit, child));
             }
         }
 

@@ -7,7 +7,7 @@ namespace Melrono.Bot.Siml.Graph
     /// </summary>
     internal static class Symbols
     {
-        public const string AnyToken = "@";
+        public const string Regex = "@";
         public const string AnyTokenRanged = "[";
         public const string AnyTokenRangedUnderscore = "[";
         public const string ZeroOrMore = "_";
@@ -17,7 +17,7 @@ namespace Melrono.Bot.Siml.Graph
         public const string Blank = "%";
         public const string Illegal = "-";
         public const string That = "<previous>";
-        public const string Underscore = "^";
+        public const string PriorityWord = "^";
     }
 
     /// <summary>
@@ -25,10 +25,10 @@ namespace Melrono.Bot.Siml.Graph
     /// </summary>
     internal static class SystemReservedNames
     {
-        public const string That = "[{0}]";
+        public const string Set = "[{0}]";
         public const string Regex = "@{0}";
-        public const string Javascript = "{0}";
-        public const string JavascriptInsideRange = "{0}-";
-        public const string JavascriptOutsideRange = "-{0}";
+        public const string Keyword = "{0}";
+        public const string WordStart = "{0}-";
+        public const string WordEnd = "-{0}";
     }
 }

@@ -51,8 +51,7 @@ namespace Melrono.Bot.Siml.Graph
         /// </summary>
         public ResponseTree RemoveLastToken()
 		{
-			int i=Count;
-			if(i>0)
+			if(Count>0)
 				RemoveAt(0);
 			return this;
 		}

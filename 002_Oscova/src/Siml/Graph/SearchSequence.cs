@@ -89,7 +89,7 @@ namespace Melrono.Bot.Siml.Graph
 		/// </summary>
 		public void Generate()
 		{
-			foreach(string s in SearchList) OnDo(s);
+			foreach(string s in SearchList) AddToSequence(s);
 		}
 
         #endregion
@@ -99,7 +99,7 @@ namespace Melrono.Bot.Siml.Graph
         /// <summary>
         /// Generates the search sequence from the specified keyword.
         /// </summary>
-        void OnDo(string s)
+        void AddToSequence(string s)
         {
             if(s=="<pattern>")
             {

@@ -33,7 +33,7 @@ namespace Melrono.Bot.Siml.Graph
 
         internal TraversedNode()
         {
-            Corrupted = true;
+            IsRecording = true;
             _visitedNodesDict = new Dictionary<GraphNode, byte>();
             _visitedNodes = new List<GraphNode>();
         }
@@ -41,20 +41,20 @@ namespace Melrono.Bot.Siml.Graph
         #endregion
 
         #region Methods
-        internal bool Corrupted
+        internal bool IsRecording
         {
             get{ return _corrupted; }
             set{ _corrupted=value; }
         }
         internal void AddVisitedNode(GraphNode node)
         {
-            if ( !Corrupted )
+            if ( !IsRecording )
                 return;
             Add(node);
         }
         internal void AddStateNode(GraphNode node)
         {
-            if ( !Corrupted )
+            if ( !IsRecording )
                 return;
             Add(node);
         }

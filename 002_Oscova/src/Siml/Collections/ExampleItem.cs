@@ -19,7 +19,7 @@ namespace Melrono.Bot.Siml.Collections {
     }
 
     public override string ToString() {
-      return string.Format("{0} ({1})", this.GetType().Name, this.Pattern);;
+      return string.Format("{0} ({1})", this.GetType().Name, this.Pattern);
     }
   }
 }

@@ -31,8 +31,7 @@ namespace Melrono.Bot.Siml.Collections
 		{
 			bool hasAdditionalMaps = _maps.Count < _mainBot.Configuration.MapLimit;
 			bool allowMaps = _mainBot.Configuration.AllowMaps;
-			bool all = hasAdditionalMaps && allowMaps;
-			return all;
+			return hasAdditionalMaps && allowMaps;
 		}
 
 		public void Add(XElement mapElement)
@@ -40,11 +39,11 @@ namespace Melrono.Bot.Siml.Collections
 			try
 			{
 				if (!AllowMaps()) return;
-				XAttribute nameElement;
-				XAttribute setElement = mapElement.Attribute(SimlNames.Name);
-				if (setElement == null) return;
+				XAttribute nameAttribute;
+				XAttribute mapNameAttribute = mapElement.Attribute(SimlNames.Name);
+				if (mapNameAttribute == null) return;
 
-				string mapName1 = setElement.Value;
+				string mapName1 = mapNameAttribute.Value;
 				IMap map1 = new Map(mapName1);
 				if (_maps.ContainsKey(mapName1))
 				{
@@ -57,10 +56,10 @@ namespace Melrono.Bot.Siml.Collections
 
 				foreach (XElement item in mapElement.Elements(SimlNames.Item))
 				{
-					nameElement = item.Attribute(SimlNames.Name);
-					if ((nameElement != null))
+					nameAttribute = item.Attribute(SimlNames.Name);
+					if ((nameAttribute != null))
 					{
-						string name = nameElement.Value;
+						string name = nameAttribute.Value;
 						string value = item.Attribute(SimlNames.Value)?.Value ?? item.Value;
 
 						var mi = new MapItem(name, value);
@@ -129,12 +128,12 @@ namespace Melrono.Bot.Siml.Collections
 				if (_maps.ContainsKey(mapName))
 				{
 					_maps[mapName] = value;
-					var arss = new MapCollectionChangedEventArgs
+					var args = new MapCollectionChangedEventArgs
 					{
 						Map = value,
 						EffectOnCollection = MapCollectionEffect.MapUpdated
 					};
-					OnChanged(arss);
+					OnChanged(args);
 
 					return;
 				}
@@ -163,7 +162,7 @@ namespace Melrono.Bot.Siml.Collections
                 {
                     string escapedVal = Regex.Escape(mapEntry.Content);
                     string pattern = "\\b" + escapedVal.Trim() + "\\b";
-                    string result = marker + mapEntry.Value.Replace("$", "$$") + marker; ;
+                    string result = marker + mapEntry.Value.Replace("$", "$$") + marker;
                     message = Regex.Replace(message, pattern, result, RegexOptions.IgnoreCase);
                 }
 
@@ -248,14 +247,14 @@ namespace Melrono.Bot.Siml.Collections
 			{
 				if (_pairedMaps.ContainsValue(map.Name))
 				    continue;
-				var maptElement = map.ToElement();
+				var mapElement = map.ToElement();
 				string pairName;
 				if (_pairedMaps.TryGetValue(map.Name, out pairName))
 				{
-					maptElement.Add(new XAttribute(SimlNames.Pair, pairName));						
+					mapElement.Add(new XAttribute(SimlNames.Pair, pairName));						
 				}
 
-				document.Root?.Add(maptElement);
+				document.Root?.Add(mapElement);
 			}
 			return document;
 		}

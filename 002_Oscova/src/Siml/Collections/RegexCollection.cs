@@ -34,10 +34,9 @@ namespace Melrono.Bot.Siml.Collections
 
 		private bool AllowRegex()
 		{
-            bool hasAdditionalMaps = _items.Count < MainBot.Configuration.RegexLimit;
-            bool allowMaps = MainBot.Configuration.AllowRegex;
-            bool all = hasAdditionalMaps && allowMaps;
-            return all;
+            bool hasAdditionalRegex = _items.Count < MainBot.Configuration.RegexLimit;
+            bool allowRegex = MainBot.Configuration.AllowRegex;
+            return hasAdditionalRegex && allowRegex;
 		}
 
 		private bool _overridable;
@@ -52,11 +51,11 @@ namespace Melrono.Bot.Siml.Collections
 			try
 			{
 				if (!AllowRegex()) return;
-				XAttribute nameElement = regexElement.Attribute(SimlNames.Name);
+				XAttribute nameAttribute = regexElement.Attribute(SimlNames.Name);
 				XAttribute strictAttr = regexElement.Attribute(SimlNames.Strict);
-				if ((nameElement != null))
+				if ((nameAttribute != null))
 				{
-					string name = nameElement.Value;
+					string name = nameAttribute.Value;
 				    Regex regex;
 					if (HelperUtility.GetRegex(regexElement, out regex))
 					{

@@ -60,8 +60,8 @@ namespace Melrono.Bot.Siml.Collections
                 ISet set;
                 if (_items.TryGetValue(key, out set) && allWords.Any())
                 {
-                    var set1 = set as RandomSetItem;
-                    if (set1 != null) set1.Owner = request.User;
+                    var randomSet = set as RandomSetItem;
+                    if (randomSet != null) randomSet.Owner = request.User;
                     var result = string.Empty;
 
                     if (looseSearch)
@@ -138,8 +138,8 @@ namespace Melrono.Bot.Siml.Collections
                 }
 
                 var set = new SetItem(name.Value);
-                var isMultiline = setElement.Element("item");
-                if (isMultiline != null)
+                var firstItem = setElement.Element("item");
+                if (firstItem != null)
                 {
                     foreach (var item in setElement.Elements("item"))
                     {
@@ -390,8 +390,7 @@ namespace Melrono.Bot.Siml.Collections
                     setElement.Add(e);
                 }
 
-                var rootElement = xdocument.Root;
-                rootElement?.Add(setElement);
+                xdocument.Root?.Add(setElement);
             }
 
             return xdocument;

@@ -5,7 +5,7 @@ namespace Melrono.Bot.Siml.Helper
     /// </summary>
     internal static class Attribute
     {
-        public const string Value = "name";
+        public const string Name = "name";
         public const string Expression = "expression";
         public const string Options = "options";
     }

@@ -68,15 +68,15 @@ namespace Melrono.Bot.Siml.Helper
     {
         private int _mIndex;
         private readonly Dictionary<int, object> _mInner = new Dictionary<int, object>();
-        private readonly int _mIndex1;
-        private readonly int _mIndex2;
+        private readonly int _mEmptyIndex;
+        private readonly int _mStarIndex;
         
         public CacheManagerEx()
         {
             _mInner.Add(1, string.Empty);
-            _mIndex1 = 1;
+            _mEmptyIndex = 1;
             _mInner.Add(2, "Star");
-            _mIndex2 = 2;
+            _mStarIndex = 2;
             _mIndex = 2;
         }
 
@@ -88,9 +88,9 @@ namespace Melrono.Bot.Siml.Helper
                 case string stringValue:
                 {
                     if (stringValue == string.Empty)
-                        return _mIndex1;
+                        return _mEmptyIndex;
                     if (stringValue == "Star")
-                        return _mIndex2;
+                        return _mStarIndex;
                     break;
                 }
             }
@@ -113,8 +113,8 @@ namespace Melrono.Bot.Siml.Helper
         public void Clear()
         {
             _mInner.Clear();
-            _mInner.Add(_mIndex1, string.Empty);
-            _mInner.Add(_mIndex2, "Star");
+            _mInner.Add(_mEmptyIndex, string.Empty);
+            _mInner.Add(_mStarIndex, "Star");
         }
 
         public bool IsEmpty => Size == 0;

@@ -22,27 +22,27 @@ namespace Melrono.Bot.Siml.Helper
         /// <returns></returns>
         public static XDocument MergeConcepts(XDocument source, XDocument target)
         {
-            var original = new XDocument(target);
-            var root = original.Root;
+            var merged = new XDocument(target);
+            var root = merged.Root;
             if (root == null || root.Name.LocalName != Constants.Siml)
             {
-                original = new XDocument(new XElement(Constants.Siml));
-                root = original.Root;
+                merged = new XDocument(new XElement(Constants.Siml));
+                root = merged.Root;
             }
 
-            var origRoot = source.Root;
+            var sourceRoot = source.Root;
 
-            if (root == null || origRoot == null) return original;
+            if (root == null || sourceRoot == null) return merged;
 
-            foreach (var concept in origRoot.Elements(Tag.Concept))
+            foreach (var concept in sourceRoot.Elements(Tag.Concept))
             {
                 var exists = false;
                 foreach (var rootConcept in root.Elements(Tag.Concept))
                 {
-                    var targetVal = concept.Attribute(Attribute.Value);
-                    var sourceVal = rootConcept.Attribute(Attribute.Value);
-                    if (sourceVal == null || targetVal == null ||
-                        !sourceVal.Value.Equals(targetVal.Value, StringComparison.OrdinalIgnoreCase)) continue;
+                    var sourceName = concept.Attribute(Attribute.Name);
+                    var targetName = rootConcept.Attribute(Attribute.Name);
+                    if (targetName == null || sourceName == null ||
+                        !targetName.Value.Equals(sourceName.Value, StringComparison.OrdinalIgnoreCase)) continue;
 
                     exists = true;
 
@@ -64,7 +64,7 @@ namespace Melrono.Bot.Siml.Helper
                     root.Add(concept);
                 }
             }
-            return original;
+            return merged;
         }
 
         /// <summary>
@@ -142,8 +142,8 @@ namespace Melrono.Bot.Siml.Helper
             if (!evalValue.IsEmpty)
             {
                 var value = evalValue.Value;
-                var options2 = GetOptions(evalValue);
-                regex = RegexProvider.GetCompiledRegex(value, options2);
+                var options = GetOptions(evalValue);
+                regex = RegexProvider.GetCompiledRegex(value, options);
                 return true;
             }
             var expr = evalValue.Attribute(Attribute.Expression);

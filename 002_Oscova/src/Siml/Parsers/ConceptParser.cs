@@ -63,10 +63,10 @@ namespace Melrono.Bot.Siml.Parsers
                 }
 
                 bool isEnabled = true;
-                XAttribute conceptAttribute = conceptElement.Attribute("enabled");
-                if (conceptAttribute != null)
+                XAttribute enabledAttribute = conceptElement.Attribute("enabled");
+                if (enabledAttribute != null)
                 {
-                    if (!bool.TryParse(conceptAttribute.Value, out isEnabled)) isEnabled = true;
+                    if (!bool.TryParse(enabledAttribute.Value, out isEnabled)) isEnabled = true;
                 }
 
                 foreach (XElement modelElement in conceptElement.Elements("model"))
@@ -75,10 +75,10 @@ namespace Melrono.Bot.Siml.Parsers
                     ModelParser.Parse(modelElement, bot, graph, name, conceptType, isEnabled);
                 }
 
-                foreach (XElement optionElement in conceptElement.Elements("category"))
+                foreach (XElement categoryElement in conceptElement.Elements("category"))
                 {
-                    if (HelperUtility.Exists(optionElement, "model", false)) HelperUtility.ThrowNestedException(conceptElement, optionElement);
-                    ModelParser.Parse(optionElement, bot, graph, name, conceptType, isEnabled);
+                    if (HelperUtility.Exists(categoryElement, "model", false)) HelperUtility.ThrowNestedException(conceptElement, categoryElement);
+                    ModelParser.Parse(categoryElement, bot, graph, name, conceptType, isEnabled);
                 }
 
                 if (conceptType == ConceptType.Public)

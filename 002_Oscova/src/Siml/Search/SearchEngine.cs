@@ -31,7 +31,7 @@ namespace Melrono.Bot.Siml.Search
                     return SearchResult.Empty;
 
                 int lowestKey = 0;
-                double footprint = searchQuery.DisorderPenalty;
+                double disorderPenalty = searchQuery.DisorderPenalty;
                 List<string> tokenFormattedResults = new List<string>();
                 int queryCount = searchItem.Tokens.Count;
 
@@ -58,7 +58,7 @@ namespace Melrono.Bot.Siml.Search
                         else
                         {
                             if (searchQuery.Mode == SearchMode.Hard) return SearchResult.Empty;
-                            gains += wordCount - footprint;
+                            gains += wordCount - disorderPenalty;
                         }
                         lowestKey = match.Index;
                     }
@@ -82,7 +82,7 @@ namespace Melrono.Bot.Siml.Search
                         else
                         {
                             if (searchQuery.Mode == SearchMode.Hard) return SearchResult.Empty;
-                            gains += wordCount - footprint;
+                            gains += wordCount - disorderPenalty;
                         }
                         lowestKey = index;
                     }
@@ -103,7 +103,7 @@ namespace Melrono.Bot.Siml.Search
                         else
                         {
                             if (searchQuery.Mode == SearchMode.Hard) return SearchResult.Empty;
-                            gains += (1 - footprint);
+                            gains += (1 - disorderPenalty);
                         }
                         lowestKey = match.Index;
                     }
@@ -124,7 +124,7 @@ namespace Melrono.Bot.Siml.Search
                         else
                         {
                             if (searchQuery.Mode == SearchMode.Hard) return SearchResult.Empty;
-                            gains += (1 - footprint);
+                            gains += (1 - disorderPenalty);
                         }
                         lowestKey = match.Index;
                     }
@@ -144,7 +144,7 @@ namespace Melrono.Bot.Siml.Search
                         else
                         {
                             if (searchQuery.Mode == SearchMode.Hard) return SearchResult.Empty;
-                            gains += (1 - footprint);
+                            gains += (1 - disorderPenalty);
                         }
                         lowestKey = match.Index;
                     }
@@ -172,7 +172,7 @@ namespace Melrono.Bot.Siml.Search
                             else
                             {
                                 if (searchQuery.Mode == SearchMode.Hard) return SearchResult.Empty;
-                                gains += (1 - footprint);
+                                gains += (1 - disorderPenalty);
                             }
                             lowestKey = match.Index;
                         }
@@ -184,8 +184,7 @@ namespace Melrono.Bot.Siml.Search
                 //--------------------------------------------------------
                 double precision = gains / queryCount;
                 double recall = gains / searchQuery.WordCount;
-                double score = (precision + recall) / 2; 
-                searchResult.Score = score;
+                searchResult.Score = (precision + recall) / 2;
                 searchResult.Query = searchQuery.Query;
                 searchResult.Value = BuildResults(tokenFormattedResults);
                 

@@ -37,8 +37,8 @@ namespace Melrono.Bot.Siml.Search
             double baseScore;
             if (double.TryParse(bot.Settings["SearchBaseScore"].Value, out baseScore)) BaseScore = baseScore;
 
-            int result;
-            if (int.TryParse(bot.Settings["SearchMaxCount"].Value, out result)) MaxCount = result;
+            int maxCount;
+            if (int.TryParse(bot.Settings["SearchMaxCount"].Value, out maxCount)) MaxCount = maxCount;
 
             if (request.Bot.Settings.Contains("CommonWords"))
                 _mCommonWords = new HashSet<string>(request.Bot.Settings["CommonWords"].List, StringComparer.OrdinalIgnoreCase);

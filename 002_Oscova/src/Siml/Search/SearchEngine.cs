@@ -207,7 +207,7 @@ namespace Melrono.Bot.Siml.Search
             return string.Join(" ", s);
         }
 
-        internal static string ControlSearchMode(ChatRequest request,string userInput, List<string> currentConcepts)
+        internal static string GetBestMatchingConcept(ChatRequest request,string userInput, List<string> currentConcepts)
         {
             List<SearchItem> searchItems = new List<SearchItem>();
 

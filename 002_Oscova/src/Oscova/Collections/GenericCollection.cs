@@ -81,7 +81,7 @@ namespace Melrono.Bot.Oscova.Collections
             foreach (var item in this.collection)
             {
                 if (item is TR)
-                    typeList.Add((TR)(object)item);
+                    typeList.Add((TR)item);
             }
             return typeList;
         }
@@ -91,7 +91,7 @@ namespace Melrono.Bot.Oscova.Collections
             foreach (var item in this.collection)
             {
                 if (item is TR)
-                    return (TR)(object)item;
+                    return (TR)item;
             }
             return default(TR);
         }

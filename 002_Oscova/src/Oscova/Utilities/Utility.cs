@@ -17,7 +17,7 @@ namespace Melrono.Bot.Oscova.Utilities
         public static void FillMeasuredLifeEntity(EntryCollection entries, AmountUnitEntity entity, Match match)
         {
             var amount = match.Groups["amount"];
-            var number = amount.Success ? (Capture)amount : Regex.Match(match.Value, Patterns.FormattableNumber);
+            var number = amount.Success ? amount : Regex.Match(match.Value, Patterns.FormattableNumber);
             var unit = match.Groups["unit"].Success
                 ? match.Groups["unit"].Value
                 : match.Value.Substring(number.Index + number.Length).TrimStart().TrimStart('-');

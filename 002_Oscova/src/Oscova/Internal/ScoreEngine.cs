@@ -168,11 +168,11 @@ namespace Melrono.Bot.Oscova.Internal
             {
                 if (intentInfo.CanMachineLearn)
                 {
-                    Sample @class = SampleFactory.GetClassSample(request, expressionInfo,intentInfo, request.Tokens, result.Entities);
-                    @class.ClassName = intentInfo.Name;
-                    var confidence = Bot.Classifier.GetProbability(@class);
+                    Sample sample = SampleFactory.GetClassSample(request, expressionInfo,intentInfo, request.Tokens, result.Entities);
+                    sample.ClassName = intentInfo.Name;
+                    var confidence = Bot.Classifier.GetProbability(sample);
 
-                    confidence = AdjustBotConfiguration(confidence, result.Entities);
+                    confidence = AdjustConfidence(confidence, result.Entities);
 
                     var ruleScoreDependency = scoringConfiguration.RuleScoreDependency;
                     result.Score = (finalScore*ruleScoreDependency) + (confidence*(1- ruleScoreDependency));
@@ -213,12 +213,12 @@ namespace Melrono.Bot.Oscova.Internal
         }
 
         /// <summary>
-        /// Adjusts the confidence based on the bot configuration.
+        /// Averages the confidence with the mean confidence of the text entities, if there are any.
         /// </summary>
         /// <param name="confidence">The confidence of the match found by the machine learning algorithm.</param>
         /// <param name="entityCollection"></param>
         /// <returns>Returns the adjusted confidence.</returns>
-        private static double AdjustBotConfiguration(double confidence, EntityCollection entityCollection)
+        private static double AdjustConfidence(double confidence, EntityCollection entityCollection)
         {
             int entityConfidenceCount = 0;
             double totalEntityConfidence = 0;

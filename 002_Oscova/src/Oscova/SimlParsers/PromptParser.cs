@@ -7,7 +7,7 @@ namespace Melrono.Bot.Oscova.SimlParsers
     {
         public static PromptAttribute Parse(XElement promptElement)
         {
-            var messageAttribute = promptElement.Attribute(SIML.Violation);
+            var messageAttribute = promptElement.Attribute(SIML.Message);
 
             var message = messageAttribute != null ? messageAttribute.Value : promptElement.Value;
 

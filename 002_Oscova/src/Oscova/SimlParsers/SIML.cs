@@ -12,6 +12,6 @@ namespace Melrono.Bot.Oscova.SimlParsers
         /// <summary>
         /// The message a prompt gives when its entity is missing.
         /// </summary>
-        public const string Violation = "message";
+        public const string Message = "message";
     }
 }

@@ -100,22 +100,20 @@ namespace Melrono.Bot.Oscova.Collections
 
 			foreach (var wordToken in this)
 			{
-				var wordStem = expressionStem;
-
 				//
 				// Find the synonyms of the words
 				//
 				HashSet<string> expressionSynonyms = null;
-				HashSet<string> wordSynonyms = null;
+				HashSet<string> stemSynonyms = null;
 
 				if (this.Bot.Language.Vocabulary.Contains(expressionWord))
 				{
 					expressionSynonyms = this.Bot.Language.Vocabulary[expressionWord].Synonyms;
 				}
 
-				if (this.Bot.Language.Vocabulary.Contains(wordStem))
+				if (this.Bot.Language.Vocabulary.Contains(expressionStem))
 				{
-					wordSynonyms = this.Bot.Language.Vocabulary[wordStem].Synonyms;
+					stemSynonyms = this.Bot.Language.Vocabulary[expressionStem].Synonyms;
 				}
 
 				if (wordToken.Value.Equals(expressionWord, StringComparison.OrdinalIgnoreCase))
@@ -124,13 +122,13 @@ namespace Melrono.Bot.Oscova.Collections
 					return 1d;
 				}
 
-				if (wordToken.Stem.Equals(wordStem, StringComparison.OrdinalIgnoreCase))
+				if (wordToken.Stem.Equals(expressionStem, StringComparison.OrdinalIgnoreCase))
 				{
 					//
 					// Phrase and this token are using different words, but they have the same stem.
 					//
 					token = wordToken;
-					return Utility.Text.GetSimilarity(expressionWord, wordStem, ComparisonAlgorithm.Jaccard);
+					return Utility.Text.GetSimilarity(expressionWord, expressionStem, ComparisonAlgorithm.Jaccard);
 				}
 
 				if (expressionSynonyms != null && expressionSynonyms.Contains(wordToken.Value))
@@ -139,10 +137,10 @@ namespace Melrono.Bot.Oscova.Collections
 					return 1;
 				}
 
-				if (wordSynonyms != null && wordSynonyms.Contains(wordToken.Value))
+				if (stemSynonyms != null && stemSynonyms.Contains(wordToken.Value))
 				{
                     token = wordToken;
-					return Utility.Text.GetSimilarity(expressionWord, wordStem, ComparisonAlgorithm.Jaccard);
+					return Utility.Text.GetSimilarity(expressionWord, expressionStem, ComparisonAlgorithm.Jaccard);
 				}
 			}
 
@@ -155,28 +153,28 @@ namespace Melrono.Bot.Oscova.Collections
 
 			if (language.WordNet.IsLoaded)
 			{
-				foreach (var token1 in this)
+				foreach (var candidate in this)
 				{
-					var wordValue = token1.Value;
+					var wordValue = candidate.Value;
 					float similarityCoefficient = language.WordNet.GetWordSimilarity(expressionWord, wordValue);
 
 					if (similarityCoefficient > maxSimilarityCoefficient)
 					{
 						maxSimilarityCoefficient = similarityCoefficient;
-						synonymToken = token1;
+						synonymToken = candidate;
 					}
 				}
 
 
-				foreach (var token1 in this)
+				foreach (var candidate in this)
 				{
-					var wordStem = token1.Stem;
+					var wordStem = candidate.Stem;
 					float similarityCoefficient = language.WordNet.GetWordSimilarity(expressionStem, wordStem);
 
 					if (similarityCoefficient > maxSimilarityCoefficient)
 					{
 						maxSimilarityCoefficient = similarityCoefficient;
-						synonymToken = token1;
+						synonymToken = candidate;
 					}
 				}
 

@@ -110,23 +110,23 @@ namespace Melrono.Bot.Oscova.Internal
 
             char[] ignorableCharacters = { '@', '{', '}', '.', ':', '-' };
             PromptCollection promptQueue = new PromptCollection(Prompts);
-            int c = 0;
+            int entityIndex = 0;
             foreach (string word in tokenizedExpressions)
             {
                 string safeAlphaNum = Utility.Text.GetSafeAlphaNumeric(word, ignorableCharacters);
                 if (string.IsNullOrEmpty(safeAlphaNum))
                     continue;
 
-                string cw = word.Replace(safeAlphaNum, "{0}");
+                string format = word.Replace(safeAlphaNum, "{0}");
                 // Entities that aren't template entities are of a class Recognizer type.
                 if (word.StartsWith("@{"))
                 {
                     string entityName = safeAlphaNum.Trim('@', '{', '}');
                     if (string.IsNullOrEmpty(entityName))
                         InternalLog.ExpressionHasNoEntityAtPosition(Value);
-                    if (DeclaredEntities.Count <= c)
+                    if (DeclaredEntities.Count <= entityIndex)
                         InternalLog.ExpressionHasNoDeclaredEntityAtPosition(Value);
-                    EntityAttribute data = DeclaredEntities[c];
+                    EntityAttribute data = DeclaredEntities[entityIndex];
 
                     if (bot.Recognizers.Contains(data.Type))
                     {
@@ -148,7 +148,7 @@ namespace Melrono.Bot.Oscova.Internal
                     }
                     ExpressToken tk = new ExpressToken(data.Type,ExpressTokenType.Entity)
                     {
-                        FormatString = cw
+                        FormatString = format
                     };
                     RequiredEntityTypes.Add(data.Type);
 
@@ -160,7 +160,7 @@ namespace Melrono.Bot.Oscova.Internal
 
                     Tokens.Add(tk);
 
-                    c++;
+                    entityIndex++;
                 }
                 else if (word.StartsWith("{"))
                 {
@@ -176,7 +176,7 @@ namespace Melrono.Bot.Oscova.Internal
 
                     ExpressToken tk = new ExpressToken(entityName,ExpressTokenType.Entity)
                     {
-                        FormatString = cw,
+                        FormatString = format,
                         TypeName = entityDisplayName
                     };
                     RequiredEntityTypes.Add(entityName);
@@ -193,7 +193,7 @@ namespace Melrono.Bot.Oscova.Internal
                 {
                     ExpressToken tk = new ExpressToken(safeAlphaNum,ExpressTokenType.Word)
                     {
-                        FormatString = cw
+                        FormatString = format
                     };
                     Tokens.Add(tk);
                 }

@@ -199,9 +199,9 @@ namespace Melrono.Bot.Oscova.Internal
                 }
 
                 // Check if the existing context has the intented context.
-                foreach (var itx in Contexts)
+                foreach (var context in Contexts)
                 {
-                    if (!requestContext.Contains(itx.Name))
+                    if (!requestContext.Contains(context.Name))
                         return false;
                 }
             }

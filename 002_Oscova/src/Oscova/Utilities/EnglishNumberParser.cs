@@ -107,7 +107,7 @@ namespace Melrono.Bot.Oscova.Utilities
             var tokensToProcess = _bot.Language.Tokenizer.Tokenize(Sentence);
             long total = 0;
             long subtotal = 0;
-            long mx = 1;
+            long multiplier = 1;
 
             var index = new List<int>();
             for (int i = 0; i < tokensToProcess.Count; i++)
@@ -116,18 +116,18 @@ namespace Melrono.Bot.Oscova.Utilities
 
                 if (Modifiers.TryGetValue(token, out int value))
                 {
-                    if (subtotal == 0 && mx == 1)
+                    if (subtotal == 0 && multiplier == 1)
                         subtotal = 1;
-                    mx *= value;
+                    multiplier *= value;
                     index.Add(i);
                 }
                 else
                 {
-                    if (mx > 1)
+                    if (multiplier > 1)
                     {
                         // Pickup Subtotals
-                        total += subtotal * mx;
-                        mx = 1;
+                        total += subtotal * multiplier;
+                        multiplier = 1;
                         subtotal = 0;
                     }
 
@@ -164,7 +164,7 @@ namespace Melrono.Bot.Oscova.Utilities
                 }
 
                 var phrase = Bot.Language.Detokenizer.Detokenize(parts);
-                var value = total + subtotal * mx;
+                var value = total + subtotal * multiplier;
                 result = new EnglishNumberResult()
                 {
                     Sentence = Sentence,

@@ -12,7 +12,7 @@ namespace Melrono.Bot.Oscova
     /// </summary>
     internal class CustomThresholds
     {
-        public Dictionary<string, double> CustomThreshHolds { get; } = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
+        public Dictionary<string, double> MinimumScores { get; } = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
     }
 
     /// <summary>

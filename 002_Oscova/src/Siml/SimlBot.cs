@@ -722,7 +722,7 @@ namespace Melrono.Bot.Siml
 
         internal HashSet<string> FilterKeywords => _filterKeywords;
 
-        internal HashSet<string> usedMarkers { get; } = new HashSet<string>();
+        internal HashSet<string> UsedMarkers { get; } = new HashSet<string>();
 
         #region protected fields
 

@@ -39,7 +39,7 @@ namespace Melrono.Bot.Oscova.Entities
 
         public void Parse(EntryCollection entries, Match match)
         {
-            Utility.FillMeasuredLifeEntity(entries, this, match);
+            Utility.FillAmountUnitEntity(entries, this, match);
         }
     }
 

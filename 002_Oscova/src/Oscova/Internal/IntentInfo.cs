@@ -102,7 +102,7 @@ namespace Melrono.Bot.Oscova.Internal
             }
             if (handler.MinScore > 0)
             {
-                bot.CustomThresholds.CustomThreshHolds[_name] = handler.MinScore;
+                bot.CustomThresholds.MinimumScores[_name] = handler.MinScore;
             }
         }
 

@@ -198,7 +198,7 @@ namespace Melrono.Bot.Oscova.Internal
 
                     result.Score = (finalScore + vectorSimilarity) / 2;
                 }
-                if (Bot.CustomThresholds.CustomThreshHolds.TryGetValue(result.Name, out var threshold) && result.Score < threshold)
+                if (Bot.CustomThresholds.MinimumScores.TryGetValue(result.Name, out var threshold) && result.Score < threshold)
                 {
                     OscovaBot.Logger.Trace($"Threshold for node {result.Name} is: " + threshold +". Score is: " + result.Score);
                     return IntentResult.Empty;

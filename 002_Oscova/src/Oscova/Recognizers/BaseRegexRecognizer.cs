@@ -72,6 +72,6 @@ namespace Melrono.Bot.Oscova.Recognizers
         /// Sets value, index, amount and canonical unit of the entity from the match.
         /// </summary>
         protected static void SetEntityProperties(EntryCollection entries, AmountUnitEntity entity, Match match)
-            => Utilities.Utility.FillMeasuredLifeEntity(entries, entity, match);
+            => Utilities.Utility.FillAmountUnitEntity(entries, entity, match);
     }
 }

@@ -14,7 +14,7 @@ namespace Melrono.Bot.Oscova.Utilities
         /// canonical unit (the matched entry's reference, else its value). Matches without the named groups
         /// "amount" and "unit" are split into the leading number and the rest.
         /// </summary>
-        public static void FillMeasuredLifeEntity(EntryCollection entries, AmountUnitEntity entity, Match match)
+        public static void FillAmountUnitEntity(EntryCollection entries, AmountUnitEntity entity, Match match)
         {
             var amount = match.Groups["amount"];
             var number = amount.Success ? amount : Regex.Match(match.Value, Patterns.FormattableNumber);

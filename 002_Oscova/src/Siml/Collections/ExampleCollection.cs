@@ -93,10 +93,10 @@ namespace Melrono.Bot.Siml.Collections {
         return;
       }
       item.Marker = GetPatternMarker(item.Pattern);
-      if(!mappings.ContainsKey(item.Pattern) && !bot.usedMarkers.Contains(item.Marker)) {
+      if(!mappings.ContainsKey(item.Pattern) && !bot.UsedMarkers.Contains(item.Marker)) {
         mappings.Add(item.Pattern, item.Marker);
         list.Add(item);
-        bot.usedMarkers.Add(item.Marker);
+        bot.UsedMarkers.Add(item.Marker);
       }
       if(!addVocabulary) {
         return;

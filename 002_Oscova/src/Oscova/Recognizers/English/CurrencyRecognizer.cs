@@ -35,7 +35,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
 		{
 			EntryCollection entryCollection = EntryData.GetCurrencyUnits();
 			CurrencyEntity currencyEntity = new CurrencyEntity();
-			Utility.FillMeasuredLifeEntity(entryCollection, currencyEntity, match);
+			Utility.FillAmountUnitEntity(entryCollection, currencyEntity, match);
 			return currencyEntity;
 		}
 	}

@@ -28,7 +28,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         {
             var collection = EntryData.GetTimeUnits();
             var entity = new DurationEntity();
-            Utility.FillMeasuredLifeEntity(collection, entity, match);
+            Utility.FillAmountUnitEntity(collection, entity, match);
             return entity;
         }
     }

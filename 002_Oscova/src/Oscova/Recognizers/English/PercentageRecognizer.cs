@@ -28,7 +28,7 @@ namespace Melrono.Bot.Oscova.Recognizers.English
         {
             var collection = EntryData.GetPercentage();
             var entity = new PercentageEntity();
-            Utility.FillMeasuredLifeEntity(collection, entity, match);
+            Utility.FillAmountUnitEntity(collection, entity, match);
             return entity;
         }
     }

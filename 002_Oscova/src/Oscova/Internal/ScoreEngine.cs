@@ -8,7 +8,6 @@ using Melrono.Bot.Oscova.Entities;
 using Melrono.Oryzer.Convolution;
 using Melrono.Utilities;
 using Melrono.Utilities.Enumerations;
-using Melrono.Utilities.Interfaces;
 
 namespace Melrono.Bot.Oscova.Internal
 {

@@ -9,7 +9,7 @@ namespace Melrono.Bot.Common
     {
         public static XName Concept { get; } = "concept";
 
-        public static XName Object { get; } = "model";
+        public static XName Model { get; } = "model";
 
         public static class Element
         {

@@ -52,7 +52,7 @@ namespace Melrono.Bot.Siml.Helper
                     {
                         rootConcept.Add(att);
                     }
-                    foreach (var elem in concept.Elements(Tag.Object))
+                    foreach (var elem in concept.Elements(Tag.Model))
                     {
                         rootConcept.Add(elem);
                     }

@@ -6,36 +6,36 @@ namespace Melrono.Bot.Oscova.Collections
 {
     public class WordCollection : ICollection<WordInfo>
     {
-        private readonly Dictionary<string, WordInfo> _wordInfoColleciton;
+        private readonly Dictionary<string, WordInfo> _wordInfoCollection;
         private readonly Language _language;
 
         internal WordCollection(Language language)
         {
             _language = language;
-            _wordInfoColleciton = new Dictionary<string, WordInfo>(StringComparer.OrdinalIgnoreCase);
+            _wordInfoCollection = new Dictionary<string, WordInfo>(StringComparer.OrdinalIgnoreCase);
         }
 
         Language Language => _language;
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
-        public IEnumerator<WordInfo> GetEnumerator() => _wordInfoColleciton.Values.GetEnumerator();
+        public IEnumerator<WordInfo> GetEnumerator() => _wordInfoCollection.Values.GetEnumerator();
 
-        public WordInfo this[string word] => _wordInfoColleciton[word];
+        public WordInfo this[string word] => _wordInfoCollection[word];
 
         public void Add(WordInfo item)
         {
-            _wordInfoColleciton[item.Value] = item;
+            _wordInfoCollection[item.Value] = item;
         }
 
         public void Add(string word)
         {
-            _wordInfoColleciton[word] = new WordInfo(word);
+            _wordInfoCollection[word] = new WordInfo(word);
         }
 
         public void Clear()
         {
-            _wordInfoColleciton.Clear();
+            _wordInfoCollection.Clear();
         }
 
         public bool Contains(WordInfo item)
@@ -45,26 +45,26 @@ namespace Melrono.Bot.Oscova.Collections
 
         public bool Contains(string word)
         {
-            return _wordInfoColleciton.ContainsKey(word);
+            return _wordInfoCollection.ContainsKey(word);
         }
 
         public void CopyTo(WordInfo[] array, int arrayIndex)
         {
-            _wordInfoColleciton.Values.CopyTo(array, arrayIndex);
+            _wordInfoCollection.Values.CopyTo(array, arrayIndex);
         }
 
 
         public bool Remove(WordInfo item)
         {
-            return _wordInfoColleciton.Remove(item.Value);
+            return _wordInfoCollection.Remove(item.Value);
         }
 
         internal bool Find(string s, out WordInfo wordInfo)
         {
-            return _wordInfoColleciton.TryGetValue(s, out wordInfo);
+            return _wordInfoCollection.TryGetValue(s, out wordInfo);
         }
 
-        public int Count => _wordInfoColleciton.Count;
+        public int Count => _wordInfoCollection.Count;
 
         public bool IsReadOnly => false;
     }

@@ -196,12 +196,12 @@ namespace Melrono.Bot.Siml.Graph
                     return Response;
                 }
 
-                var removeLastToken = pathTree.RemoveLastToken();
+                var nextTree = pathTree.RemoveLastToken();
 
                 if (pathTree.Token.Type == TokenType.PatternWord)
                 {
                     var stringMatchKey = Symbols.PriorityWord + pathTree.Token.Key;
-                    var result = EvaluateWildcardPath(request, stringMatchKey, pathTree, removeLastToken);
+                    var result = EvaluateWildcardPath(request, stringMatchKey, pathTree, nextTree);
                     if (!result.IsEmpty)
                     {
                         return result;
@@ -221,20 +221,20 @@ namespace Melrono.Bot.Siml.Graph
                 }
 
                 var zeroOrMoreHashPath =
-                    EvaluateZeroOrMoreHashPath(request, Symbols.ZeroOrMoreHash, pathTree, removeLastToken);
+                    EvaluateZeroOrMoreHashPath(request, Symbols.ZeroOrMoreHash, pathTree, nextTree);
                 if (!zeroOrMoreHashPath.IsEmpty)
                 {
                     return zeroOrMoreHashPath;
                 }
 
                 var zeroOrMorePath =
-                    EvaluateZeroOrMorePath(request, Symbols.ZeroOrMore, pathTree, removeLastToken);
+                    EvaluateZeroOrMorePath(request, Symbols.ZeroOrMore, pathTree, nextTree);
                 if (!zeroOrMorePath.IsEmpty)
                 {
                     return zeroOrMorePath;
                 }
 
-                var keywordResult = EvaluateWildcardPath(request, pathTree.Token.Key, pathTree, removeLastToken);
+                var keywordResult = EvaluateWildcardPath(request, pathTree.Token.Key, pathTree, nextTree);
 
                 if (!keywordResult.IsEmpty)
                 {
@@ -255,14 +255,14 @@ namespace Melrono.Bot.Siml.Graph
                     return regexPath;
                 }
 
-                var illegalStartPath = EvaluateIllegalText(request, pathTree, removeLastToken, NextPathType.IllegalStart);
+                var illegalStartPath = EvaluateIllegalText(request, pathTree, nextTree, NextPathType.IllegalStart);
 
                 if (!illegalStartPath.IsEmpty)
                 {
                     return illegalStartPath;
                 }
 
-                var illegalEndPath = EvaluateIllegalText(request, pathTree, removeLastToken, NextPathType.IllegalEnd);
+                var illegalEndPath = EvaluateIllegalText(request, pathTree, nextTree, NextPathType.IllegalEnd);
 
                 if (!illegalEndPath.IsEmpty)
                 {
@@ -270,14 +270,14 @@ namespace Melrono.Bot.Siml.Graph
                 }
 
                 var zeroOrOneHashPath =
-                    EvaluateZeroOrMoreHashPath(request, Symbols.ZeroOrOneHash, pathTree, removeLastToken);
+                    EvaluateZeroOrMoreHashPath(request, Symbols.ZeroOrOneHash, pathTree, nextTree);
 
                 if (!zeroOrOneHashPath.IsEmpty)
                 {
                     return zeroOrOneHashPath;
                 }
 
-                var blankPath = EvaluateZeroOrMoreHashPath(request, Symbols.Blank, pathTree, removeLastToken);
+                var blankPath = EvaluateZeroOrMoreHashPath(request, Symbols.Blank, pathTree, nextTree);
 
                 if (!blankPath.IsEmpty)
                 {
@@ -285,7 +285,7 @@ namespace Melrono.Bot.Siml.Graph
                 }
 
                 var zeroOrOnePath = EvaluateZeroOrMorePath(request, Symbols.ZeroOrOne, pathTree,
-                    removeLastToken);
+                    nextTree);
 
                 if (zeroOrOnePath != BotResponse.Empty)
                 {
@@ -296,7 +296,7 @@ namespace Melrono.Bot.Siml.Graph
                     Keyword == Symbols.ZeroOrOneHash || Keyword == Symbols.ZeroOrMoreHash)
                 {
                     wildCard.Add(pathTree.Token.Key);
-                    return Evaluate(request, removeLastToken, wildCard);
+                    return Evaluate(request, nextTree, wildCard);
                 }
 
                 if (Keyword.StartsWith(Symbols.ZeroOrMore) || Keyword.StartsWith(Symbols.ZeroOrOne) ||
@@ -305,13 +305,13 @@ namespace Melrono.Bot.Siml.Graph
                     if (wildCard.Type != WildcardType.None && wildCard.Count < wildCard.Limit)
                     {
                         wildCard.Add(pathTree.Token.Key);
-                        return Evaluate(request, removeLastToken, wildCard);
+                        return Evaluate(request, nextTree, wildCard);
                     }
                 }
 
                 if (Keyword == Symbols.Blank)
                 {
-                    return Evaluate(request, removeLastToken, wildCard);
+                    return Evaluate(request, nextTree, wildCard);
                 }
 
                 if (Keyword == Symbols.That && !Response.IsEmpty)
@@ -332,7 +332,7 @@ namespace Melrono.Bot.Siml.Graph
         }
 
         private BotResponse EvaluateWildcardPath(ChatRequest request, string stringMatchKey, QueryTree pathTree,
-            QueryTree removeLastToken)
+            QueryTree nextTree)
         {
             try
             {
@@ -340,7 +340,7 @@ namespace Melrono.Bot.Siml.Graph
                 if (Children.TryGetValue(stringMatchKey, out node))
                 {
                     var wild = new Wildcard();
-                    var result = node.Evaluate(request, removeLastToken, wild);
+                    var result = node.Evaluate(request, nextTree, wild);
                     if (!result.IsEmpty)
                     {
                         if (pathTree.Token.IsPrecision())
@@ -463,7 +463,7 @@ namespace Melrono.Bot.Siml.Graph
             return BotResponse.Empty;
         }
 
-        private BotResponse EvaluateIllegalText(ChatRequest request, QueryTree pathTree, QueryTree removeLastToken,
+        private BotResponse EvaluateIllegalText(ChatRequest request, QueryTree pathTree, QueryTree nextTree,
             NextPathType type)
         {
             try
@@ -494,7 +494,7 @@ namespace Melrono.Bot.Siml.Graph
                         {
                             var wildcard = new Wildcard();
                             wildcard.Add(token);
-                            var responseResult = child.Evaluate(request, removeLastToken, wildcard);
+                            var responseResult = child.Evaluate(request, nextTree, wildcard);
 
                             if (!responseResult.IsEmpty)
                             {
@@ -520,7 +520,7 @@ namespace Melrono.Bot.Siml.Graph
         }
 
         private BotResponse EvaluateZeroOrMoreHashPath(ChatRequest request, string stringMatchKey, QueryTree pathTree,
-            QueryTree removeLastToken)
+            QueryTree nextTree)
         {
             try
             {
@@ -529,20 +529,20 @@ namespace Melrono.Bot.Siml.Graph
                     if (stringMatchKey == Symbols.ZeroOrOneHash)
                     {
                         var strictResult = EvaluateLimitedPath(NextPathType.ZeroOrOneHash, WildcardType.Strict,
-                            request, pathTree, removeLastToken);
+                            request, pathTree, nextTree);
                         if (strictResult != BotResponse.Empty)
                         {
                             return strictResult;
                         }
 
                         var rangedResult = EvaluateLimitedRangedPath(Symbols.ZeroOrOneHash,
-                            NextPathType.ZeroOrOneHashRanged, WildcardType.Ranged, request, pathTree, removeLastToken);
+                            NextPathType.ZeroOrOneHashRanged, WildcardType.Ranged, request, pathTree, nextTree);
                         if (rangedResult != BotResponse.Empty)
                         {
                             return rangedResult;
                         }
 
-                        var zeroOrMoreResult = EvaluateZeroOrMorePath(request, stringMatchKey, pathTree, removeLastToken);
+                        var zeroOrMoreResult = EvaluateZeroOrMorePath(request, stringMatchKey, pathTree, nextTree);
                         if (zeroOrMoreResult != BotResponse.Empty)
                         {
                             return zeroOrMoreResult;
@@ -551,20 +551,20 @@ namespace Melrono.Bot.Siml.Graph
                     else if (stringMatchKey == Symbols.ZeroOrMoreHash)
                     {
                         var strictResult = EvaluateLimitedPath(NextPathType.ZeroOrMoreHash, WildcardType.Strict,
-                            request, pathTree, removeLastToken);
+                            request, pathTree, nextTree);
                         if (strictResult != BotResponse.Empty)
                         {
                             return strictResult;
                         }
 
                         var rangedResult = EvaluateLimitedRangedPath(Symbols.ZeroOrMoreHash,
-                            NextPathType.ZeroOrMoreHashRanged, WildcardType.Ranged, request, pathTree, removeLastToken);
+                            NextPathType.ZeroOrMoreHashRanged, WildcardType.Ranged, request, pathTree, nextTree);
                         if (rangedResult != BotResponse.Empty)
                         {
                             return rangedResult;
                         }
 
-                        var zeroOrMoreResult = EvaluateZeroOrMorePath(request, stringMatchKey, pathTree, removeLastToken);
+                        var zeroOrMoreResult = EvaluateZeroOrMorePath(request, stringMatchKey, pathTree, nextTree);
                         if (zeroOrMoreResult != BotResponse.Empty)
                         {
                             return zeroOrMoreResult;
@@ -583,7 +583,7 @@ namespace Melrono.Bot.Siml.Graph
 
                 if (result.IsEmpty)
                 {
-                    return EvaluateZeroOrMorePath(request, stringMatchKey, pathTree, removeLastToken);
+                    return EvaluateZeroOrMorePath(request, stringMatchKey, pathTree, nextTree);
                 }
 
                 if (wild.Length == 0 && stringMatchKey != Symbols.Blank)
